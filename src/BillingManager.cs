@@ -91,14 +91,14 @@ public class BillingManager : MonoBehaviour {
 		GameManager.instance.LockScreen(true, "billing");
 		// The server response comes back as a shared event. The handler unsubscribes itself and
 		// filters by request id 4.
-		SelreDexRest.Instance.OnDaeriResponse += OnGetGooglePayLoad;
-		SelreDexRest.Instance.post (4, "getGooglePayLoad", "{\"userId\" : \"" + NetworkAPI.instance.userID + "\", \"itemId\" : " + purchaseItemId.ToString() + ", \"price\" :" + purchaseItemPrice.ToString() + "}");
+		MadRalvarenRest.Instance.OnRalvarenResponse += OnGetGooglePayLoad;
+		MadRalvarenRest.Instance.post (4, "getGooglePayLoad", "{\"userId\" : \"" + NetworkAPI.instance.userID + "\", \"itemId\" : " + purchaseItemId.ToString() + ", \"price\" :" + purchaseItemPrice.ToString() + "}");
 	}
 
 	public static void OnGetGooglePayLoad(int id, string resJson){
 		// It unsubscribes before the id check, so a response with a different id still removes
 		// this handler, and then nothing else is handled.
-		SelreDexRest.Instance.OnDaeriResponse -= OnGetGooglePayLoad;
+		MadRalvarenRest.Instance.OnRalvarenResponse -= OnGetGooglePayLoad;
 		if (id != 4) {
 			return ;
 		}
@@ -216,15 +216,15 @@ public class BillingManager : MonoBehaviour {
 	private static void UpdateStoreData() {
 		EFDebug.Log("UpdateStoreData()");
 		GameManager.instance.NetworkLockScreen(true, "purchase_item");
-		SelreDexRest.Instance.OnDaeriResponse += OnCheckReceiptComplete;
+		MadRalvarenRest.Instance.OnRalvarenResponse += OnCheckReceiptComplete;
 		// purchaseResult is the purchase's raw JSON, placed into the body without quotes as a
 		// nested object.
-		SelreDexRest.Instance.post (3, "verifyGooglePayLoad", "{\"purchaseData\" : " + purchaseResult + "}");
+		MadRalvarenRest.Instance.post (3, "verifyGooglePayLoad", "{\"purchaseData\" : " + purchaseResult + "}");
 		
 	}
 	
 	public static void OnCheckReceiptComplete(int id, string resJson) {
-		SelreDexRest.Instance.OnDaeriResponse -= OnCheckReceiptComplete;
+		MadRalvarenRest.Instance.OnRalvarenResponse -= OnCheckReceiptComplete;
 		if (id != 3) {
 			return;
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngineEx;
 using System.Collections;
 
 public class GameClearPanel : GameEndPanel

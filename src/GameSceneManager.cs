@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using System;
-using ES2Internal;
 
 /// <summary>
 /// Scene switcher kept across loads; holds a back-history stack of screens whose top is the current

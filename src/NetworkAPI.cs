@@ -279,7 +279,7 @@ public class NetworkAPI : MonoBehaviour {
 		_networkQueue.Add((int)req);
 
 		// Sends the raw stored save row, Base64 encoded.
-		byte[] encode = ES2Internal.Util.ES2LoadRow("save_data");
+		byte[] encode = Util.ES2LoadRow("save_data");
 		LitJson.JsonWriter jsonWorker = new LitJson.JsonWriter();
 		jsonWorker.WriteObjectStart();
 		jsonWorker.WritePropertyName("uid");

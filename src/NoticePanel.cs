@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using UnityEngine;
 using UI = UnityEngine.UI;
 
 /// <summary>

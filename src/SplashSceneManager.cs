@@ -1,5 +1,4 @@
 using UnityEngine;
-using EFramework.Utility;
 
 /// <summary>
 /// 스플래쉬 씬을 로드할 시, SPlashSceneManager를 통해 제어한다.
@@ -42,6 +41,8 @@ public class SplashSceneManager : CommonSceneManager
 
         // Awake sets instance before Start runs, so it is non-null here.
         instance.InitGPGS();
+
+        GameSceneManager.LoadScene(GameSceneManager.TYPE.LOADING);
     }
 
     public void InitGPGS()

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameEnum;
 
 /// <summary>
 /// StageMapScene 꾸미는 메니저

@@ -23,10 +23,10 @@ public class StorePackagePanel : MonoBehaviour
         BillingManager.PurchasePackageItem(
                 is_all_in_one_package: false,
                 is_starter_package: true,
-                packageItemIndex: _starterPackage.itemId,
+                item_id: _starterPackage.itemId,
                 System.Convert.ToInt32(_starterPackage.price),
                 _starterPackage.sku,
-                OnComplete: OnCompleteBuyStarterPackage
+                _buyCompleteHandler: OnCompleteBuyStarterPackage
 );
     }
     public void OnCompleteBuyStarterPackage()
@@ -46,10 +46,10 @@ public class StorePackagePanel : MonoBehaviour
         BillingManager.PurchasePackageItem(
                 is_all_in_one_package: true,
                 is_starter_package: false,
-                packageItemIndex: _allInOnePackage.itemId,
+                item_id: _allInOnePackage.itemId,
                 System.Convert.ToInt32(_allInOnePackage.price),
                 _allInOnePackage.sku,
-                OnComplete: OnCompleteBuyAllInOnePackage
+                _buyCompleteHandler: OnCompleteBuyAllInOnePackage
         );
     }
     public void OnCompleteBuyAllInOnePackage()

@@ -1,0 +1,136 @@
+// Plays the engine's part for the game's scripts: the frame loop, the scenes as the engine would load them, and input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Host {
+	public static GameServer.GameServerStandIn server;
+	public static TextWriter output = Console.Out;
+
+	// Starts the server stand-in, points the game's REST client at it and loads the first scene.
+	public static void Start(string dataDir = null) {
+		EngineHost.Reset();
+		EngineHost.DataPath = dataDir ?? Path.Combine(Environment.CurrentDirectory, "playdata");
+		Directory.CreateDirectory(EngineHost.DataPath);
+		if (server == null) {
+			server = new GameServer.GameServerStandIn();
+			server.Start();
+		}
+		MadRalvarenRest.address = server.Address;
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+		SceneManager.sceneLoaded += OnSceneLoaded;
+		SceneManager.LoadSceneAsync("_SceneSplash");
+		EngineHost.Step();
+	}
+
+	public static void Stop() {
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+		if (server != null) server.Stop();
+		server = null;
+	}
+
+	// Runs one command line; false on quit.
+	public static bool Command(string line) {
+		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		switch (w[0]) {
+		case "wait": EngineHost.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+		case "tap": output.WriteLine(Tap(w[1]) ? "tapped" : "not tapped: " + w[1]); EngineHost.Step(); break;
+		case "send": output.WriteLine(Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null) ? "sent" : "not found: " + w[1]); EngineHost.Step(); break;
+		case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
+		case "pause": EngineHost.SendApplicationPause(w[1] == "on"); EngineHost.Step(); break;
+		case "scene": SceneManager.LoadSceneAsync(w[1]); EngineHost.Step(); EngineHost.Step(); break;
+		case "show": output.Write(Show(w.Length > 1 ? w[1] : null)); break;
+		case "quit": return false;
+		default: output.WriteLine("unknown command: " + w[0]); break;
+		}
+		return true;
+	}
+
+	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
+
+	// The object at PATH: a root object's name followed by child names; else any active object whose path ends with PATH.
+	public static GameObject Find(string path) {
+		string[] parts = path.Split('/');
+		foreach (GameObject root in EngineHost.RootObjects()) {
+			if (root == null || root.name != parts[0]) continue;
+			if (parts.Length == 1) return root;
+			Transform t = root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+			if (t != null) return t.gameObject;
+		}
+		foreach (GameObject root in EngineHost.RootObjects()) {
+			GameObject found = FindEnding(root.transform, "/" + path);
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	static GameObject FindEnding(Transform t, string suffix) {
+		if (!t.gameObject.activeInHierarchy) return null;
+		if (PathOf(t).EndsWith(suffix, StringComparison.Ordinal)) return t.gameObject;
+		for (int i = 0; i < t.childCount; i++) {
+			GameObject found = FindEnding(t.GetChild(i), suffix);
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? "/" + t.name : PathOf(t.parent) + "/" + t.name; }
+
+	// Whether a LockScreen object covers the screen.
+	public static bool IsLocked() {
+		foreach (LockScreen l in UnityEngine.Object.FindObjectsOfType<LockScreen>()) {
+			if (l != null && l.gameObject.activeInHierarchy) return true;
+		}
+		return false;
+	}
+
+	// Presses the button at PATH as a touch would.
+	public static bool Tap(string path) {
+		GameObject go = Find(path);
+		if (go == null || !go.activeInHierarchy || IsLocked()) return false;
+		UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
+		if (button == null || !button.interactable || !button.enabled) return false;
+		button.onClick.Invoke();
+		return true;
+	}
+
+	// Delivers an input or event by name to the object at PATH.
+	public static bool Send(string path, string method, string arg) {
+		GameObject go = Find(path);
+		if (go == null) return false;
+		if (arg == null) go.SendMessage(method);
+		else go.SendMessage(method, arg);
+		return true;
+	}
+
+	// The active objects under PATH (or the whole scene) with their texts.
+	public static string Show(string path = null) {
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("scene " + SceneManager.GetActiveScene().name + (IsLocked() ? " (locked)" : ""));
+		if (path != null) {
+			GameObject go = Find(path);
+			if (go == null) sb.AppendLine("not found: " + path);
+			else ShowTree(go.transform, 0, sb);
+		} else {
+			foreach (GameObject root in EngineHost.RootObjects()) ShowTree(root.transform, 0, sb);
+		}
+		foreach (GUI.LabelRecord label in GUI.labels) sb.AppendLine("label \"" + label.text + "\"");
+		return sb.ToString();
+	}
+
+	static void ShowTree(Transform t, int depth, StringBuilder sb) {
+		if (!t.gameObject.activeSelf) return;
+		sb.Append(' ', depth * 2).Append(t.name);
+		foreach (Component c in t.gameObject.GetComponents<Component>()) {
+			if (c is UnityEngine.UI.Text) sb.Append(" \"").Append(((UnityEngine.UI.Text)c).text).Append('"');
+			else if (c is TMPro.TMP_Text) sb.Append(" \"").Append(((TMPro.TMP_Text)c).text).Append('"');
+			else if (c is UnityEngine.UI.Button) sb.Append(((UnityEngine.UI.Button)c).interactable ? " [button]" : " [button, off]");
+			else if (c is UnityEngine.UI.Toggle) sb.Append(((UnityEngine.UI.Toggle)c).isOn ? " [on]" : " [off]");
+		}
+		sb.AppendLine();
+		for (int i = 0; i < t.childCount; i++) ShowTree(t.GetChild(i), depth + 1, sb);
+	}
+}

@@ -1,0 +1,110 @@
+using UnityEngine;
+
+/// <summary>
+/// Session state shared by the scenes: the chosen stage and its record, the stage and field
+/// numbers, the selected hero, test-scene flags; also loads JSON text from Resources/.
+/// </summary>
+public class Global
+{
+	private static Global _instance = null;
+
+	/// <summary>
+	/// Made on first use, so it is ready before any scene object (UserData writes it while
+	/// DataManager wakes).
+	/// </summary>
+	public static Global instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new Global();
+			}
+			return _instance;
+		}
+	}
+
+	/// <summary>
+	/// Drops the session state; the next use of instance starts a fresh one (for the host and
+	/// tests starting over).
+	/// </summary>
+	public static void Clear()
+	{
+		_instance = null;
+	}
+
+	// current stage
+	public StageData curStage;
+	public StageRecordData curStageRecordData;
+	public string curStageFileName = string.Empty;
+
+	// map data handed over by the map editor; with both set MapManager uses them instead of a file
+	public StageHeaderData loadedHeaderData;
+	public StageBodyData loadedBodyData;
+
+	// selected hero
+	public DataType.HeroType characterType = DataType.HeroType.HERO_1;
+
+	// stage selection (25 stages a field)
+	public int currentStageKey;
+	public int targetStageKey;
+	public int nextStageKey;
+	public int currentFieldNo;
+	public int nextFieldNo;
+	public int lastSelectStage;
+	public int lastSelectField;
+	public int stageClearCount;
+	public bool isTryLastStage;
+
+	// test scenes and debug switches
+	public bool isSceneTestMode;
+	public string testSceneName;
+	public bool isTutorialTest;
+
+	/// <summary>
+	/// The text of the JSON resource Resources/folder/fileName.json, or null when there is none.
+	/// </summary>
+	public string LoadFileFromJson(string folder, string fileName)
+	{
+		if (string.IsNullOrEmpty(fileName))
+		{
+			return null;
+		}
+
+		string path = string.IsNullOrEmpty(folder) ? fileName : folder + "/" + fileName;
+		TextAsset asset = ResourceTrey.ResourceTrey.Load<TextAsset>(path);
+		if (asset == null)
+		{
+			return null;
+		}
+		return asset.text;
+	}
+
+	/// <summary>
+	/// The picture of a tutorial object (the tips of the loading screen), Resources/Tutorial/TUTORIAL_OBJ_index;
+	/// null when there is none.
+	/// </summary>
+	public Sprite GetMainObjSprite(int index)
+	{
+		return ResourceTrey.ResourceTrey.Load<Sprite>("Tutorial/TUTORIAL_OBJ_" + index);
+	}
+
+	/// <summary>
+	/// Prepares the stage set by PlayManager.NextStageLoad to be played in the running game scene
+	/// (the clear panel's next button): it becomes the current stage and PlayManager reloads the
+	/// map, the record and the scores for it.
+	/// </summary>
+	public void RelayPlayGame()
+	{
+		if (curStage != null)
+		{
+			currentStageKey = curStage.stage_key;
+			currentFieldNo = curStage.field_no;
+		}
+
+		if (PlayManager.instanceEnabled)
+		{
+			PlayManager.instance.RelayStartGame();
+		}
+	}
+}

@@ -1,0 +1,177 @@
+using System.IO;
+using UnityEngine;
+using LitJson;
+
+/// <summary>
+/// Manager of the map editor scene: places footholds through FootHoldManager, undoes and clears,
+/// and saves or loads the map as a .json file in persistentDataPath (the files ChangeStage lists).
+/// </summary>
+public class MapEditManager : MonoBehaviour
+{
+	public FootHoldManager footHoldManager;
+	public string mapVersion = "0.1.0";
+
+	void Awake()
+	{
+		if (footHoldManager == null)
+		{
+			footHoldManager = FindObjectOfType<FootHoldManager>();
+		}
+		if (footHoldManager != null)
+		{
+			footHoldManager.mapManager = this;
+		}
+	}
+
+	public GameObject CreateFootHold(FootHold.TYPE type, float x, float y)
+	{
+		GameObject pref = MapLoader.GetFootHoldPrefab(type);
+		if (pref == null || footHoldManager == null)
+		{
+			return null;
+		}
+
+		footHoldManager.selectedObjTypeNo = type;
+		GameObject go = footHoldManager.CreateObject(pref, new Vector3(x, y, 0f));
+		footHoldManager.selectedObject = go;
+		footHoldManager.AddObjectToLast(go);
+		return go;
+	}
+
+	/// <summary>
+	/// "type x y", e.g. "0 1.5 4": the form a typed command delivers.
+	/// </summary>
+	public void OnBtnSelect_Create(string spec)
+	{
+		string[] parts = spec.Split(new char[] { ' ', ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length < 3)
+		{
+			return;
+		}
+		int type = int.Parse(parts[0]);
+		float x = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+		float y = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
+		CreateFootHold((FootHold.TYPE)type, x, y);
+	}
+
+	public void OnBtnSelect_Undo()
+	{
+		if (footHoldManager != null)
+		{
+			footHoldManager.RemoveLastObject();
+		}
+	}
+
+	public void OnBtnSelect_Clear()
+	{
+		if (footHoldManager != null)
+		{
+			footHoldManager.ClearMap();
+		}
+		GG.AllObjectManager.Clear();
+		FootHoldManager.objId = 0;
+	}
+
+	public static string GetMapPath(string fileName)
+	{
+		if (!fileName.EndsWith(".json"))
+		{
+			fileName += ".json";
+		}
+		return Path.Combine(Application.persistentDataPath, fileName);
+	}
+
+	/// <summary>
+	/// Writes the placed footholds in the map format MapManager reads; the map length is the
+	/// highest foothold.
+	/// </summary>
+	public void OnBtnSelect_Save(string fileName)
+	{
+		if (footHoldManager == null || string.IsNullOrEmpty(fileName))
+		{
+			return;
+		}
+
+		float length = 0f;
+		Transform parent = footHoldManager.transform;
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			float y = parent.GetChild(i).localPosition.y;
+			if (y > length)
+			{
+				length = y;
+			}
+		}
+
+		JsonWriter writer = new JsonWriter();
+		writer.WriteObjectStart();
+		writer.WritePropertyName("header");
+		writer.WriteObjectStart();
+		writer.WritePropertyName("version");
+		writer.Write(mapVersion);
+		writer.WritePropertyName("length");
+		writer.Write((double)length);
+		writer.WriteObjectEnd();
+		writer.WritePropertyName("data");
+		writer.WriteObjectStart();
+		writer.WritePropertyName("foothold");
+		writer.WriteArrayStart();
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			FootHold foothold = parent.GetChild(i).GetComponent<FootHold>();
+			if (foothold == null)
+			{
+				continue;
+			}
+			writer.WriteObjectStart();
+			foothold.ToJsonData(writer);
+			writer.WriteObjectEnd();
+		}
+		writer.WriteArrayEnd();
+		writer.WritePropertyName("villian");
+		writer.WriteArrayStart();
+		writer.WriteArrayEnd();
+		writer.WritePropertyName("eventflag");
+		writer.WriteArrayStart();
+		writer.WriteArrayEnd();
+		writer.WriteObjectEnd();
+		writer.WriteObjectEnd();
+
+		File.WriteAllText(GetMapPath(fileName), writer.ToString());
+		Global.instance.curStageFileName = Path.GetFileName(GetMapPath(fileName));
+	}
+
+	/// <summary>
+	/// Replaces the placed footholds with those of a saved map and renumbers them.
+	/// </summary>
+	public void OnBtnSelect_Load(string fileName)
+	{
+		string path = GetMapPath(fileName);
+		if (footHoldManager == null || !File.Exists(path))
+		{
+			return;
+		}
+
+		OnBtnSelect_Clear();
+
+		JsonData json = JsonIO.getTextToJsonData(File.ReadAllText(path));
+		JsonData data = JsonIO.getJsonData(json, "data");
+		JsonData footholds = data != null ? JsonIO.getJsonData(data, "foothold") : null;
+		if (footholds != null && footholds.IsArray)
+		{
+			for (int i = 0; i < footholds.Count; i++)
+			{
+				int type = JsonIO.getIntValue(footholds[i], "type", 0);
+				GameObject pref = MapLoader.GetFootHoldPrefab((FootHold.TYPE)type);
+				if (pref == null)
+				{
+					continue;
+				}
+				GameObject go = footHoldManager.CreateObject(pref, Vector3.zero);
+				go.GetComponent<FootHold>().SetData(footholds[i]);
+			}
+		}
+		footHoldManager.ObjIdReAssign();
+		Global.instance.curStageFileName = Path.GetFileName(path);
+	}
+}

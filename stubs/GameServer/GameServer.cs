@@ -1,0 +1,384 @@
+// Stands in for the game's own server (the REST service behind NetworkAPI and BillingManager): a small HTTP server on 127.0.0.1, in-memory state only.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+	/// <summary>
+	/// Answers POST {Address}/{api} with a JSON body, for the APIs the game calls:
+	/// getCurrentTime, userDataBackup, userDataRestore, confirmCoupon, getMailList, confirmMail,
+	/// getGooglePayLoad, verifyGooglePayLoad. Every answer comes from what it was sent before
+	/// (backups, used coupons, queued mails, issued payloads). Requests are handled one at a time.
+	/// </summary>
+	public class GameServerStandIn : IDisposable
+	{
+		// The coupon table: code -> fish granted. Each code can be used once per user.
+		static readonly Dictionary<string, int> Coupons = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
+		{
+			{ "WELCOME100", 100 },
+			{ "FISH500", 500 },
+		};
+
+		class Mail
+		{
+			public string Id;
+			public string UserId;
+			public int ItemType;
+			public int Amount;
+		}
+
+		class Payload
+		{
+			public string UserId;
+			public int ItemId;
+			public int Price;
+			public bool Used;
+		}
+
+		readonly object _lock = new object();
+		readonly Dictionary<string, string> _backups = new Dictionary<string, string>();
+		readonly HashSet<string> _usedCoupons = new HashSet<string>();
+		readonly List<Mail> _mails = new List<Mail>();
+		readonly Dictionary<string, Payload> _payloads = new Dictionary<string, Payload>();
+		int _nextMailId = 1;
+
+		HttpListener _listener;
+		Task _loop;
+
+		/// <summary>"http://127.0.0.1:PORT" once started.</summary>
+		public string Address { get; private set; }
+
+		/// <summary>Each request and reply are passed here when set (e.g. Console.WriteLine).</summary>
+		public Action<string> Log;
+
+		/// <summary>Starts listening on 127.0.0.1; port 0 picks a free port. Returns Address.</summary>
+		public string Start(int port = 0)
+		{
+			if (_listener != null)
+				return Address;
+			for (int attempt = 0; ; attempt++)
+			{
+				int p = port != 0 ? port : FreePort();
+				var listener = new HttpListener();
+				listener.Prefixes.Add("http://127.0.0.1:" + p + "/");
+				try
+				{
+					listener.Start();
+				}
+				catch (HttpListenerException)
+				{
+					listener.Close();
+					if (port != 0 || attempt >= 10)
+						throw;
+					continue;
+				}
+				_listener = listener;
+				Address = "http://127.0.0.1:" + p;
+				break;
+			}
+			var l = _listener;
+			_loop = Task.Run(() => Serve(l));
+			return Address;
+		}
+
+		public void Stop()
+		{
+			var l = _listener;
+			if (l == null)
+				return;
+			_listener = null;
+			try { l.Stop(); l.Close(); } catch (ObjectDisposedException) { }
+			try { _loop?.Wait(2000); } catch (AggregateException) { }
+			_loop = null;
+		}
+
+		public void Dispose()
+		{
+			Stop();
+		}
+
+		/// <summary>Queues a mail for userId; itemType is NetworkAPI.MAIL_REWARD_TYPE (0 fish, 1 ice,
+		/// 2 character, 3 package). Returns the mail's id.</summary>
+		public string QueueMail(string userId, int itemType, int amount)
+		{
+			lock (_lock)
+			{
+				var mail = new Mail { Id = (_nextMailId++).ToString(), UserId = userId, ItemType = itemType, Amount = amount };
+				_mails.Add(mail);
+				return mail.Id;
+			}
+		}
+
+		static int FreePort()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
+		void Serve(HttpListener listener)
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext ctx;
+				try
+				{
+					ctx = listener.GetContext();
+				}
+				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+				{
+					return;
+				}
+				try
+				{
+					Answer(ctx);
+				}
+				catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+				{
+					// the client went away
+				}
+			}
+		}
+
+		void Answer(HttpListenerContext ctx)
+		{
+			string api = ctx.Request.Url.AbsolutePath.Trim('/');
+			string body;
+			using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+				body = reader.ReadToEnd();
+
+			int status = 200;
+			string reply;
+			if (ctx.Request.HttpMethod != "POST")
+			{
+				status = 405;
+				reply = Json(new Dictionary<string, object> { { "success", false }, { "detail", "POST only" } });
+			}
+			else
+			{
+				JsonElement req;
+				try
+				{
+					using (var doc = JsonDocument.Parse(string.IsNullOrWhiteSpace(body) ? "{}" : body))
+						req = doc.RootElement.Clone();
+				}
+				catch (JsonException)
+				{
+					req = default;
+				}
+				if (req.ValueKind != JsonValueKind.Object)
+				{
+					status = 400;
+					reply = Json(new Dictionary<string, object> { { "success", false }, { "detail", "body is not a JSON object" } });
+				}
+				else
+				{
+					lock (_lock)
+						reply = Handle(api, req);
+					if (reply == null)
+					{
+						status = 404;
+						reply = Json(new Dictionary<string, object> { { "success", false }, { "detail", "unknown api " + api } });
+					}
+				}
+			}
+			Log?.Invoke("[server] " + api + " " + body + " -> " + status + " " + reply);
+
+			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			ctx.Response.StatusCode = status;
+			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentLength64 = bytes.Length;
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.OutputStream.Close();
+		}
+
+		// One request; null for an unknown api. Called under _lock.
+		string Handle(string api, JsonElement req)
+		{
+			switch (api)
+			{
+				case "getCurrentTime":
+					// milliseconds since 1970-01-01 UTC; NetworkAPI adds elapsed seconds * 1000 to it
+					return Json(new Dictionary<string, object> { { "currentTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() } });
+				case "userDataBackup": return Backup(Str(req, "uid"), Str(req, "data"));
+				case "userDataRestore": return Restore(Str(req, "uid"));
+				case "confirmCoupon": return ConfirmCoupon(Str(req, "userId"), Str(req, "coupon"));
+				case "getMailList": return MailList(Str(req, "userId"), Int(req, "listCount", 0));
+				case "confirmMail": return ConfirmMail(Str(req, "mailId"), Bool(req, "isDel"));
+				case "getGooglePayLoad": return IssuePayload(Str(req, "userId"), Int(req, "itemId", 0), Int(req, "price", 0));
+				case "verifyGooglePayLoad": return VerifyPurchase(req);
+				default: return null;
+			}
+		}
+
+		// Reply read by GUIOptionCtrl.OnSaveData: success, info (0 first backup, 1 replaced an older
+		// one; 2 failed).
+		string Backup(string uid, string data)
+		{
+			bool valid = !string.IsNullOrEmpty(uid) && !string.IsNullOrEmpty(data);
+			if (valid)
+			{
+				try { Convert.FromBase64String(data); }
+				catch (FormatException) { valid = false; }
+			}
+			if (!valid)
+				return Json(new Dictionary<string, object> { { "success", false }, { "info", 2 }, { "detail", "uid and Base64 data needed" } });
+			int info = _backups.ContainsKey(uid) ? 1 : 0;
+			_backups[uid] = data;
+			return Json(new Dictionary<string, object> { { "success", true }, { "info", info }, { "detail", "" } });
+		}
+
+		// Reply read by GUIOptionCtrl.OnLoadData: success, info (0 found: detail is the Base64 save;
+		// 2 no backup for this uid), detail.
+		string Restore(string uid)
+		{
+			string data;
+			if (!string.IsNullOrEmpty(uid) && _backups.TryGetValue(uid, out data))
+				return Json(new Dictionary<string, object> { { "success", true }, { "info", 0 }, { "detail", data } });
+			return Json(new Dictionary<string, object> { { "success", false }, { "info", 2 }, { "detail", "" } });
+		}
+
+		// Reply read by GUIOptionCtrl.OnCouponReward: success, detail (0 granted: item is the fish;
+		// 2 already used -> coupon_err03; 3 unknown -> coupon_err02), item.
+		string ConfirmCoupon(string userId, string coupon)
+		{
+			string code = (coupon ?? "").Trim();
+			int fish;
+			if (!Coupons.TryGetValue(code, out fish))
+				return Json(new Dictionary<string, object> { { "success", false }, { "detail", 3 }, { "item", 0 } });
+			string key = (userId ?? "") + "\n" + code.ToUpperInvariant();
+			if (!_usedCoupons.Add(key))
+				return Json(new Dictionary<string, object> { { "success", false }, { "detail", 2 }, { "item", 0 } });
+			return Json(new Dictionary<string, object> { { "success", true }, { "detail", 0 }, { "item", fish } });
+		}
+
+		// Reply read by NetworkAPI.OnGetMailList: result[] of { mailId, item { id, amount } }, the
+		// user's unconfirmed mails, oldest first, at most listCount (all when listCount <= 0).
+		string MailList(string userId, int listCount)
+		{
+			var result = new List<object>();
+			foreach (var mail in _mails)
+			{
+				if (mail.UserId != userId)
+					continue;
+				if (listCount > 0 && result.Count >= listCount)
+					break;
+				result.Add(new Dictionary<string, object>
+				{
+					{ "mailId", mail.Id },
+					{ "item", new Dictionary<string, object> { { "id", mail.ItemType }, { "amount", mail.Amount } } },
+				});
+			}
+			return Json(new Dictionary<string, object> { { "success", true }, { "result", result } });
+		}
+
+		// Reply read by NetworkAPI.OnConfirmMail: success (true once per mail). The mail leaves the
+		// list when confirmed; isDel is accepted as the game always sends true.
+		string ConfirmMail(string mailId, bool isDel)
+		{
+			int index = _mails.FindIndex(m => m.Id == mailId);
+			if (index < 0)
+				return Json(new Dictionary<string, object> { { "success", false }, { "detail", "no such mail" } });
+			_mails.RemoveAt(index);
+			return Json(new Dictionary<string, object> { { "success", true }, { "detail", "" } });
+		}
+
+		// Reply read by BillingManager.OnGetGooglePayLoad: developerPayLoad, a fresh random token
+		// remembered with the user and item it was issued for.
+		string IssuePayload(string userId, int itemId, int price)
+		{
+			string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+			_payloads[token] = new Payload { UserId = userId, ItemId = itemId, Price = price };
+			return Json(new Dictionary<string, object> { { "success", true }, { "developerPayLoad", token } });
+		}
+
+		// Reply read by BillingManager.OnCheckReceiptComplete: success, detail. purchaseData is the
+		// store's purchase JSON (an object, or a string holding one); it passes only if its
+		// developerPayload was issued here and not used yet, and its purchaseState (if given) is 0.
+		string VerifyPurchase(JsonElement req)
+		{
+			JsonElement purchase;
+			if (!req.TryGetProperty("purchaseData", out purchase))
+				return Refuse("no purchaseData");
+			if (purchase.ValueKind == JsonValueKind.String)
+			{
+				try
+				{
+					using (var doc = JsonDocument.Parse(purchase.GetString()))
+						purchase = doc.RootElement.Clone();
+				}
+				catch (JsonException)
+				{
+					return Refuse("purchaseData is not JSON");
+				}
+			}
+			if (purchase.ValueKind != JsonValueKind.Object)
+				return Refuse("purchaseData is not an object");
+			string token = Str(purchase, "developerPayload");
+			Payload payload;
+			if (string.IsNullOrEmpty(token) || !_payloads.TryGetValue(token, out payload))
+				return Refuse("unknown developerPayload");
+			if (payload.Used)
+				return Refuse("developerPayload already used");
+			if (purchase.TryGetProperty("purchaseState", out var state) && state.ValueKind == JsonValueKind.Number && state.GetInt32() != 0)
+				return Refuse("not purchased");
+			payload.Used = true;
+			return Json(new Dictionary<string, object> { { "success", true }, { "detail", "verified" }, { "itemId", payload.ItemId } });
+		}
+
+		static string Refuse(string why)
+		{
+			return Json(new Dictionary<string, object> { { "success", false }, { "detail", why } });
+		}
+
+		static string Json(Dictionary<string, object> value)
+		{
+			return JsonSerializer.Serialize(value);
+		}
+
+		static string Str(JsonElement obj, string name)
+		{
+			JsonElement v;
+			if (!obj.TryGetProperty(name, out v))
+				return null;
+			switch (v.ValueKind)
+			{
+				case JsonValueKind.String: return v.GetString();
+				case JsonValueKind.Number: return v.GetRawText();
+				case JsonValueKind.True: return "true";
+				case JsonValueKind.False: return "false";
+				default: return null;
+			}
+		}
+
+		static int Int(JsonElement obj, string name, int fallback)
+		{
+			JsonElement v;
+			int n;
+			if (obj.TryGetProperty(name, out v))
+			{
+				if (v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out n))
+					return n;
+				if (v.ValueKind == JsonValueKind.String && int.TryParse(v.GetString(), out n))
+					return n;
+			}
+			return fallback;
+		}
+
+		static bool Bool(JsonElement obj, string name)
+		{
+			JsonElement v;
+			return obj.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.True;
+		}
+	}
+}

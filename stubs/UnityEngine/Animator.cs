@@ -1,0 +1,215 @@
+// Stand-in for UnityEngine.Animator and its relatives (no clips): named states with a length, events and state machine behaviours.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		protected ScriptableObject() { }
+
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			so.name = type.Name;
+			return so;
+		}
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
+		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string m_name;
+		internal float m_length;
+		internal float m_normalizedTime;
+
+		public float length { get { return m_length; } }
+		public float normalizedTime { get { return m_normalizedTime; } }
+		public int shortNameHash { get { return Animator.StringToHash(m_name ?? ""); } }
+		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (m_name ?? "")); } }
+		public bool IsName(string name) { return name == m_name || name == "Base Layer." + m_name; }
+	}
+
+	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+	public class AnimatorControllerParameter
+	{
+		internal string m_Name = "";
+		internal AnimatorControllerParameterType m_Type = AnimatorControllerParameterType.Trigger;
+
+		public string name { get { return m_Name; } }
+		public int nameHash { get { return Animator.StringToHash(m_Name); } }
+		public AnimatorControllerParameterType type { get { return m_Type; } }
+	}
+
+	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+
+	/// <summary>The controller data read from a prefab (shared by clones, never changed).</summary>
+	internal sealed class AnimatorData
+	{
+		internal sealed class State
+		{
+			internal string name;
+			internal float length = 0.5f;
+			internal string[] events = new string[0];
+			internal Type[] behaviours = new Type[0];
+			internal string next;
+		}
+
+		internal readonly Dictionary<string, State> states = new Dictionary<string, State>();
+		internal string[] parameters = new string[0];
+	}
+
+	public class Animator : Behaviour
+	{
+		internal AnimatorData m_data;
+		public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
+		public float speed = 1f;
+
+		[NoClone] AnimatorData.State m_state;
+		[NoClone] float m_stateTime;
+		[NoClone] bool m_playing;
+		[NoClone] readonly HashSet<string> m_triggers = new HashSet<string>();
+		[NoClone] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+		[NoClone] readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
+		[NoClone] readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
+		[NoClone] readonly Dictionary<Type, StateMachineBehaviour> m_behaviours = new Dictionary<Type, StateMachineBehaviour>();
+
+		public AnimatorControllerParameter[] parameters
+		{
+			get
+			{
+				if (m_data == null) return new AnimatorControllerParameter[0];
+				return Array.ConvertAll(m_data.parameters, n => new AnimatorControllerParameter { m_Name = n });
+			}
+		}
+
+		public int parameterCount { get { return m_data == null ? 0 : m_data.parameters.Length; } }
+
+		/// <summary>The current state's name ("" is the entry state), null when none was played.</summary>
+		public string currentStateName { get { return m_state == null ? null : m_state.name; } }
+		/// <summary>True while the current state has not reached its length.</summary>
+		public bool isPlayingState { get { return m_playing; } }
+
+		public static int StringToHash(string name) { return (name ?? "").GetHashCode(); }
+
+		public void SetTrigger(string name)
+		{
+			if (m_data != null && m_data.states.ContainsKey(name) && isActiveAndEnabled) { m_triggers.Remove(name); Enter(name); }
+			else m_triggers.Add(name);
+		}
+
+		public void ResetTrigger(string name) { m_triggers.Remove(name); }
+		public void SetBool(string name, bool value) { m_bools[name] = value; }
+		public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
+		public void SetInteger(string name, int value) { m_ints[name] = value; }
+		public int GetInteger(string name) { return m_ints.TryGetValue(name, out int v) ? v : 0; }
+		public void SetFloat(string name, float value) { m_floats[name] = value; }
+		public float GetFloat(string name) { return m_floats.TryGetValue(name, out float v) ? v : 0f; }
+
+		public void Play(string stateName) { Play(stateName, -1, 0f); }
+		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			if (m_data == null || !m_data.states.ContainsKey(stateName)) return;
+			Enter(stateName);
+			m_stateTime = m_state.length * Math.Max(0f, normalizedTime);
+		}
+
+		public void Rebind() { m_state = null; m_playing = false; }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(m_state); }
+
+		AnimatorStateInfo Info(AnimatorData.State s)
+		{
+			if (s == null) return new AnimatorStateInfo();
+			return new AnimatorStateInfo { m_name = s.name, m_length = s.length, m_normalizedTime = s.length <= 0f ? 1f : m_stateTime / s.length };
+		}
+
+		StateMachineBehaviour BehaviourOf(Type t)
+		{
+			if (!m_behaviours.TryGetValue(t, out StateMachineBehaviour b))
+			{
+				b = (StateMachineBehaviour)ScriptableObject.CreateInstance(t);
+				m_behaviours[t] = b;
+			}
+			return b;
+		}
+
+		/// <summary>Starts a state: the state left early gets OnStateExit (not its events), the new one OnStateEnter.</summary>
+		void Enter(string name)
+		{
+			AnimatorData.State left = m_playing ? m_state : null;
+			m_state = null;
+			m_playing = false;
+			if (left != null) ExitBehaviours(left);
+			if (m_destroyed || !m_data.states.TryGetValue(name, out AnimatorData.State s)) return;
+			m_state = s;
+			m_stateTime = 0f;
+			m_playing = true;
+			AnimatorStateInfo info = Info(s);
+			foreach (Type t in s.behaviours)
+			{
+				StateMachineBehaviour b = BehaviourOf(t);
+				EngineHost.Guard(() => b.OnStateEnter(this, info, 0));
+			}
+		}
+
+		void ExitBehaviours(AnimatorData.State s)
+		{
+			AnimatorStateInfo info = Info(s);
+			info.m_normalizedTime = 1f;
+			foreach (Type t in s.behaviours)
+			{
+				if (m_destroyed) return;
+				StateMachineBehaviour b = BehaviourOf(t);
+				EngineHost.Guard(() => b.OnStateExit(this, info, 0));
+			}
+		}
+
+		internal override void EngineOnEnable()
+		{
+			m_state = null;
+			m_playing = false;
+			if (m_data != null && m_data.states.ContainsKey("")) Enter("");
+		}
+
+		internal override void EngineOnDisable() { m_playing = false; }
+
+		/// <summary>Advances every playing animator by one frame (called by EngineHost after the coroutines).</summary>
+		internal static void StepAll()
+		{
+			foreach (Behaviour b in new List<Behaviour>(EngineHost.AllBehaviours()))
+				if (b is Animator a && a.m_live && a.m_playing && !a.m_destroyed) a.Tick();
+		}
+
+		void Tick()
+		{
+			float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+			m_stateTime += dt;
+			AnimatorData.State s = m_state;
+			if (m_stateTime + 1e-5f < s.length) return;
+			m_playing = false;
+			foreach (string e in s.events)
+			{
+				if (m_destroyed || !m_gameObject.ComputeActive()) return;
+				m_gameObject.SendMessage(e, SendMessageOptions.RequireReceiver);   // a missing receiver is reported, as the engine does
+			}
+			if (m_destroyed) return;
+			ExitBehaviours(s);
+			if (!m_destroyed && ReferenceEquals(m_state, s) && !m_playing && !string.IsNullOrEmpty(s.next) && isActiveAndEnabled)
+				Enter(s.next);
+		}
+	}
+}

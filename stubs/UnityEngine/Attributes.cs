@@ -1,0 +1,11 @@
+// Stand-in for the engine's inspector attributes SerializeField and HideInInspector (markers only).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+}

@@ -1,0 +1,54 @@
+// Stand-in for UnityEngine.AudioSource: playback state only, no sound.
+namespace UnityEngine
+{
+	public sealed class AudioSource : Behaviour
+	{
+		float m_startedAt;
+		bool m_playing;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool mute { get; set; }
+		public bool loop { get; set; }
+		public bool playOnAwake { get; set; } = true;
+
+		/// <summary>True from Play until Stop, or until the clip's length (unscaled time) has passed when not looping.</summary>
+		public bool isPlaying
+		{
+			get
+			{
+				if (!m_playing || clip == null) return false;
+				if (loop) return true;
+				if (Time.realtimeSinceStartup - m_startedAt >= clip.length) m_playing = false;
+				return m_playing;
+			}
+		}
+
+		public float time
+		{
+			get
+			{
+				if (!isPlaying) return 0f;
+				float t = Time.realtimeSinceStartup - m_startedAt;
+				return loop && clip.length > 0f ? t % clip.length : t;
+			}
+		}
+
+		public void Play()
+		{
+			m_playing = clip != null;
+			m_startedAt = Time.realtimeSinceStartup;
+		}
+
+		public void Stop() { m_playing = false; }
+		public void Pause() { m_playing = false; }
+
+		/// <summary>Overlapping one-shot sounds are not tracked: the call only counts.</summary>
+		public void PlayOneShot(AudioClip clip) { oneShotCount++; lastOneShot = clip; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
+
+		public int oneShotCount { get; private set; }
+		public AudioClip lastOneShot { get; private set; }
+	}
+}

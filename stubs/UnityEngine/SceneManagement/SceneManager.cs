@@ -1,0 +1,66 @@
+// Stand-in for UnityEngine.SceneManagement (Scene, SceneManager, LoadSceneMode): scenes are names; loading clears the old roots.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+	public struct Scene
+	{
+		internal readonly SceneData m_data;
+		internal Scene(SceneData data) { m_data = data; }
+
+		public string name { get { return m_data == null ? null : m_data.name; } }
+		public bool isLoaded { get { return m_data != null && m_data.loaded; } }
+		public int handle { get { return m_data == null ? 0 : m_data.handle; } }
+		public bool IsValid() { return m_data != null; }
+		public int rootCount { get { return GetRootGameObjects().Length; } }
+
+		public GameObject[] GetRootGameObjects()
+		{
+			List<GameObject> list = new List<GameObject>();
+			if (m_data != null)
+				foreach (GameObject go in EngineHost.AllObjects())
+					if (EngineHost.IsRootOf(go, m_data)) list.Add(go);
+			return list.ToArray();
+		}
+
+		public override bool Equals(object other) { return other is Scene s && ReferenceEquals(s.m_data, m_data); }
+		public override int GetHashCode() { return handle; }
+		public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.m_data, b.m_data); }
+		public static bool operator !=(Scene a, Scene b) { return !ReferenceEquals(a.m_data, b.m_data); }
+	}
+
+	public class SceneManager
+	{
+		/// <summary>Raised when a load finishes, after the old scene's objects are gone; objects made here belong to the new scene.</summary>
+		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+		public static int sceneCount { get { return 1; } }
+
+		public static Scene GetActiveScene() { return new Scene(EngineHost.ActiveSceneData); }
+
+		/// <summary>Starts loading: on the next frame the old scene's root objects (not DontDestroyOnLoad) are destroyed,
+		/// the scene becomes the active one and sceneLoaded is raised.</summary>
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.QueueSceneLoad(sceneName); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineHost.QueueSceneLoad(sceneName); }
+
+		/// <summary>As in the engine, the load completes at the start of the next frame.</summary>
+		public static void LoadScene(string sceneName) { EngineHost.QueueSceneLoad(sceneName); }
+
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineHost.QueueSceneLoad(sceneName); }
+
+		internal static void RaiseLoaded(Scene scene)
+		{
+			UnityAction<Scene, LoadSceneMode> h = sceneLoaded;
+			if (h == null) return;
+			foreach (Delegate d in h.GetInvocationList())
+				EngineHost.Guard(() => ((UnityAction<Scene, LoadSceneMode>)d)(scene, LoadSceneMode.Single));
+		}
+
+		internal static void ClearHandlers() { sceneLoaded = null; }
+	}
+}
