@@ -91,10 +91,9 @@ public static partial class Host {
 	public static bool Tap(string path) {
 		GameObject go = Find(path);
 		if (go == null || !go.activeInHierarchy || IsLocked()) return false;
-		UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
-		if (button == null || !button.interactable || !button.enabled) return false;
-		button.onClick.Invoke();
-		return true;
+		UnityEngine.UI.Selectable selectable = go.GetComponent<UnityEngine.UI.Selectable>();
+		if (selectable == null || !selectable.interactable || !selectable.enabled) return false;
+		return UnityEngine.EventSystems.Pointer.Tap(go);
 	}
 
 	// Delivers an input or event by name to the object at PATH.

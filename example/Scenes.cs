@@ -10,13 +10,24 @@ public static partial class Host {
 		case "_SceneSplash": BuildSplash(); break;
 		case "SceneLoading": Make("SceneManager").AddComponent<CommonSceneManager>(); break;
 		case "SceneTitle": BuildTitle(); break;
-		case "SceneCharacter": break;
+		case "SceneCharacter": BuildCharacter(); break;
+		case "SceneStageMap_Story": BuildStageMap(); break;
+		case "SceneCutAnimation": BuildCutScene(); break;
+		case "SceneGame": case "SceneBonusGame": BuildGame(scene.name); break;
+		default: BuildOtherScene(scene.name); break;
 		}
 		BuildButtonInfo();
 		// Fields are set before the objects wake, as when the engine loads a scene file.
 		foreach (GameObject go in built) go.SetActive(true);
 		built.Clear();
 	}
+
+	// Scenes whose builders sit in their own files (Scenes.*.cs).
+	static partial void BuildCharacter();
+	static partial void BuildStageMap();
+	static partial void BuildCutScene();
+	static partial void BuildGame(string name);
+	static partial void BuildOtherScene(string name);
 
 	static readonly System.Collections.Generic.List<GameObject> built = new System.Collections.Generic.List<GameObject>();
 

@@ -63,6 +63,8 @@ public class GameManager : MonoBehaviour {
 
 		if (options == null)
 			options = new GameOptions();
+		// Notched phones are taller than 2:1 (the iPhone X is 2436 x 1125).
+		iPhoneX = (float)Screen.height / Screen.width > 2.1f;
 	}
 
 	#region Pause

@@ -51,6 +51,10 @@ public class Hero : MonoBehaviour
 	/// The joystick's sideways value (-1 .. 1) in the joystick tilt mode.
 	/// </summary>
 	public static float joystickX = 0f;
+	/// <summary>
+	/// A full joystick steers like a tilt of this much.
+	/// </summary>
+	public float joystickScale = 0.5f;
 
 	bool isPlaying;
 	bool isDie;
@@ -62,6 +66,7 @@ public class Hero : MonoBehaviour
 	float lastGroundX;
 	FootHold curFootHold;
 	HashSet<BonusScoreMark> missedMarks = new HashSet<BonusScoreMark>();
+	List<GoldFish> touchingFish = new List<GoldFish>();
 
 	void Awake()
 	{
@@ -268,11 +273,28 @@ public class Hero : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The joystick's input by name (a number, or its text): -1 full left .. 1 full right.
+	/// </summary>
+	public void SetJoystick(object value)
+	{
+		float x = System.Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
+		if (x > 1f)
+		{
+			x = 1f;
+		}
+		else if (x < -1f)
+		{
+			x = -1f;
+		}
+		joystickX = x;
+	}
+
 	float GetSteer()
 	{
 		if (GameManager.instance.options != null && GameManager.instance.options.tiltMode == GameOptions.TILT_MODE.JOYSTICK)
 		{
-			return joystickX;
+			return joystickX * joystickScale;
 		}
 		float ax = Input.acceleration.x - PlayManager.instance.initAccel.x;
 		return ax * PreferenceManager.tiltSensitivity;
@@ -347,9 +369,15 @@ public class Hero : MonoBehaviour
 		foothold.OnTrample();
 		PlayManager.instance.OnTrampleHero();
 
-		if (curGoldFish != null)
+		// fish touched in the air are gained when the hero lands among them
+		touchingFish.RemoveAll(f => f == null);
+		GoldFish[] fishes = touchingFish.ToArray();
+		for (int i = 0; i < fishes.Length; i++)
 		{
-			curGoldFish.OnFlagOn();
+			if (fishes[i] != null && !fishes[i].isGain)
+			{
+				fishes[i].OnFlagOn();
+			}
 		}
 
 		MapManager mapManager = PlayManager.instance.mapManager;
@@ -400,6 +428,10 @@ public class Hero : MonoBehaviour
 		if (fish != null)
 		{
 			curGoldFish = fish;
+			if (!touchingFish.Contains(fish))
+			{
+				touchingFish.Add(fish);
+			}
 			return;
 		}
 
@@ -423,6 +455,10 @@ public class Hero : MonoBehaviour
 		if (flag == null)
 		{
 			return;
+		}
+		if (flag is GoldFish)
+		{
+			touchingFish.Remove((GoldFish)flag);
 		}
 		if (curGoldFish == flag)
 		{
@@ -518,5 +554,6 @@ public class Hero : MonoBehaviour
 		mountedTurtle = null;
 		curFootHold = null;
 		missedMarks.Clear();
+		touchingFish.Clear();
 	}
 }

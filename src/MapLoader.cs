@@ -162,9 +162,9 @@ public class MapLoader : MonoBehaviour
 			if (flag != null)
 			{
 				flag.SetData(data[i]);
-				// A fish takes its kind from the map entry (prefab data cannot name the "type" field).
+				// The flag takes its kind from the map entry (prefab data cannot name the "type" field).
 				int type = JsonIO.getIntValue(data[i], "type", 0);
-				if (flag is GoldFish && type >= (int)EventFlag.TYPE.fish && type < (int)EventFlag.TYPE.max)
+				if (System.Enum.IsDefined(typeof(EventFlag.TYPE), type))
 				{
 					flag.type = (EventFlag.TYPE)type;
 				}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// The stage map's logic, kept across scenes (made on first use): which field and stages are shown,
@@ -234,6 +235,42 @@ public class StageMapManager : MonoBehaviour
 
 		stageRecord.lastPlayStageKey = stageData.stage_key;
 		stageRecord.lastPlayFieldNo = stageData.field_no;
+
+		LoadMapFile(stageData);
+	}
+
+	/// <summary>
+	/// Reads the stage's map file (MapData/stage, else MapData) into Global.loadedHeaderData and
+	/// loadedBodyData, which MapManager builds the stage from; both stay null without a file.
+	/// </summary>
+	public static void LoadMapFile(StageData stageData)
+	{
+		Global.instance.loadedHeaderData = null;
+		Global.instance.loadedBodyData = null;
+		if (stageData == null || string.IsNullOrEmpty(stageData.fileName))
+		{
+			return;
+		}
+
+		string text = Global.instance.LoadFileFromJson("MapData/stage", stageData.fileName);
+		if (text == null)
+		{
+			text = Global.instance.LoadFileFromJson("MapData", stageData.fileName);
+		}
+		if (text == null)
+		{
+			return;
+		}
+
+		JsonData json = JsonIO.getTextToJsonData(text);
+		if (json == null || !json.IsObject)
+		{
+			return;
+		}
+
+		JsonData header = JsonIO.getJsonData(json, "header");
+		Global.instance.loadedHeaderData = header != null ? new StageHeaderData(header) : new StageHeaderData();
+		Global.instance.loadedBodyData = new StageBodyData(JsonIO.getJsonData(json, "data"));
 	}
 
 	/// <summary>
@@ -303,6 +340,12 @@ public class StageMapManager : MonoBehaviour
 
 		SetNextStage(stage);
 		stageRecord.Save();
+
+		// On the stage map the shown field is refreshed with the newly opened stage.
+		if (sceneManager != null && sceneManager.fieldMap != null)
+		{
+			sceneManager.fieldMap.SetField(sceneManager.fieldMap.fieldNo);
+		}
 
 		if (Global.instance.nextStageKey == 0)
 		{

@@ -181,6 +181,7 @@ namespace UnityEngine
 			Time.ResetClock();
 			ErrorCount = 0;
 			LastError = null;
+			ValuesState.Reset();
 		}
 
 		/// <summary>Root objects of the active scene, then those kept with DontDestroyOnLoad (active or not).</summary>
