@@ -68,7 +68,8 @@ public class FootHold : MonoBehaviour
 
 	void Update()
 	{
-		if (type != TYPE.SLIDE || isBroken)
+		// slides only in play, not while placed in the map editor
+		if (type != TYPE.SLIDE || isBroken || !PlayManager.instanceEnabled)
 		{
 			return;
 		}
