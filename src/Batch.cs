@@ -157,12 +157,18 @@ public class Batch : MonoBehaviour {
 			else
 				CommandComplete();
 			break;
+		case CommandType.MOVE_NEXT_STAGE:
+			// Completed when the cursor has walked to the next stage.
+			StageMapManager.instance.MoveNextStage(CommandComplete);
+			break;
+		case CommandType.MOVE_NEXT_FIELD:
+			StageMapManager.instance.MoveNextField(CommandComplete);
+			break;
 		case CommandType.STAGE_MOVE_COMPLETE:
 			GameManager.instance.LockScreen(false, "stage_pass");
 			CommandComplete();
 			break;
 		default:
-			// MOVE_NEXT_STAGE / MOVE_NEXT_FIELD: the stage map moves its cursor itself.
 			CommandComplete();
 			break;
 		}

@@ -96,12 +96,11 @@ public class BillingManager : MonoBehaviour {
 	}
 
 	public static void OnGetGooglePayLoad(int id, string resJson){
-		// It unsubscribes before the id check, so a response with a different id still removes
-		// this handler, and then nothing else is handled.
-		MadRalvarenRest.Instance.OnRalvarenResponse -= OnGetGooglePayLoad;
+		// Other replies on the shared event (e.g. a new NetworkAPI's server time) are skipped.
 		if (id != 4) {
 			return ;
 		}
+		MadRalvarenRest.Instance.OnRalvarenResponse -= OnGetGooglePayLoad;
 		if(resJson == null || resJson.Length <= 0)
 		{
 			GameManager.instance.NetworkLockScreen(false, "billing");

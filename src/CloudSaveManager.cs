@@ -8,12 +8,6 @@ public class CloudSaveManager : MonoBehaviour
 {
 	private static CloudSaveManager _instance = null;
 
-	/// <summary>
-	/// Result of the last backup: null while none has answered yet.
-	/// </summary>
-	public bool? lastSaveSucceeded = null;
-	public int saveCount = 0;
-
 	public static CloudSaveManager instance
 	{
 		get
@@ -29,62 +23,22 @@ public class CloudSaveManager : MonoBehaviour
 
 	private void Awake()
 	{
-		if (_instance != null && _instance != this)
-		{
-			Destroy(this);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
-
-		if (DataManager.instance != null)
-		{
-			DataManager.instance.cloudSaveManager = this;
-		}
+		DataManager.instance.cloudSaveManager = this;
 	}
 
 	/// <summary>
-	/// Writes the user's data locally first, then sends the save file to the server
-	/// (NetworkAPI.SaveData, "userDataBackup"). A backup still on its way is not sent twice.
+	/// Writes the user's data, then sends the save file to the server (NetworkAPI.SaveData, "userDataBackup").
 	/// </summary>
 	public void SaveGame()
 	{
-		if (DataManager.instance != null && DataManager.instance.userData != null)
-		{
-			DataManager.instance.userData.SaveUserData();
-		}
-
+		DataManager.instance.userData.SaveUserData();
 		NetworkAPI.instance.SaveData(OnSaveGame);
 	}
 
 	private void OnSaveGame(bool isSuccess, string resJson)
 	{
-		bool success = isSuccess;
-		if (isSuccess)
-		{
-			try
-			{
-				LitJson.JsonData json = JsonIO.getTextToJsonData(resJson);
-				if (json != null && json.IsObject && json.Keys.Contains("success"))
-				{
-					success = JsonIO.getBoolValue(json, "success", false);
-				}
-			}
-			catch (System.Exception)
-			{
-				success = false;
-			}
-		}
-
-		lastSaveSucceeded = success;
-		if (success)
-		{
-			saveCount++;
-			if (NetworkAPI.instance.serverTime != 0)
-			{
-				DataManager.instance.userData.last_save_time = NetworkAPI.instance.serverTime;
-			}
-		}
-		EFDebug.Log("CloudSaveManager :: SaveGame " + (success ? "done" : "failed"));
+		EFDebug.Log("CloudSaveManager :: SaveGame " + resJson);
 	}
 }

@@ -3,14 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays the cut scene chosen with SetCut (scene SceneCutAnimation), then returns to the stage map.
-/// A tap on the skip button ends it at once.
+/// Scene SceneCutAnimation: shows the cut chosen with SetCut, then (or on skip) goes on to the stage map.
 /// </summary>
 public class CutSceneManager : MonoBehaviour
 {
 	public enum CutIndex
 	{
-		NONE = -1,
 		CUT1,
 		CUT2,
 		CUT3,
@@ -18,18 +16,12 @@ public class CutSceneManager : MonoBehaviour
 		ENDING2,
 	}
 
-	static CutIndex selectedCut = CutIndex.NONE;
+	static CutIndex selectedCut;
 
 	public Text cutText;
-	public GameObject[] cutObjects;
 	public float cutTime = 3f;
 
 	bool isEnded;
-
-	public static CutIndex GetCut()
-	{
-		return selectedCut;
-	}
 
 	public static void SetCut(CutSceneManager.CutIndex index)
 	{
@@ -38,25 +30,7 @@ public class CutSceneManager : MonoBehaviour
 
 	void Start()
 	{
-		isEnded = false;
-		CutIndex cut = selectedCut;
-
-		if (cutObjects != null)
-		{
-			for (int i = 0; i < cutObjects.Length; i++)
-			{
-				if (cutObjects[i] != null)
-				{
-					cutObjects[i].SetActive(i == (int)cut);
-				}
-			}
-		}
-
-		if (cutText != null)
-		{
-			cutText.text = cut.ToString();
-		}
-
+		cutText.text = selectedCut.ToString();
 		GameSceneManager.SceneReady();
 		StartCoroutine(PlayCut());
 	}
@@ -64,26 +38,16 @@ public class CutSceneManager : MonoBehaviour
 	IEnumerator PlayCut()
 	{
 		yield return new WaitForSeconds(cutTime);
-		EndCut();
+		OnBtnSelect_Skip();
 	}
 
 	public void OnBtnSelect_Skip()
-	{
-		EndCut();
-	}
-
-	/// <summary>
-	/// Goes on to the stage map (or to the screen GameSceneManager queued before the cut).
-	/// </summary>
-	void EndCut()
 	{
 		if (isEnded)
 		{
 			return;
 		}
 		isEnded = true;
-		selectedCut = CutIndex.NONE;
-
 		GameSceneManager.LoadScene(GameSceneManager.TYPE.STAGE_MAP);
 	}
 }

@@ -22,11 +22,6 @@ public class FishScoreManager : MonoBehaviour
 		UpdateText();
 	}
 
-	public int GetFishScore()
-	{
-		return fishScore;
-	}
-
 	void UpdateText()
 	{
 		if (fishScoreText != null)

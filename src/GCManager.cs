@@ -20,6 +20,8 @@ public class GCManager : MonoBehaviour
 
     public bool bLogin { get; set; }
 
+    void Awake() { _instance = this; }
+
     public static GCManager instance
     {
         get

@@ -40,7 +40,7 @@ public class GPGSManager : MonoBehaviour
 	}
 
 	public string gpgsID = string.Empty;
-	private string gpgsName = string.Empty;
+	public string gpgsName = string.Empty;
 	private bool isLogin;
 
 	public bool bLogin { get; set; }
@@ -65,6 +65,7 @@ public class GPGSManager : MonoBehaviour
 		if(isSucc)
 		{
 			gpgsID = PlayGamesPlatform.Instance.GetUserId();
+			gpgsName = Social.localUser.userName;
 			EFDebug.Log ("GPGS : Authenticated");
 			EFDebug.Log ("gpgsID : " + gpgsID);
 			isLogin = true;

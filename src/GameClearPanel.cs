@@ -111,7 +111,7 @@ public class GameClearPanel : GameEndPanel
 				return;
 			}
 
-			PopupUtil.LoadPopup( _guiRecommendPref, null );
+			PopupUtil.LoadPopup( _guiRecommendPref );
 		}
 		
 		public override void OpenComplete()

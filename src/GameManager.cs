@@ -267,6 +267,20 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Fetches the notice list from the game's server ({address}/notice/list, a JSON array) and opens the first notice.
+	/// </summary>
+	public void LoadNotices() {
+		StartCoroutine(GetHttpCoroutine(MadRalvarenRest.address.TrimEnd('/') + "/notice/list", (www, isTimeout) => {
+			if (www == null || www.error != null)
+				return;
+			LitJson.JsonData list = JsonIO.getTextToJsonData(www.text);
+			for (int i = 0; i < list.Count; i++)
+				AddNotice(new HttpData_NoticeData(list[i]));
+			ShowNotice(false);
+		}, 10f));
+	}
+
+	/// <summary>
 	/// Opens the next waiting notice; unless forceOpen, a notice marked "don't show again" today is skipped.
 	/// </summary>
 	public void ShowNotice(bool forceOpen) {
@@ -289,9 +303,13 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator GetHttpCoroutine(string url, Action<WWW, bool> handler, float timeout) {
 		WWW www = new WWW(url);
+		// Frames wait for the reply (up to the host's limit), so runs in game time stay repeatable.
+		EngineHost.BeginBackgroundWork();
+		System.Threading.Tasks.Task.Run(() => { while (!www.isDone) System.Threading.Thread.Sleep(1); EngineHost.EndBackgroundWork(); });
 		float start = Time.realtimeSinceStartup;
 		while (!www.isDone) {
 			if (Time.realtimeSinceStartup - start > timeout) {
+				www.Dispose();
 				if (handler != null)
 					handler(null, true);
 				yield break;

@@ -90,21 +90,11 @@ public class Global
 	}
 
 	/// <summary>
-	/// Prepares the stage set by PlayManager.NextStageLoad to be played in the running game scene
-	/// (the clear panel's next button): it becomes the current stage and PlayManager reloads the
-	/// map, the record and the scores for it.
+	/// Plays the stage PlayManager.NextStageLoad made current in the running game scene (the clear
+	/// panel's next button): PlayManager loads its map, record and scores.
 	/// </summary>
 	public void RelayPlayGame()
 	{
-		if (curStage != null)
-		{
-			currentStageKey = curStage.stage_key;
-			currentFieldNo = curStage.field_no;
-		}
-
-		if (PlayManager.instanceEnabled)
-		{
-			PlayManager.instance.RelayStartGame();
-		}
+		PlayManager.instance.RelayStartGame();
 	}
 }

@@ -74,18 +74,8 @@ public class Hero : MonoBehaviour
 		{
 			ani = GetComponent<SkeletonAnimation>();
 		}
-		if (ani == null)
-		{
-			Transform t = transform.Find("SkeletonRenderer");
-			if (t != null)
-			{
-				ani = t.GetComponent<SkeletonAnimation>();
-			}
-		}
-		if (ani == null)
-		{
-			ani = gameObject.AddComponent<SkeletonAnimation>();
-		}
+		// a new stage starts with the joystick let go
+		joystickX = 0f;
 	}
 
 	void PlayAnimation(string name, bool loop)
@@ -182,11 +172,6 @@ public class Hero : MonoBehaviour
 	public bool IsPlaying()
 	{
 		return isPlaying && !isDie && !isClear;
-	}
-
-	public float GetVelocityY()
-	{
-		return velocityY;
 	}
 
 	void Update()
@@ -542,6 +527,8 @@ public class Hero : MonoBehaviour
 
 		PlayManager.instance.SetGameStatus(PlayManager.STATE.PLAY);
 		PlayManager.instance.ResumeIndicator();
+		// the game over hid the joystick
+		PlayManager.instance.joyStick.SetActive(GameManager.instance.options.tiltMode == GameOptions.TILT_MODE.JOYSTICK);
 	}
 
 	/// <summary>

@@ -44,7 +44,6 @@ public class IndicatorInfo : MonoBehaviour
 		Indicator_StoryMode.SetActive (true);
 
 
-		remainTimeText = null;
 		gameScoreText = gameScoreText_StoryMode;
 	}
 

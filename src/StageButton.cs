@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One stage on the stage map: its name, whether it is open or locked, whether it is cleared. A tap
-/// asks the stage map to start it.
+/// One stage on the stage map: its name, locked or open, cleared or not. A tap asks the stage map to start it.
 /// </summary>
 public class StageButton : MonoBehaviour
 {
@@ -11,53 +10,24 @@ public class StageButton : MonoBehaviour
 	public GameObject lockObject;
 	public GameObject clearObject;
 
+	[HideInInspector]
+	public bool isOpen;
+
 	StageData stageData;
-	StageRecordData stageRecord;
-	bool isOpen;
 
 	public void SetData(StageData data, StageRecordData record, bool open)
 	{
 		stageData = data;
-		stageRecord = record;
 		isOpen = open;
-
-		if (data != null)
-		{
-			gameObject.name = "Stage_" + data.stage_key;
-		}
-
-		if (stageNameText != null && data != null)
-		{
-			stageNameText.text = GameManager.instance.MakeStageName(data.stage_key);
-		}
-		if (lockObject != null)
-		{
-			lockObject.SetActive(!open);
-		}
-		if (clearObject != null)
-		{
-			clearObject.SetActive(record != null && record.isClear);
-		}
+		gameObject.name = "Stage_" + data.stage_key;
+		stageNameText.text = GameManager.instance.MakeStageName(data.stage_key);
+		lockObject.SetActive(!open);
+		clearObject.SetActive(record != null && record.isClear);
 	}
 
 	public StageData GetStageData()
 	{
 		return stageData;
-	}
-
-	public StageRecordData GetStageRecord()
-	{
-		return stageRecord;
-	}
-
-	public bool IsOpen()
-	{
-		return isOpen;
-	}
-
-	public bool IsClear()
-	{
-		return stageRecord != null && stageRecord.isClear;
 	}
 
 	public void OnBtnSelect()

@@ -55,11 +55,6 @@ public class SwordFish : MonoBehaviour
 		}
 	}
 
-	public bool IsDashing()
-	{
-		return isDashing;
-	}
-
 	public void Ready()
 	{
 		if (isDashing)

@@ -18,6 +18,7 @@ public class TitleSceneManager : CommonSceneManager {
 	void Start() {
 		if (iglu != null)
 			iglu.UpdateContent();
+		NetworkAPI.instance.GetMailList();
 	}
 
 	void OnDestroy() {

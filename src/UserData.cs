@@ -134,6 +134,7 @@ public class UserData
         ice.Load();
 
         cleared_stage_no.Load();
+        nick_name = GPGSManager.instance.gpgsName;
 
         // Must come after cleared_stage_no.Load, since StageRecord derives its open stage from
         // that value.

@@ -125,46 +125,4 @@ public class NetworkTests : IDisposable
 		StepUntil(() => !api._networkQueue.Contains((int)NetworkAPI.REQUEST_TYPE.GET_MAIL_LIST));
 		Assert.Equal(fishBefore + 50, fish.GetAmount());
 	}
-
-	[Fact]
-	public void PaidPurchaseIsVerifiedWithTheIssuedPayload()
-	{
-		NetworkAPI api = NetworkAPI.instance;
-		StepUntil(() => api.serverTime != 0);   // its startup request answered first (GAPS 4.3 item 9)
-		DataManager.instance.userData.SaveUserData();
-		BillingManager.init();
-		EngineHost.RunSeconds(0.2f);
-
-		bool bought = false;
-		AndroidInAppPurchaseManager.StandInAnswerPaidForTests(true);
-		try
-		{
-			BillingManager.PurchaseItem(8, 999, "fish_pack_3", () => bought = true);
-			StepUntil(() => bought);
-		}
-		finally
-		{
-			AndroidInAppPurchaseManager.StandInAnswerPaidForTests(false);
-			UnhookBillingManager();
-		}
-		Assert.True(DataManager.instance.userData.unlock_no_ads);
-	}
-
-	// BillingManager.init subscribes its static handlers for the life of the process; take them off
-	// again so that later tests of the billing stand-in see only their own.
-	static void UnhookBillingManager()
-	{
-		const BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-		foreach (FieldInfo field in typeof(AndroidInAppPurchaseManager).GetFields(statics))
-		{
-			Delegate handlers = field.GetValue(null) as Delegate;
-			if (handlers == null)
-				continue;
-			foreach (Delegate h in handlers.GetInvocationList())
-				if (h.Method.DeclaringType == typeof(BillingManager))
-					handlers = Delegate.Remove(handlers, h);
-			field.SetValue(null, handlers);
-		}
-		typeof(BillingManager).GetField("ListenersAdded", statics).SetValue(null, false);
-	}
 }

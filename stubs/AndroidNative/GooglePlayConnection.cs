@@ -1,4 +1,4 @@
-// Stand-in for the Android Native plug-in's Google Play connection (GooglePlayConnection, GPConnectionState): Connect signs the local player in on the next frame; no Google service is reached.
+// Stand-in for the Android Native plug-in's Google Play connection (GooglePlayConnection, GPConnectionState): Connect signs the local player in through the sign-in stand-in (UnityEngine.Social), answered on the next frame; no Google service is reached.
 using System;
 using UnityEngine;
 
@@ -26,8 +26,10 @@ public class GooglePlayConnection : SA.Common.Pattern.Singleton<GooglePlayConnec
 	{
 		if (_state == GPConnectionState.STATE_CONNECTED || _state == GPConnectionState.STATE_CONNECTING) return;
 		SetState(GPConnectionState.STATE_CONNECTING);
-		EngineHost.Post(() => {
+		// The sign-in stand-in answers on the next frame; a refusal leaves the connection closed.
+		Social.localUser.Authenticate(ok => {
 			if (_state != GPConnectionState.STATE_CONNECTING) return;
+			if (!ok) { SetState(GPConnectionState.STATE_DISCONNECTED); return; }
 			GooglePlayManager.Instance.SetPlayer(new GooglePlayerTemplate(StandInPlayer.Id, StandInPlayer.Name));
 			Console.WriteLine("[GooglePlay] connected as " + StandInPlayer.Name + " (" + StandInPlayer.Id + ")");
 			SetState(GPConnectionState.STATE_CONNECTED);

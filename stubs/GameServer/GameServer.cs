@@ -48,6 +48,7 @@ namespace GameServer
 		readonly HashSet<string> _usedCoupons = new HashSet<string>();
 		readonly List<Mail> _mails = new List<Mail>();
 		readonly Dictionary<string, Payload> _payloads = new Dictionary<string, Payload>();
+		readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
 		int _nextMailId = 1;
 
 		HttpListener _listener;
@@ -86,7 +87,23 @@ namespace GameServer
 			}
 			var l = _listener;
 			_loop = Task.Run(() => Serve(l));
+			// The notices the game fetches (GameManager.LoadNotices): a text one, then an image one with a period and a link.
+			string day = DateTime.UtcNow.ToString("yyyy-MM-dd"), end = DateTime.UtcNow.AddDays(3).ToString("yyyy-MM-dd");
+			PutFile("notice/EN/notice_1.txt", Encoding.UTF8.GetBytes("Welcome to the penguins' jump!\nNew stages come every week."));
+			PutFile("notice/EN/notice_2.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
+			PutFile("notice/list", Encoding.UTF8.GetBytes("[{\"id\":1,\"start_date\":\"" + day + "\",\"end_date\":\"" + day + "\",\"image_url\":\"" + Address + "/notice/notice_1.txt\",\"notice_file_name\":\"notice_1.txt\"},"
+				+ "{\"id\":2,\"start_date\":\"" + day + "\",\"end_date\":\"" + end + "\",\"linked_url\":\"https://social.example/event\",\"image_url\":\"" + Address + "/notice/notice_2.png\",\"notice_file_name\":\"notice_2.png\"}]"));
 			return Address;
+		}
+
+		/// <summary>Serves bytes at GET {Address}/{path} (notice lists, images, texts); null removes the file.</summary>
+		public void PutFile(string path, byte[] bytes)
+		{
+			lock (_lock)
+			{
+				if (bytes == null) _files.Remove(path.Trim('/'));
+				else _files[path.Trim('/')] = bytes;
+			}
 		}
 
 		public void Stop()
@@ -159,7 +176,15 @@ namespace GameServer
 
 			int status = 200;
 			string reply;
-			if (ctx.Request.HttpMethod != "POST")
+			byte[] file = null;
+			if (ctx.Request.HttpMethod == "GET")
+			{
+				lock (_lock)
+					_files.TryGetValue(api, out file);
+				status = file == null ? 404 : 200;
+				reply = file == null ? "not found" : file.Length + " bytes";
+			}
+			else if (ctx.Request.HttpMethod != "POST")
 			{
 				status = 405;
 				reply = Json(new Dictionary<string, object> { { "success", false }, { "detail", "POST only" } });
@@ -194,9 +219,9 @@ namespace GameServer
 			}
 			Log?.Invoke("[server] " + api + " " + body + " -> " + status + " " + reply);
 
-			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			byte[] bytes = file ?? Encoding.UTF8.GetBytes(reply);
 			ctx.Response.StatusCode = status;
-			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentType = file != null ? "application/octet-stream" : "application/json; charset=utf-8";
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.OutputStream.Close();

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events.UnityEventBase / UnityEvent / UnityEvent<T0>: runtime listeners plus persistent calls
-// (target object, method name, optional argument) that are delivered with SendMessage.
+// (target object, method name, optional argument) that are delivered by name, as SendMessage does, also to an inactive target.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,17 +52,24 @@ namespace UnityEngine.Events
 				if (call.argument != null)
 				{
 					object value = hasOneParam ? ConvertArgument(call.argument, paramType) : call.argument;
-					call.target.SendMessage(call.methodName, value);
+					Deliver(call, value);
 				}
 				else if (hasDynamicArg && hasOneParam && (dynamicArg == null || paramType.IsInstanceOfType(dynamicArg)))
 				{
-					call.target.SendMessage(call.methodName, dynamicArg);
+					Deliver(call, dynamicArg);
 				}
 				else
 				{
-					call.target.SendMessage(call.methodName);
+					Deliver(call, null);
 				}
 			}
+		}
+
+		/// <summary>As in the engine, a persistent call reaches its target's method even while the target is inactive.</summary>
+		static void Deliver(PersistentCall call, object arg)
+		{
+			if (!Messages.Send(call.target, call.methodName, arg, arg != null))
+				Console.Error.WriteLine("UnityEvent: " + call.methodName + " has no receiver on " + call.target.name);
 		}
 
 		/// <summary>True when a behaviour on the target has a one-parameter method of that name; gives its parameter type.</summary>

@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Issue 9: notices, toasts and pop messages, trigger forwarding, the map editor's helpers and the preference scene.
+/// </summary>
+[Collection("Engine")]
+public class MiscTests
+{
+	const string Popups = "Canvas/ButtonInfo(Clone)/PopupCanvas/";
+
+	static void StartToTitle()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "misc_" + Guid.NewGuid().ToString("N"), "data");
+		Directory.CreateDirectory(dir);
+		Host.Start(dir);
+		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
+		EngineHost.RunSeconds(1f);
+	}
+
+	static void PlayScene(string name)
+	{
+		StartToTitle();
+		Host.Command("scene " + name);
+		EngineHost.RunSeconds(0.2f);
+	}
+
+	static NoticePanel OpenNotice()
+	{
+		NoticePanel panel = null;
+		EngineHost.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<NoticePanel>()) != null, 5f);
+		EngineHost.RunSeconds(0.5f);
+		return panel;
+	}
+
+	[Fact]
+	public void NoticeImageIsCachedAndDontShowAgainIsKept()
+	{
+		StartToTitle();
+		Host.server.PutFile("notice/EN/misc.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
+		HttpData_NoticeData data = new HttpData_NoticeData { id = 90, image_url = Host.server.Address + "/notice/misc.png", notice_file_name = "misc.png" };
+
+		GameManager.instance.AddNotice(data);
+		GameManager.instance.ShowNotice(false);
+		NoticePanel panel = OpenNotice();
+		Assert.True(panel.notiImage.gameObject.activeSelf);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "server/EN/misc.png")));
+
+		// "Don't show again": saved for today, the panel closes and the notice is skipped from now on.
+		Host.server.PutFile("notice/EN/misc.png", null);
+		Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/DontSeeAgain"));
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(panel == null);
+		GameManager.instance.AddNotice(data);
+		GameManager.instance.ShowNotice(false);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<NoticePanel>());
+
+		// Opened anyway, the image comes from the cache: the server no longer has it.
+		GameManager.instance.AddNotice(data);
+		GameManager.instance.ShowNotice(true);
+		panel = OpenNotice();
+		Assert.True(panel.notiImage.gameObject.activeSelf);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void NoticesFromTheServerShowTheTextThenTheNextOnClose()
+	{
+		StartToTitle();
+
+		GameManager.instance.LoadNotices();
+		NoticePanel panel = OpenNotice();
+		Assert.StartsWith("Welcome", panel.notiText.text);
+		Assert.False(panel.remainTimeObj.activeSelf);
+		Assert.False(panel.btnLinkUrl.gameObject.activeSelf);
+
+		Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/BtnClose"));
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(panel == null);
+		panel = OpenNotice();
+		Assert.True(panel.notiImage.gameObject.activeSelf);
+		Assert.Contains("2", panel.remainTimeText.text);
+		Assert.True(panel.btnLinkUrl.gameObject.activeSelf);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ToastAndPopMessageGoAwayAfterTheirTime()
+	{
+		StartToTitle();
+
+		ButtonInfo.instance.CreateToast("Saved", 1f);
+		PopMessage pop = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/PopMessage")).GetComponent<PopMessage>();
+		pop.SetData("Hello", PopMessage.POSITION.BOTTOM, 1f);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Contains("Toast(Clone)\n    Text \"Saved\"", Host.Show("TopArea").Replace("\r", ""));
+		Assert.True(pop.bottom.activeSelf);
+		Assert.Equal("Hello", pop.message.text);
+
+		EngineHost.RunSeconds(2f);
+		Assert.DoesNotContain("Toast", Host.Show("TopArea"));
+		Assert.True(pop == null);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void TriggerIsForwardedToTheReceiverByName()
+	{
+		PlayScene("SceneComponents");
+		Assert.Contains("Status \"entered by Body\"", Host.Show("Canvas/Demo"));
+
+		Host.Command("send Demo Move 5");
+		EngineHost.Step();
+		Assert.Contains("Status \"left by Body\"", Host.Show("Canvas/Demo"));
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void EditorUndoRemovesTheLastFootHoldFromBothHistories()
+	{
+		PlayScene("SceneMapEditor");
+		Transform footholds = Host.Find("FootHolds").transform;
+		int shared = GG.AllObjectManager.Count;
+
+		Host.Command("send MapEditor OnBtnSelect_Create 0 0 2");
+		Host.Command("send MapEditor OnBtnSelect_Create 1 1.5 4");
+		GameObject second = footholds.GetChild(1).gameObject;
+		Assert.Equal(FootHold.TYPE.SLIDE, second.GetComponent<FootHold>().type);
+		Assert.Equal(shared + 2, GG.AllObjectManager.Count);
+
+		Assert.True(Host.Tap("BtnUndo"));
+		Assert.Equal(1, footholds.childCount);
+		Assert.True(second == null);
+		Assert.Equal(shared + 1, GG.AllObjectManager.Count);
+		Assert.Equal(footholds.GetChild(0).gameObject, GG.AllObjectManager.GetLastObject());
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ChangeStageSelectsTheCurrentStageFile()
+	{
+		PlayScene("SceneMapEditor");
+		Host.Command("send MapEditor OnBtnSelect_Create 0 0 2");
+		Host.Command("send MapEditor OnBtnSelect_Save a");
+		Host.Command("send MapEditor OnBtnSelect_Save b");
+		Host.Command("send MapEditor OnBtnSelect_Load a");
+
+		Assert.True(Host.Tap("BtnFiles"));
+		UnityEngine.UI.Dropdown dropdown = Host.Find("StageList").GetComponent<UnityEngine.UI.Dropdown>();
+		Assert.Equal(2, dropdown.options.Count);
+		Assert.Equal("a.json", dropdown.options[dropdown.value].text);
+
+		Host.Command("send MapEditor OnBtnSelect_Load b");
+		Assert.True(Host.Tap("BtnFiles"));
+		Assert.Equal(1, dropdown.value);
+		Assert.Equal("b.json", dropdown.captionText.text);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void PreferenceDefaultsAreSetOnceAndRestored()
+	{
+		PlayScene("ScenePreference");
+		Assert.Equal(1f, PreferenceManager.tiltSensitivity);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<DataManager>());
+
+		PreferenceManager.SetFloat(PreferenceManager.KEY_TILT_SENSITIVITY, 2.5f);
+		Host.Command("scene ScenePreference");
+		Assert.Equal(2.5f, PreferenceManager.tiltSensitivity);
+
+		Assert.True(Host.Tap("BtnDefault"));
+		Assert.Equal(1f, PreferenceManager.tiltSensitivity);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+}
