@@ -144,6 +144,7 @@ public static partial class Host {
 			else if (c is TMPro.TMP_Text) sb.Append(" \"").Append(((TMPro.TMP_Text)c).text).Append('"');
 			else if (c is UnityEngine.UI.Button) sb.Append(((UnityEngine.UI.Button)c).interactable ? " [button]" : " [button, off]");
 			else if (c is UnityEngine.UI.Toggle) sb.Append(((UnityEngine.UI.Toggle)c).isOn ? " [on]" : " [off]");
+			else if (c is OnOffButtonObject) sb.Append(((OnOffButtonObject)c).isOn ? " [on]" : " [off]");
 		}
 		sb.AppendLine();
 		for (int i = 0; i < t.childCount; i++) ShowTree(t.GetChild(i), depth + 1, sb);

@@ -303,9 +303,6 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator GetHttpCoroutine(string url, Action<WWW, bool> handler, float timeout) {
 		WWW www = new WWW(url);
-		// Frames wait for the reply (up to the host's limit), so runs in game time stay repeatable.
-		EngineHost.BeginBackgroundWork();
-		System.Threading.Tasks.Task.Run(() => { while (!www.isDone) System.Threading.Thread.Sleep(1); EngineHost.EndBackgroundWork(); });
 		float start = Time.realtimeSinceStartup;
 		while (!www.isDone) {
 			if (Time.realtimeSinceStartup - start > timeout) {

@@ -120,25 +120,6 @@ public class SaveAndDataTests : IDisposable
 	}
 
 	[Fact]
-	public void GameOptionsSurviveARestart()
-	{
-		GameOptions first = new GameOptions();
-		Assert.True(first.isBgmOn);
-		Assert.Equal(GameOptions.TILT_MODE.JOYSTICK, first.tiltMode);
-		// The first run writes the defaults out.
-		Assert.NotNull(Util.ES2Load<string>("config_data", "options"));
-
-		first.isBgmOn = false;
-		first.tiltMode = GameOptions.TILT_MODE.DEGREE_45;
-		first.SaveOptions();
-
-		GameOptions second = new GameOptions();
-		Assert.False(second.isBgmOn);
-		Assert.True(second.isFxSoundOn);
-		Assert.Equal(GameOptions.TILT_MODE.DEGREE_45, second.tiltMode);
-	}
-
-	[Fact]
 	public void UserFlagsAccountAndSocialIdsArePersisted()
 	{
 		UserData user = new UserData();

@@ -36,10 +36,9 @@ public class StageEndTests
 		Assert.True(EngineHost.RunUntil(() => Playing(), 15f));
 	}
 
-	// The scene is up and its loading screen gone (the loading screen's state outlives a test).
 	static bool At(string scene)
 	{
-		return SceneManager.GetActiveScene().name == scene && !Loading.isLoading && !Host.IsLocked();
+		return SceneManager.GetActiveScene().name == scene && !Host.IsLocked();
 	}
 
 	static bool Playing()

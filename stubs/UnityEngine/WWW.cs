@@ -29,7 +29,9 @@ namespace UnityEngine
 			bool isUri = Uri.TryCreate(url, UriKind.Absolute, out uri);
 			if (isUri && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
 			{
-				Task.Run(() => Fetch(uri));
+				// Frames wait for the reply (up to the host's limit), so runs in game time stay repeatable.
+				EngineHost.BeginBackgroundWork();
+				Task.Run(async () => { try { await Fetch(uri); } finally { EngineHost.EndBackgroundWork(); } });
 			}
 			else
 			{
