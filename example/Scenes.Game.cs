@@ -37,7 +37,6 @@ public static partial class Host {
 		indicator.prefPausePopup = Resources.Load<GameObject>("UI/Panel_Pause");
 		Transform story = (indicator.Indicator_StoryMode = Make("StoryMode", indicatorGo.transform)).transform;
 		indicator.stageNameText = MakeText("StageName", story);
-		indicator.remainTimeText = MakeText("Time", story, "00.0");
 		indicator.gameScoreText_StoryMode = MakeText("Score", story, "0");
 		FishScoreManager fish = indicator.fishScoreManager = Make("Fish", story).AddComponent<FishScoreManager>();
 		fish.fishScoreText = MakeText("Count", fish.transform, "0");

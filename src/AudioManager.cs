@@ -117,10 +117,6 @@ public class AudioManager : MonoBehaviour {
 		onComplete();
 	}
 
-	public bool IsBgmPlaying() {
-		return bgmSource != null && bgmSource.isPlaying;
-	}
-
 	/// <summary>
 	/// Stops the background music, at once or fading out.
 	/// </summary>

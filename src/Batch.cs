@@ -87,10 +87,6 @@ public class Batch : MonoBehaviour {
 		return current == null ? CommandType.NONE : current.type;
 	}
 
-	public int GetQueueCount() {
-		return commands.Count;
-	}
-
 	/// <summary>
 	/// Ends the running command and starts the next one.
 	/// </summary>

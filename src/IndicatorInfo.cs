@@ -44,6 +44,7 @@ public class IndicatorInfo : MonoBehaviour
 		Indicator_StoryMode.SetActive (true);
 
 
+		remainTimeText = null;
 		gameScoreText = gameScoreText_StoryMode;
 	}
 

@@ -74,9 +74,4 @@ public static class PreferenceManager
 	{
 		get { return GetFloat(KEY_TILT_SENSITIVITY); }
 	}
-
-	public static float jumpScale
-	{
-		get { return GetFloat(KEY_JUMP_SCALE); }
-	}
 }

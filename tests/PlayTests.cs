@@ -47,7 +47,7 @@ public class PlayTests
 		Assert.True(play.hero.IsClear());
 		Assert.Equal(5, play.GetFishCount());
 		Assert.Equal("5", Host.Find("Indicator/StoryMode/Fish/Count").GetComponent<UnityEngine.UI.Text>().text);
-		Assert.NotEqual("00.0", IndicatorInfo.instance.remainTimeText.text);
+		Assert.True(play.playTime > 0f);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

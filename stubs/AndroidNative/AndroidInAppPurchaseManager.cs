@@ -14,7 +14,6 @@ public class BillingResult
 	public const int BILLING_RESPONSE_RESULT_OK = 0;
 	public const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
 	public const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
-	public const int BILLING_RESPONSE_RESULT_ITEM_UNAVAILABLE = 4;
 	public const int BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED = 7;
 	public const int BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED = 8;
 
@@ -29,7 +28,6 @@ public class BillingResult
 	public string Message { get; private set; }
 	public GooglePurchaseTemplate Purchase { get; private set; }
 	public bool IsSuccess { get { return Response == BILLING_RESPONSE_RESULT_OK; } }
-	public bool IsFailure { get { return !IsSuccess; } }
 }
 
 public class GoogleProductTemplate
@@ -66,7 +64,6 @@ public class AndroidInventory
 
 	public GoogleProductTemplate GetProductDetails(string SKU) { return products.Find(p => p.SKU == SKU); }
 	public GooglePurchaseTemplate GetPurchaseDetails(string SKU) { return purchases.Find(p => p.SKU == SKU); }
-	public bool IsProductPurchased(string SKU) { return GetPurchaseDetails(SKU) != null; }
 }
 
 public interface AN_InAppClient

@@ -76,7 +76,6 @@ public class GooglePlayerTemplate
 	public string name { get; private set; }
 	/// <summary>The player's icon; the stand-in account has no picture.</summary>
 	public Texture2D image { get { return null; } }
-	public bool hasIconImage { get { return false; } }
 }
 
 public class GPAchievement
@@ -90,6 +89,4 @@ public class GPAchievement
 	public string Id { get; private set; }
 	public string Name { get; private set; }
 	public string Description { get; set; }
-	public int CurrentSteps { get; set; }
-	public int TotalSteps { get; set; }
 }

@@ -22,7 +22,5 @@ namespace SA.Common.Pattern
 				return _instance;
 			}
 		}
-
-		public static bool HasInstance { get { return !(_instance == null); } }
 	}
 }

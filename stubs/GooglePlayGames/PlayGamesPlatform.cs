@@ -42,7 +42,6 @@ namespace GooglePlayGames
 	{
 		private static PlayGamesPlatform _instance;
 		private static PlayGamesClientConfiguration _configuration = PlayGamesClientConfiguration.DefaultConfiguration;
-		private static bool _activated;
 
 		private PlayGamesPlatform(PlayGamesClientConfiguration configuration)
 		{
@@ -62,9 +61,6 @@ namespace GooglePlayGames
 			}
 		}
 
-		/// <summary>Whether Activate has made Play Games the platform behind UnityEngine.Social.</summary>
-		public static bool IsActivated { get { return _activated; } }
-
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			_configuration = configuration;
@@ -74,7 +70,6 @@ namespace GooglePlayGames
 
 		public static PlayGamesPlatform Activate()
 		{
-			_activated = true;
 			Log("activated");
 			return Instance;
 		}

@@ -9,7 +9,5 @@ namespace UnityStandardAssets.ImageEffects
 
 	public class Grayscale : ImageEffectBase
 	{
-		public Texture textureRamp;
-		public float rampOffset;
 	}
 }

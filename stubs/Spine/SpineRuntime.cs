@@ -61,7 +61,6 @@ namespace Spine
 		public float TimeScale { get; set; } = 1f;
 
 		public TrackEntry Next { get { return next; } }
-		public bool IsComplete { get { return TrackTime >= AnimationEnd; } }
 
 		public override string ToString()
 		{
@@ -261,8 +260,6 @@ namespace Spine
 				}
 			}
 		}
-
-		public List<TransformConstraint> TransformConstraints { get { return transformConstraints; } }
 
 		/// <summary>The constraint of that name, or null when the skeleton has none.</summary>
 		public TransformConstraint FindTransformConstraint(string constraintName)

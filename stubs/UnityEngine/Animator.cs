@@ -21,23 +21,17 @@ namespace UnityEngine
 	public abstract class StateMachineBehaviour : ScriptableObject
 	{
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
 		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
 	}
 
 	public struct AnimatorStateInfo
 	{
-		internal string m_name;
 		internal float m_length;
 		internal float m_normalizedTime;
 
 		public float length { get { return m_length; } }
 		public float normalizedTime { get { return m_normalizedTime; } }
-		public int shortNameHash { get { return Animator.StringToHash(m_name ?? ""); } }
-		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (m_name ?? "")); } }
-		public bool IsName(string name) { return name == m_name || name == "Base Layer." + m_name; }
 	}
 
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -48,7 +42,6 @@ namespace UnityEngine
 		internal AnimatorControllerParameterType m_Type = AnimatorControllerParameterType.Trigger;
 
 		public string name { get { return m_Name; } }
-		public int nameHash { get { return Animator.StringToHash(m_Name); } }
 		public AnimatorControllerParameterType type { get { return m_Type; } }
 	}
 
@@ -81,7 +74,6 @@ namespace UnityEngine
 		[NoClone] bool m_playing;
 		[NoClone] readonly HashSet<string> m_triggers = new HashSet<string>();
 		[NoClone] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-		[NoClone] readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
 		[NoClone] readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 		[NoClone] readonly Dictionary<Type, StateMachineBehaviour> m_behaviours = new Dictionary<Type, StateMachineBehaviour>();
 
@@ -94,15 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int parameterCount { get { return m_data == null ? 0 : m_data.parameters.Length; } }
-
-		/// <summary>The current state's name ("" is the entry state), null when none was played.</summary>
-		public string currentStateName { get { return m_state == null ? null : m_state.name; } }
-		/// <summary>True while the current state has not reached its length.</summary>
-		public bool isPlayingState { get { return m_playing; } }
-
-		public static int StringToHash(string name) { return (name ?? "").GetHashCode(); }
-
 		public void SetTrigger(string name)
 		{
 			if (m_data != null && m_data.states.ContainsKey(name) && isActiveAndEnabled) { m_triggers.Remove(name); Enter(name); }
@@ -111,9 +94,6 @@ namespace UnityEngine
 
 		public void ResetTrigger(string name) { m_triggers.Remove(name); }
 		public void SetBool(string name, bool value) { m_bools[name] = value; }
-		public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
-		public void SetInteger(string name, int value) { m_ints[name] = value; }
-		public int GetInteger(string name) { return m_ints.TryGetValue(name, out int v) ? v : 0; }
 		public void SetFloat(string name, float value) { m_floats[name] = value; }
 		public float GetFloat(string name) { return m_floats.TryGetValue(name, out float v) ? v : 0f; }
 
@@ -127,14 +107,10 @@ namespace UnityEngine
 			m_stateTime = m_state.length * Math.Max(0f, normalizedTime);
 		}
 
-		public void Rebind() { m_state = null; m_playing = false; }
-
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(m_state); }
-
 		AnimatorStateInfo Info(AnimatorData.State s)
 		{
 			if (s == null) return new AnimatorStateInfo();
-			return new AnimatorStateInfo { m_name = s.name, m_length = s.length, m_normalizedTime = s.length <= 0f ? 1f : m_stateTime / s.length };
+			return new AnimatorStateInfo { m_length = s.length, m_normalizedTime = s.length <= 0f ? 1f : m_stateTime / s.length };
 		}
 
 		StateMachineBehaviour BehaviourOf(Type t)

@@ -15,9 +15,6 @@ namespace UnityEngine
 			x0 = y0 = x1 = y1 = 0f;
 			return false;
 		}
-
-		/// <summary>Whether the two colliders' world boxes overlap.</summary>
-		public bool IsTouching(Collider2D other) { return Physics2DStandIn.Overlap(this, other); }
 	}
 
 	public sealed class BoxCollider2D : Collider2D
@@ -40,13 +37,6 @@ namespace UnityEngine
 	internal static class Physics2DStandIn
 	{
 		static readonly Dictionary<(Collider2D, Collider2D), bool> s_touching = new Dictionary<(Collider2D, Collider2D), bool>();
-
-		internal static bool Overlap(Collider2D a, Collider2D b)
-		{
-			if (!a.WorldBox(out float ax0, out float ay0, out float ax1, out float ay1)) return false;
-			if (!b.WorldBox(out float bx0, out float by0, out float bx1, out float by1)) return false;
-			return ax0 < bx1 && bx0 < ax1 && ay0 < by1 && by0 < ay1;
-		}
 
 		static bool Usable(Collider2D c) { return !c.m_destroyed && c.m_live && c.m_gameObject.ComputeActive(); }
 

@@ -68,8 +68,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-
 		// ---- coroutines ------------------------------------------------------------------------------------
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -104,31 +102,22 @@ namespace UnityEngine
 
 		// ---- Invoke ------------------------------------------------------------------------------------------
 
-		public void Invoke(string methodName, float time) { StartInvoke(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StartInvoke(methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { StartInvoke(methodName, time); }
 		public void CancelInvoke() { Coroutines.StopWhere(this, c => c.m_invokeName != null); }
 		public void CancelInvoke(string methodName) { Coroutines.StopWhere(this, c => c.m_invokeName == methodName); }
-		public bool IsInvoking(string methodName) { return Coroutines.Any(this, c => c.m_invokeName == methodName); }
 
-		void StartInvoke(string methodName, float time, float repeat)
+		void StartInvoke(string methodName, float time)
 		{
 			if (!isActiveAndEnabled && !(m_gameObject != null && m_gameObject.ComputeActive())) return;
-			Coroutine c = Coroutines.Start(this, InvokeRoutine(methodName, time, repeat), null);
+			Coroutine c = Coroutines.Start(this, InvokeRoutine(methodName, time), null);
 			if (c != null) c.m_invokeName = methodName;
 		}
 
-		IEnumerator InvokeRoutine(string methodName, float time, float repeat)
+		IEnumerator InvokeRoutine(string methodName, float time)
 		{
 			if (time > 0f) yield return new WaitForSeconds(time);
 			else yield return null;
-			while (true)
-			{
-				Messages.Invoke(this, methodName, null, false, out bool _);
-				if (repeat <= 0f) yield break;
-				yield return new WaitForSeconds(repeat);
-			}
+			Messages.Invoke(this, methodName, null, false, out bool _);
 		}
-
-		public static void print(object message) { Console.WriteLine(message); }
 	}
 }

@@ -53,26 +53,15 @@ namespace UnityEngine
 	{
 		internal bool m_isDone;
 		internal float m_progress;
-		Action<AsyncOperation> m_completed;
 
 		public bool isDone { get { return m_isDone; } }
 		public float progress { get { return m_progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-
-		public event Action<AsyncOperation> completed
-		{
-			add { if (m_isDone) value(this); else m_completed += value; }
-			remove { m_completed -= value; }
-		}
 
 		internal void Complete()
 		{
 			m_isDone = true;
 			m_progress = 1f;
-			Action<AsyncOperation> c = m_completed;
-			m_completed = null;
-			if (c != null) EngineHost.Guard(() => c(this));
 		}
 	}
 
@@ -170,13 +159,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in s_all.ToArray())
 				if (!c.m_done && ReferenceEquals(c.m_owner, owner) && match(c)) Finish(c);
-		}
-
-		internal static bool Any(MonoBehaviour owner, Predicate<Coroutine> match)
-		{
-			foreach (Coroutine c in s_all)
-				if (!c.m_done && ReferenceEquals(c.m_owner, owner) && match(c)) return true;
-			return false;
 		}
 
 		/// <summary>Resumes every coroutine whose wait is over; endOfFrame selects the WaitForEndOfFrame ones.</summary>

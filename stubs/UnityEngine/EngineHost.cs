@@ -34,7 +34,6 @@ namespace UnityEngine
 
 		internal static SceneData ActiveSceneData = new SceneData("");
 		internal static SceneData DontDestroyScene = new SceneData("DontDestroyOnLoad");
-		internal static double s_sceneStartTime;
 		internal static (string name, AsyncOperation op) s_pendingScene;
 
 		/// <summary>Number of exceptions thrown by game code and caught by the loop since the last Reset.</summary>
@@ -85,9 +84,6 @@ namespace UnityEngine
 			if (left < 0) { Interlocked.Exchange(ref s_background, 0); left = 0; }
 			if (Volatile.Read(ref s_abandoned) > left) Volatile.Write(ref s_abandoned, left);
 		}
-
-		/// <summary>Number of background works begun and not yet ended.</summary>
-		public static int BackgroundWorkCount { get { return Volatile.Read(ref s_background); } }
 
 		static void WaitForBackgroundWork()
 		{
@@ -176,7 +172,6 @@ namespace UnityEngine
 			ActiveSceneData = new SceneData("");
 			DontDestroyScene = new SceneData("DontDestroyOnLoad");
 			s_pendingScene = (null, null);
-			s_sceneStartTime = 0;
 			s_deadCount = 0;
 			Time.ResetClock();
 			ErrorCount = 0;
@@ -200,12 +195,6 @@ namespace UnityEngine
 
 		/// <summary>Sends OnApplicationPause(paused) to the behaviours of every active object.</summary>
 		public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused, true); }
-
-		/// <summary>Sends OnApplicationFocus(focus) to the behaviours of every active object.</summary>
-		public static void SendApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus, true); }
-
-		/// <summary>Sends OnApplicationQuit() to the behaviours of every active object.</summary>
-		public static void SendApplicationQuit() { Broadcast("OnApplicationQuit", null, false); }
 
 		static void Broadcast(string message, object arg, bool hasArg)
 		{
@@ -388,7 +377,6 @@ namespace UnityEngine
 			old.loaded = false;
 			SceneData next = new SceneData(name);
 			ActiveSceneData = next;
-			s_sceneStartTime = Time.s_time;
 			Compact();
 			SceneManager.RaiseLoaded(new Scene(next));
 			op.Complete();

@@ -225,20 +225,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineHost.AllObjects()) if (go.ComputeActive() && go.m_tag == tag) return go;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in EngineHost.AllObjects()) if (go.ComputeActive() && go.m_tag == tag) list.Add(go);
-			return list.ToArray();
-		}
 	}
 }

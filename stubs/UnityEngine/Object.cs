@@ -22,8 +22,6 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public int GetInstanceID() { return m_instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override int GetHashCode() { return m_instanceId; }

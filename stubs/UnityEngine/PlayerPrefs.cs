@@ -93,21 +93,6 @@ namespace UnityEngine
 		}
 		public static string GetString(string key) { return GetString(key, ""); }
 
-		public static bool HasKey(string key)
-		{
-			lock (s_lock) { EnsureLoaded(); return key != null && s_values.ContainsKey(key); }
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (s_lock) { EnsureLoaded(); if (key != null && s_values.Remove(key)) Write(); }
-		}
-
-		public static void DeleteAll()
-		{
-			lock (s_lock) { EnsureLoaded(); s_values.Clear(); Write(); }
-		}
-
 		public static void Save()
 		{
 			lock (s_lock) { EnsureLoaded(); Write(); }

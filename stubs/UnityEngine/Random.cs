@@ -1,12 +1,9 @@
-// Stand-in for UnityEngine.Random: a seedable pseudo-random source.
+// Stand-in for UnityEngine.Random: a pseudo-random source.
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random s_rng = new System.Random();
-
-		/// <summary>Host/tests: restart the sequence from a seed.</summary>
-		public static void Seed(int seed) { s_rng = new System.Random(seed); }
 
 		/// <summary>An int in [minInclusive, maxExclusive); min when the range is empty.</summary>
 		public static int Range(int minInclusive, int maxExclusive)

@@ -83,24 +83,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			List<T> list = new List<T>();
-			string dir = Path.Combine(EngineHost.ResourcesPath, path ?? "");
-			if (!Directory.Exists(dir)) return list.ToArray();
-			HashSet<string> seen = new HashSet<string>();
-			foreach (string f in Directory.GetFiles(dir))
-			{
-				string n = Path.GetFileName(f);
-				if (n.EndsWith(".prefab.json")) n = n.Substring(0, n.Length - ".prefab.json".Length);
-				else n = Path.GetFileNameWithoutExtension(n);
-				if (!seen.Add(n)) continue;
-				T t = Load<T>(string.IsNullOrEmpty(path) ? n : path.TrimEnd('/') + "/" + n);
-				if (t != null) list.Add(t);
-			}
-			return list.ToArray();
-		}
-
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
 		public static ResourceRequest LoadAsync(string path, Type type)
@@ -109,9 +91,6 @@ namespace UnityEngine
 			r.Complete();
 			return r;
 		}
-
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
 
 		static GameObject LoadPrefab(string path)
 		{

@@ -51,8 +51,6 @@ namespace UnityEngine.SocialPlatforms
 			Console.WriteLine(ok ? "[Social] signed in as " + userName + " (" + id + ")" : "[Social] sign-in refused");
 			if (callback != null) EngineHost.Post(() => callback(ok));
 		}
-
-		public void SignOut() { authenticated = false; }
 	}
 
 	public class LocalSocialPlatform : ISocialPlatform

@@ -11,11 +11,7 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return FrameSeconds * s_timeScale; } }
 		public static float unscaledDeltaTime { get { return FrameSeconds; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get { return FrameSeconds; } set { } }
 		public static float time { get { return (float)s_time; } }
-		public static float unscaledTime { get { return (float)s_unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_time - EngineHost.s_sceneStartTime); } }
 		/// <summary>Unscaled frame time since start (the stand-in has no wall clock, so runs are repeatable).</summary>
 		public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
 		public static int frameCount { get { return s_frameCount; } }

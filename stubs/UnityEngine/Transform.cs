@@ -89,39 +89,12 @@ namespace UnityEngine
 			return cur;
 		}
 
-		public Transform FindChild(string n) { return Find(n); }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_parent) if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
-
-		public int GetSiblingIndex() { return (object)m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)m_parent == null) return;
-			List<Transform> list = m_parent.m_children;
-			list.Remove(this);
-			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray()) c.SetParent(null, true);
-		}
-
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		// ---- placement ---------------------------------------------------------------------------------------
 
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles { get { return m_localEulerAngles; } set { m_localEulerAngles = value; } }
 
 		public Vector3 eulerAngles
 		{
@@ -158,18 +131,6 @@ namespace UnityEngine
 		public void Translate(Vector3 translation) { position = position + translation; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public Vector3 TransformPoint(Vector3 p)
-		{
-			Vector3 pos = position, s = lossyScale;
-			return new Vector3(pos.x + s.x * p.x, pos.y + s.y * p.y, pos.z + s.z * p.z);
-		}
-
-		public Vector3 InverseTransformPoint(Vector3 p)
-		{
-			Vector3 pos = position, s = lossyScale;
-			return new Vector3(Div(p.x - pos.x, s.x), Div(p.y - pos.y, s.y), Div(p.z - pos.z, s.z));
-		}
-
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 	}
 
@@ -179,8 +140,6 @@ namespace UnityEngine
 
 		internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
 		internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
-		internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
-		internal Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform() { }
 
@@ -193,8 +152,6 @@ namespace UnityEngine
 
 		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
 		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
-		public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
-		public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
 
 		public Rect rect
 		{

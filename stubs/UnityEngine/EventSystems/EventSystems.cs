@@ -31,7 +31,6 @@ namespace UnityEngine.EventSystems
 	/// <summary>Base of the UI components.</summary>
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 
 	/// <summary>Stand-in only (no engine counterpart): what one touch on an object does.</summary>

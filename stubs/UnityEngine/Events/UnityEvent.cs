@@ -31,13 +31,6 @@ namespace UnityEngine.Events
 			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument });
 		}
 
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].methodName; }
-		public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].target; }
-
-		/// <summary>The persistent calls (for the engine's cloner and the host).</summary>
-		public List<PersistentCall> persistentCalls { get { return m_PersistentCalls; } }
-
 		/// <summary>Removes the runtime listeners (persistent calls stay, as in the engine).</summary>
 		public abstract void RemoveAllListeners();
 

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement (Scene, SceneManager, LoadSceneMode): scenes are names; loading clears the old roots.
 using System;
-using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -15,17 +14,6 @@ namespace UnityEngine.SceneManagement
 		public string name { get { return m_data == null ? null : m_data.name; } }
 		public bool isLoaded { get { return m_data != null && m_data.loaded; } }
 		public int handle { get { return m_data == null ? 0 : m_data.handle; } }
-		public bool IsValid() { return m_data != null; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-
-		public GameObject[] GetRootGameObjects()
-		{
-			List<GameObject> list = new List<GameObject>();
-			if (m_data != null)
-				foreach (GameObject go in EngineHost.AllObjects())
-					if (EngineHost.IsRootOf(go, m_data)) list.Add(go);
-			return list.ToArray();
-		}
 
 		public override bool Equals(object other) { return other is Scene s && ReferenceEquals(s.m_data, m_data); }
 		public override int GetHashCode() { return handle; }
@@ -37,8 +25,6 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>Raised when a load finishes, after the old scene's objects are gone; objects made here belong to the new scene.</summary>
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-		public static int sceneCount { get { return 1; } }
 
 		public static Scene GetActiveScene() { return new Scene(EngineHost.ActiveSceneData); }
 

@@ -7,21 +7,16 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_RaycastTarget = true;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
 		public virtual void SetNativeSize() { }
-		public virtual void SetAllDirty() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		[SerializeField] bool m_Maskable = true;
-		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
 	}
 
 	public class Text : MaskableGraphic
@@ -38,7 +33,6 @@ namespace UnityEngine.UI
 		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
 
 		/// <summary>The longest line's characters x fontSize x 0.5 (no glyph metrics here).</summary>
 		public virtual float preferredWidth
@@ -66,11 +60,9 @@ namespace UnityEngine.UI
 
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Type m_Type = Type.Simple;
-		[SerializeField] float m_FillAmount = 1f;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
 		/// <summary>Sizes the rect to the sprite's pixel size (placeholder sprites have none: no change).</summary>
 		public override void SetNativeSize()

@@ -9,27 +9,8 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour
 	{
 		[SerializeField] RectTransform m_Content;
-		[SerializeField] RectTransform m_Viewport;
-		[SerializeField] bool m_Horizontal = true;
-		[SerializeField] bool m_Vertical = true;
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-
-		/// <summary>Scroll position 0..1 on each axis (1 = top for the vertical axis).</summary>
-		public Vector2 normalizedPosition { get; set; } = new Vector2(0f, 1f);
-		public float horizontalNormalizedPosition
-		{
-			get { return normalizedPosition.x; }
-			set { normalizedPosition = new Vector2(Mathf.Clamp01(value), normalizedPosition.y); }
-		}
-		public float verticalNormalizedPosition
-		{
-			get { return normalizedPosition.y; }
-			set { normalizedPosition = new Vector2(normalizedPosition.x, Mathf.Clamp01(value)); }
-		}
 	}
 
 	public class Dropdown : Selectable
@@ -74,9 +55,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void AddOptions(List<string> texts) { foreach (string t in texts) m_Options.Add(new OptionData(t)); RefreshShownValue(); }
-		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
-
 		public void RefreshShownValue()
 		{
 			if (m_CaptionText == null) return;
@@ -91,10 +69,8 @@ namespace UnityEngine.UI
 	public class GridLayoutGroup : LayoutGroup
 	{
 		[SerializeField] Vector2 m_CellSize = new Vector2(100f, 100f);
-		[SerializeField] Vector2 m_Spacing = Vector2.zero;
 
 		public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
-		public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
 	}
 
 	public abstract class BaseMeshEffect : UIBehaviour
@@ -104,10 +80,8 @@ namespace UnityEngine.UI
 	public class Shadow : BaseMeshEffect
 	{
 		[SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-		[SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
 
 		public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
-		public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
 	}
 
 	public class Outline : Shadow

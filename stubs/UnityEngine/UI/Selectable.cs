@@ -8,10 +8,8 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour, IPointerDownHandler
 	{
 		[SerializeField] bool m_Interactable = true;
-		[SerializeField] Graphic m_TargetGraphic;
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
 		/// <summary>Interactable, enabled and on an active object.</summary>
 		public virtual bool IsInteractable() { return m_Interactable && isActiveAndEnabled; }
@@ -57,9 +55,6 @@ namespace UnityEngine.UI
 				m_OnValueChanged.Invoke(value);
 			}
 		}
-
-		/// <summary>Sets the value without raising onValueChanged.</summary>
-		public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
 
 		/// <summary>A click flips the toggle when it can be used.</summary>
 		public virtual void OnPointerClick(PointerEventData eventData)
