@@ -66,7 +66,8 @@ public static partial class Host {
 
 	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
-	// The object at PATH: a root object's name followed by child names; else any active object whose path ends with PATH.
+	// The object at PATH: a root object's name followed by child names; else any active object whose path ends with PATH
+	// (a child whose name an earlier sibling shares is named "Name#N").
 	public static GameObject Find(string path) {
 		string[] parts = path.Split('/');
 		foreach (GameObject root in EngineHost.RootObjects()) {
@@ -92,7 +93,16 @@ public static partial class Host {
 		return null;
 	}
 
-	static string PathOf(Transform t) { return t.parent == null ? "/" + t.name : PathOf(t.parent) + "/" + t.name; }
+	static string PathOf(Transform t) { return t.parent == null ? "/" + NameOf(t) : PathOf(t.parent) + "/" + NameOf(t); }
+
+	// A name shared with earlier siblings gets "#N", so that `tap` can pick each of them.
+	static string NameOf(Transform t) {
+		int same = 0;
+		for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++) {
+			if (t.parent.GetChild(i).name == t.name) same++;
+		}
+		return same == 0 ? t.name : t.name + "#" + same;
+	}
 
 	// Whether a LockScreen object or the loading overlay covers the screen.
 	public static bool IsLocked() {
@@ -138,7 +148,7 @@ public static partial class Host {
 
 	static void ShowTree(Transform t, int depth, StringBuilder sb) {
 		if (!t.gameObject.activeSelf) return;
-		sb.Append(' ', depth * 2).Append(t.name);
+		sb.Append(' ', depth * 2).Append(NameOf(t));
 		foreach (Component c in t.gameObject.GetComponents<Component>()) {
 			if (c is UnityEngine.UI.Text) sb.Append(" \"").Append(((UnityEngine.UI.Text)c).text).Append('"');
 			else if (c is TMPro.TMP_Text) sb.Append(" \"").Append(((TMPro.TMP_Text)c).text).Append('"');
