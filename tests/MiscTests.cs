@@ -168,7 +168,7 @@ public class MiscTests
 		Assert.Equal(1f, PreferenceManager.tiltSensitivity);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<DataManager>());
 
-		PreferenceManager.SetFloat(PreferenceManager.KEY_TILT_SENSITIVITY, 2.5f);
+		PlayerPrefs.SetFloat(PreferenceManager.KEY_TILT_SENSITIVITY, 2.5f);
 		Host.Command("scene ScenePreference");
 		Assert.Equal(2.5f, PreferenceManager.tiltSensitivity);
 

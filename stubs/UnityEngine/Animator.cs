@@ -56,6 +56,7 @@ namespace UnityEngine
 			internal float length = 0.5f;
 			internal string[] events = new string[0];
 			internal Type[] behaviours = new Type[0];
+			internal string[] show = new string[0];
 			internal string next;
 		}
 
@@ -134,6 +135,12 @@ namespace UnityEngine
 			m_state = s;
 			m_stateTime = 0f;
 			m_playing = true;
+			// What a clip's active curves would switch on: children by path.
+			foreach (string path in s.show)
+			{
+				Transform child = transform.Find(path);
+				if (child != null) child.gameObject.SetActive(true);
+			}
 			AnimatorStateInfo info = Info(s);
 			foreach (Type t in s.behaviours)
 			{

@@ -14,7 +14,7 @@ namespace UnityEngine
 	/// Member values: strings into engine-object members are paths in the prefab ("." root, "A/B" child path, "A/B:Type" for a
 	/// given component) or "res:Path" (Resources.Load); arrays/lists of those; numbers, booleans, strings as they are; vectors and
 	/// colours as arrays of numbers; enums by name; objects for serializable classes; UnityEvent members take arrays of
-	/// "path:Method[:argument]". Animator: "states": { "Name": { "length", "events", "behaviours", "next" } }, "parameters".
+	/// "path:Method[:argument]". Animator: "states": { "Name": { "length", "events", "behaviours", "show" (child paths a clip switches on), "next" } }, "parameters".
 	/// </summary>
 	public static class PrefabLoader
 	{
@@ -283,6 +283,12 @@ namespace UnityEngine
 					List<string> list = new List<string>();
 					foreach (JsonElement e in evs.EnumerateArray()) list.Add(e.GetString());
 					s.events = list.ToArray();
+				}
+				if (sv.TryGetProperty("show", out JsonElement shows))
+				{
+					List<string> list = new List<string>();
+					foreach (JsonElement e in shows.EnumerateArray()) list.Add(e.GetString());
+					s.show = list.ToArray();
 				}
 				if (sv.TryGetProperty("behaviours", out JsonElement bs))
 				{
