@@ -484,6 +484,17 @@ public class Hero : MonoBehaviour
 		Die();
 	}
 
+	/// <summary>
+	/// A villain's trigger touched collision: when it is the hero, the villain gets it.
+	/// </summary>
+	public static void TouchedByVillian(Collider2D collision)
+	{
+		if ((collision.CompareTag("HERO") || collision.CompareTag("HERO_FLY")) && PlayManager.instanceEnabled && PlayManager.instance.hero != null)
+		{
+			PlayManager.instance.hero.HitByVillian();
+		}
+	}
+
 	public void Die()
 	{
 		if (isDie || isClear)

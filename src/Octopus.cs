@@ -13,18 +13,6 @@ public class Octopus : MonoBehaviour
 
 	float homeY;
 
-	void Awake()
-	{
-		if (ani == null)
-		{
-			ani = GetComponent<SkeletonAnimation>();
-		}
-		if (ani == null)
-		{
-			ani = gameObject.AddComponent<SkeletonAnimation>();
-		}
-	}
-
 	void Start()
 	{
 		homeY = transform.localPosition.y;
@@ -62,16 +50,9 @@ public class Octopus : MonoBehaviour
 
 	public void OnTriggerEnter2D(Collider2D collision)
 	{
-		if (!isRisen)
+		if (isRisen)
 		{
-			return;
-		}
-		if (collision.CompareTag("HERO") || collision.CompareTag("HERO_FLY"))
-		{
-			if (PlayManager.instanceEnabled && PlayManager.instance.hero != null)
-			{
-				PlayManager.instance.hero.HitByVillian();
-			}
+			Hero.TouchedByVillian(collision);
 		}
 	}
 }

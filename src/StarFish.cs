@@ -10,18 +10,6 @@ public class StarFish : MonoBehaviour
 	public SkeletonAnimation ani;
 	public bool isOpen = false;
 
-	void Awake()
-	{
-		if (ani == null)
-		{
-			ani = GetComponent<SkeletonAnimation>();
-		}
-		if (ani == null)
-		{
-			ani = gameObject.AddComponent<SkeletonAnimation>();
-		}
-	}
-
 	void Start()
 	{
 		if (PlayManager.instanceEnabled && !PlayManager.instance.starFishs.Contains(this))
@@ -55,16 +43,9 @@ public class StarFish : MonoBehaviour
 
 	public void OnTriggerEnter2D(Collider2D collision)
 	{
-		if (!isOpen)
+		if (isOpen)
 		{
-			return;
-		}
-		if (collision.CompareTag("HERO") || collision.CompareTag("HERO_FLY"))
-		{
-			if (PlayManager.instanceEnabled && PlayManager.instance.hero != null)
-			{
-				PlayManager.instance.hero.HitByVillian();
-			}
+			Hero.TouchedByVillian(collision);
 		}
 	}
 }

@@ -17,18 +17,6 @@ public class SwordFish : MonoBehaviour
 	float dashDir = 1f;
 	float dashed;
 
-	void Awake()
-	{
-		if (ani == null)
-		{
-			ani = GetComponent<SkeletonAnimation>();
-		}
-		if (ani == null)
-		{
-			ani = gameObject.AddComponent<SkeletonAnimation>();
-		}
-	}
-
 	void Start()
 	{
 		homeX = transform.localPosition.x;
@@ -101,12 +89,6 @@ public class SwordFish : MonoBehaviour
 
 	public void OnTriggerEnter2D(Collider2D collision)
 	{
-		if (collision.CompareTag("HERO") || collision.CompareTag("HERO_FLY"))
-		{
-			if (PlayManager.instanceEnabled && PlayManager.instance.hero != null)
-			{
-				PlayManager.instance.hero.HitByVillian();
-			}
-		}
+		Hero.TouchedByVillian(collision);
 	}
 }
