@@ -53,7 +53,10 @@ public static partial class Host {
 		switch (w[0]) {
 		case "wait": EngineHost.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 		case "tap": output.WriteLine(Tap(w[1]) ? "tapped" : "not tapped: " + w[1]); EngineHost.Step(); break;
-		case "send": output.WriteLine(Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null) ? "sent" : "not found: " + w[1]); EngineHost.Step(); break;
+		case "type": output.WriteLine(Type(w[1], Rest(w, 2) ?? "") ? "typed" : "not typed: " + w[1]); EngineHost.Step(); break;
+		case "choose": output.WriteLine(Choose(w[1], int.Parse(w[2])) ? "chosen" : "not chosen: " + w[1]); EngineHost.Step(); break;
+		case "joystick": output.WriteLine(Joystick(F(w[1])) ? "dragged" : "no joystick shown"); EngineHost.Step(); break;
+		case "demo": output.WriteLine(Demo(w[1], Rest(w, 2)) ? "done" : "no demo here"); EngineHost.Step(); break;
 		case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
 		case "pause": EngineHost.SendApplicationPause(w[1] == "on"); EngineHost.Step(); break;
 		case "scene": SceneManager.LoadSceneAsync(w[1]); EngineHost.Step(); EngineHost.Step(); break;
@@ -63,6 +66,9 @@ public static partial class Host {
 		}
 		return true;
 	}
+
+	// The words from the given one on, or null.
+	static string Rest(string[] w, int from) { return w.Length > from ? string.Join(" ", w, from, w.Length - from) : null; }
 
 	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
@@ -115,19 +121,49 @@ public static partial class Host {
 
 	// Presses the button at PATH as a touch would.
 	public static bool Tap(string path) {
-		GameObject go = Find(path);
-		if (go == null || !go.activeInHierarchy || IsLocked()) return false;
-		UnityEngine.UI.Selectable selectable = go.GetComponent<UnityEngine.UI.Selectable>();
-		if (selectable == null || !selectable.interactable || !selectable.enabled) return false;
-		return UnityEngine.EventSystems.Pointer.Tap(go);
+		UnityEngine.UI.Selectable selectable = Usable<UnityEngine.UI.Selectable>(path);
+		return selectable != null && UnityEngine.EventSystems.Pointer.Tap(selectable.gameObject);
 	}
 
-	// Delivers an input or event by name to the object at PATH.
-	public static bool Send(string path, string method, string arg) {
+	// The selectable of type T at PATH, if a touch could reach it: active, interactable, not under a lock screen.
+	static T Usable<T>(string path) where T : UnityEngine.UI.Selectable {
 		GameObject go = Find(path);
-		if (go == null) return false;
-		if (arg == null) go.SendMessage(method);
-		else go.SendMessage(method, arg);
+		if (go == null || !go.activeInHierarchy || IsLocked()) return null;
+		T selectable = go.GetComponent<T>();
+		return selectable != null && selectable.IsInteractable() ? selectable : null;
+	}
+
+	// Types TEXT into the input field at PATH (replacing what it held) and ends the edit, as a player's keyboard does.
+	public static bool Type(string path, string text) {
+		UnityEngine.UI.InputField field = Usable<UnityEngine.UI.InputField>(path);
+		if (field == null) return false;
+		field.text = text;
+		field.onEndEdit.Invoke(field.text);
+		return true;
+	}
+
+	// Picks entry N of the list (dropdown) at PATH, as a touch on its item does.
+	public static bool Choose(string path, int n) {
+		UnityEngine.UI.Dropdown list = Usable<UnityEngine.UI.Dropdown>(path);
+		if (list == null) return false;
+		list.value = n;
+		return true;
+	}
+
+	// Holds a finger on the shown joystick, X (-1 .. 1) of its half width from its centre; refused while it is hidden.
+	public static bool Joystick(float x) {
+		GameObject stick = Find("JoyStick");
+		if (stick == null || IsLocked()) return false;
+		Vector3 centre = stick.transform.position;
+		return UnityEngine.EventSystems.Pointer.Drag(stick, new Vector2(centre.x + x * ((RectTransform)stick.transform).rect.width * 0.5f, centre.y));
+	}
+
+	// The example's own Demo object (SceneComponents) runs one of its commands: Toast, Pop, Fade, Move.
+	static bool Demo(string command, string arg) {
+		GameObject go = Find("Demo");
+		if (go == null || go.GetComponent<ComponentsDemo>() == null) return false;
+		if (arg == null) go.SendMessage(command);
+		else go.SendMessage(command, arg);
 		return true;
 	}
 

@@ -42,6 +42,7 @@ public static partial class Host {
 		fish.fishScoreText = MakeText("Count", fish.transform, "0");
 		indicator.pauseBtn = MakeButton("BtnPause", indicatorGo.transform, indicatorGo, "OnBtnSelect_Pause");
 		play.joyStick = Make("JoyStick", canvas.transform);
+		play.joyStick.AddComponent<JoyStick>();
 		play.joyStick.SetActive(false);
 	}
 

@@ -16,13 +16,16 @@ public static partial class Host {
 		Make("DataManagerCreator", Make("DataManagerRoot").transform).AddComponent<DataManagerCreator>();
 	}
 
-	// The editor: `send MapEditor OnBtnSelect_Create TYPE X Y`, `OnBtnSelect_Save NAME`, `OnBtnSelect_Load NAME`; buttons undo,
-	// clear, list the saved maps (StageList/Caption shows the chosen one).
+	// The editor: fields where a piece is typed ("TYPE X Y") and a map's name to save or load; buttons undo, clear, list
+	// the saved maps (StageList/Caption shows the chosen one).
 	static void BuildMapEditor() {
 		GameObject editor = Make("MapEditor");
 		MapEditManager edit = editor.AddComponent<MapEditManager>();
 		edit.footHoldManager = Make("FootHolds").AddComponent<FootHoldManager>();
 		GameObject canvas = Make("Canvas");
+		MakeField("Piece", canvas.transform, editor, "OnBtnSelect_Create");
+		MakeField("SaveName", canvas.transform, editor, "OnBtnSelect_Save");
+		MakeField("LoadName", canvas.transform, editor, "OnBtnSelect_Load");
 		MakeButton("BtnUndo", canvas.transform, editor, "OnBtnSelect_Undo");
 		MakeButton("BtnClear", canvas.transform, editor, "OnBtnSelect_Clear");
 		GameObject list = Make("StageList", canvas.transform);
@@ -41,8 +44,8 @@ public static partial class Host {
 		MakeButton("BtnBack", canvas.transform, manager, "OnBtnSelect_Back");
 	}
 
-	// Toast, PopMessage, FadeInOut through `send Demo Toast|Pop|Fade ARG`; the igloo list; a trigger forwarding to Demo by
-	// name (`send Demo Move X` moves the body off it); a button with the click sound.
+	// Toast, PopMessage, FadeInOut through `demo Toast|Pop|Fade ARG`; the igloo list; a trigger forwarding to Demo by
+	// name (`demo Move X` moves the body off it); a button with the click sound.
 	static void BuildComponents() {
 		GameObject canvas = Make("Canvas");
 		ComponentsDemo demo = Make("Demo", canvas.transform).AddComponent<ComponentsDemo>();

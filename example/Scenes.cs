@@ -57,6 +57,13 @@ public static partial class Host {
 		return button;
 	}
 
+	// An input field whose finished edit calls METHOD on TARGET with the typed text.
+	static UnityEngine.UI.InputField MakeField(string name, Transform parent, GameObject target, string method) {
+		UnityEngine.UI.InputField field = Make(name, parent).AddComponent<UnityEngine.UI.InputField>();
+		field.onEndEdit.AddPersistentCall(target, method, null);
+		return field;
+	}
+
 	// Every scene's canvas makes the button bars through ButtonInfoCreator, last, as its Awake sets them up.
 	static void BuildButtonInfo() {
 		GameObject canvas = built.Find(go => go.name == "Canvas") ?? Make("Canvas");

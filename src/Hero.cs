@@ -48,10 +48,6 @@ public class Hero : MonoBehaviour
 	public float bonusMissDistance = 2f;
 
 	/// <summary>
-	/// The joystick's sideways value (-1 .. 1) in the joystick tilt mode.
-	/// </summary>
-	public static float joystickX = 0f;
-	/// <summary>
 	/// A full joystick steers like a tilt of this much.
 	/// </summary>
 	public float joystickScale = 0.5f;
@@ -74,8 +70,6 @@ public class Hero : MonoBehaviour
 		{
 			ani = GetComponent<SkeletonAnimation>();
 		}
-		// a new stage starts with the joystick let go
-		joystickX = 0f;
 	}
 
 	void PlayAnimation(string name, bool loop)
@@ -258,28 +252,11 @@ public class Hero : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The joystick's input by name (a number, or its text): -1 full left .. 1 full right.
-	/// </summary>
-	public void SetJoystick(object value)
-	{
-		float x = System.Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
-		if (x > 1f)
-		{
-			x = 1f;
-		}
-		else if (x < -1f)
-		{
-			x = -1f;
-		}
-		joystickX = x;
-	}
-
 	float GetSteer()
 	{
 		if (GameManager.instance.options != null && GameManager.instance.options.tiltMode == GameOptions.TILT_MODE.JOYSTICK)
 		{
-			return joystickX * joystickScale;
+			return PlayManager.instance.joyStick.GetComponent<JoyStick>().valueX * joystickScale;
 		}
 		float ax = Input.acceleration.x - PlayManager.instance.initAccel.x;
 		return ax * PreferenceManager.tiltSensitivity;

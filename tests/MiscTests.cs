@@ -113,7 +113,7 @@ public class MiscTests
 		PlayScene("SceneComponents");
 		Assert.Contains("Status \"entered by Body\"", Host.Show("Canvas/Demo"));
 
-		Host.Command("send Demo Move 5");
+		Host.Command("demo Move 5");
 		EngineHost.Step();
 		Assert.Contains("Status \"left by Body\"", Host.Show("Canvas/Demo"));
 		Assert.Equal(0, EngineHost.ErrorCount);
@@ -126,8 +126,8 @@ public class MiscTests
 		Transform footholds = Host.Find("FootHolds").transform;
 		int shared = GG.AllObjectManager.Count;
 
-		Host.Command("send MapEditor OnBtnSelect_Create 0 0 2");
-		Host.Command("send MapEditor OnBtnSelect_Create 1 1.5 4");
+		Host.Command("type Piece 0 0 2");
+		Host.Command("type Piece 1 1.5 4");
 		GameObject second = footholds.GetChild(1).gameObject;
 		Assert.Equal(FootHold.TYPE.SLIDE, second.GetComponent<FootHold>().type);
 		Assert.Equal(shared + 2, GG.AllObjectManager.Count);
@@ -144,17 +144,17 @@ public class MiscTests
 	public void ChangeStageSelectsTheCurrentStageFile()
 	{
 		PlayScene("SceneMapEditor");
-		Host.Command("send MapEditor OnBtnSelect_Create 0 0 2");
-		Host.Command("send MapEditor OnBtnSelect_Save a");
-		Host.Command("send MapEditor OnBtnSelect_Save b");
-		Host.Command("send MapEditor OnBtnSelect_Load a");
+		Host.Command("type Piece 0 0 2");
+		Host.Command("type SaveName a");
+		Host.Command("type SaveName b");
+		Host.Command("type LoadName a");
 
 		Assert.True(Host.Tap("BtnFiles"));
 		UnityEngine.UI.Dropdown dropdown = Host.Find("StageList").GetComponent<UnityEngine.UI.Dropdown>();
 		Assert.Equal(2, dropdown.options.Count);
 		Assert.Equal("a.json", dropdown.options[dropdown.value].text);
 
-		Host.Command("send MapEditor OnBtnSelect_Load b");
+		Host.Command("type LoadName b");
 		Assert.True(Host.Tap("BtnFiles"));
 		Assert.Equal(1, dropdown.value);
 		Assert.Equal("b.json", dropdown.captionText.text);

@@ -56,7 +56,7 @@ public class OptionsTests
 
 	static string Redeem(string code)
 	{
-		Host.Send(Opt + "CouponText", "set_text", code);
+		Assert.True(Host.Type(Opt + "CouponText", code));
 		Assert.True(Host.Tap(Opt + "BtnCoupon"));
 		EngineHost.RunSeconds(0.5f);
 		return ReadPopup();
@@ -200,14 +200,14 @@ public class OptionsTests
 		Assert.True(Host.Tap(Opt + "BtnSignOut"));
 		EngineHost.Step();
 
-		Host.Send(Opt + "Panel_SignOut", "OnValueChange", "Somebody");
+		Assert.True(Host.Type(Opt + "Panel_SignOut/NickInput", "Somebody"));
 		Assert.True(Host.Tap(Opt + "Panel_SignOut/BtnRun"));
 		Assert.Equal(1f, Host.Find(Opt + "Panel_SignOut/Impossible").GetComponent<Text>().color.a);
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(50, Util.ES2Load<int>("save_data", "fish"));
 
 		// The signed-in player's name, in any case.
-		Host.Send(Opt + "Panel_SignOut", "OnValueChange", Social.localUser.userName.ToUpper());
+		Assert.True(Host.Type(Opt + "Panel_SignOut/NickInput", Social.localUser.userName.ToUpper()));
 		TitleSceneManager before = TitleSceneManager.instance;
 		Assert.True(Host.Tap(Opt + "Panel_SignOut/BtnRun"));
 		Assert.True(TitleReloaded(before));

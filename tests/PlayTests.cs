@@ -41,6 +41,8 @@ public class PlayTests
 		// Stage 2's footholds drift right: a steady tilt to the right follows them.
 		PlayManager play = StartStage(2, GameOptions.TILT_MODE.DEGREE_15, 0.05f);
 		Assert.False(play.joyStick.activeSelf);
+		// The hidden joystick takes no drag.
+		Assert.False(Host.Joystick(-1f));
 
 		Assert.True(EngineHost.RunUntil(() => Ended(play), 30f));
 		Assert.Equal(PlayManager.STATE.STAGE_CLEAR, play.GetGameStatus());
@@ -57,7 +59,7 @@ public class PlayTests
 		// In the joystick mode the tilt toward the footholds is ignored; the joystick pushed left loses the hero.
 		PlayManager play = StartStage(2, GameOptions.TILT_MODE.JOYSTICK, 0.05f);
 		Assert.True(play.joyStick.activeSelf);
-		Assert.True(Host.Send("Hero", "SetJoystick", "-1"));
+		Assert.True(Host.Joystick(-1f));
 
 		Assert.True(EngineHost.RunUntil(() => Ended(play), 30f));
 		Assert.Equal(PlayManager.STATE.GAME_OVER, play.GetGameStatus());

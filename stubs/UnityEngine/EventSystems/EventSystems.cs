@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces, their event data, UIBehaviour, and a tap helper for the host.
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces, their event data, UIBehaviour, and tap and drag helpers for the host.
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler
@@ -13,6 +13,11 @@ namespace UnityEngine.EventSystems
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
+	}
+
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
 	}
 
 	public class BaseEventData
@@ -33,7 +38,7 @@ namespace UnityEngine.EventSystems
 	{
 	}
 
-	/// <summary>Stand-in only (no engine counterpart): what one touch on an object does.</summary>
+	/// <summary>Stand-in only (no engine counterpart): what one touch or drag on an object does.</summary>
 	public static class Pointer
 	{
 		/// <summary>Touches the object: OnPointerDown then OnPointerClick on each enabled behaviour of the object that
@@ -46,6 +51,17 @@ namespace UnityEngine.EventSystems
 				if (Usable(h)) h.OnPointerDown(data);
 			foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
 				if (Usable(h)) h.OnPointerClick(data);
+			return true;
+		}
+
+		/// <summary>A finger held at a screen position, dragged from the object: OnDrag on each enabled behaviour of the
+		/// object that handles it. False when the object is not active.</summary>
+		public static bool Drag(GameObject target, Vector2 position)
+		{
+			if (target == null || !target.activeInHierarchy) return false;
+			var data = new PointerEventData(target) { position = position };
+			foreach (IDragHandler h in target.GetComponents<IDragHandler>())
+				if (Usable(h)) h.OnDrag(data);
 			return true;
 		}
 
