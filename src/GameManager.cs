@@ -115,15 +115,6 @@ public class GameManager : MonoBehaviour {
 		ClearLocks(networkLockList);
 	}
 
-	/// <summary>
-	/// True while a lock of either kind is on.
-	/// </summary>
-	public bool IsLocked() {
-		CleanLocks(lockList);
-		CleanLocks(networkLockList);
-		return lockList.Count > 0 || networkLockList.Count > 0;
-	}
-
 	void SetLock(List<LockScreen> list, string prefabPath, bool isLock, string key) {
 		CleanLocks(list);
 		if (isLock) {

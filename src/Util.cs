@@ -119,11 +119,6 @@ public static class Util
 		}
 	}
 
-	public static bool ES2Exists(string fileName)
-	{
-		return File.Exists(GetSavePath(fileName));
-	}
-
 	public static bool ES2Exists(string fileName, string key)
 	{
 		return ReadSave(fileName).ContainsKey(key);

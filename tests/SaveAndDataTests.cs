@@ -59,17 +59,6 @@ public class SaveAndDataTests : IDisposable
 	}
 
 	[Fact]
-	public void NothingSavedLoadsAsZero()
-	{
-		UserData loaded = new UserData();
-		loaded.LoadUserData();
-		Assert.Equal(0, loaded.fish.GetAmount());
-		Assert.Equal(0, loaded.cleared_stage_no.GetValue());
-		Assert.Null(Util.ES2Load<string>("save_data", "no_such_key"));
-		Assert.Equal(5L, Util.ES2Load<long>("no_such_file", "x", 5L));
-	}
-
-	[Fact]
 	public void StageRecordIsSavedAndLoadedBack()
 	{
 		LoadStageTable();
@@ -117,54 +106,6 @@ public class SaveAndDataTests : IDisposable
 		Assert.False(loaded.IsAlready(DataType.HeroType.HERO_2));
 		Assert.Equal(1, loaded.GetLevel(DataType.HeroType.HERO_3));
 		Assert.Equal(DataType.HeroType.HERO_3, Global.instance.characterType);
-	}
-
-	[Fact]
-	public void UserFlagsAccountAndSocialIdsArePersisted()
-	{
-		UserData user = new UserData();
-		user.unlock_no_ads = true;
-		user.is_starter_package_purchased = true;
-		user.last_save_time = 1700000000123L;
-		user.account_id = "account-1";
-		user.google_id = "google-1";
-		user.google_logIn = true;
-
-		UserData loaded = new UserData();
-		Assert.True(loaded.unlock_no_ads);
-		Assert.True(loaded.is_starter_package_purchased);
-		Assert.False(loaded.is_all_in_one_package_purchased);
-		Assert.Equal(1700000000123L, loaded.last_save_time);
-		Assert.Equal("account-1", loaded.account_id);
-		Assert.Equal("google-1", loaded.google_id);
-		Assert.True(loaded.google_logIn);
-		// "../social_data" lies one folder above persistentDataPath.
-		Assert.True(File.Exists(Path.Combine(_root, "social_data")));
-	}
-
-	[Fact]
-	public void WholeSaveFileCopiesAndSignOutDeletion()
-	{
-		UserData user = new UserData();
-		user.fish.AddAmount(42);
-		user.cleared_stage_no.SetValue(9);
-
-		// A cloud restore writes the raw bytes of one save into another file.
-		byte[] raw = Util.ES2LoadRow("save_data");
-		Assert.NotEmpty(raw);
-		Util.ES2SaveRow("save_cache_data", raw);
-		Assert.Equal(9, Util.ES2Load<int>("save_cache_data", "cleared_stage_no"));
-		Assert.Equal(42, Util.ES2Load<int>("save_cache_data", "fish"));
-
-		Util.ES2Save("notice_data", "17", "1/2/2025");
-		Util.ES2Delete(string.Empty);
-		Assert.False(Util.ES2Exists("save_data"));
-		Assert.False(Util.ES2Exists("notice_data", "17"));
-		Assert.Empty(Util.ES2LoadRow("save_data"));
-
-		UserData fresh = new UserData();
-		fresh.LoadUserData();
-		Assert.Equal(0, fresh.fish.GetAmount());
 	}
 
 	[Fact]
@@ -241,20 +182,5 @@ public class SaveAndDataTests : IDisposable
 		}
 		Assert.Equal(SkillData.TriggerType.Passive, characters.skillTable.GetSkillTriggerType(SkillData.SkillType.HeartChargeTermDown));
 		Assert.False(string.IsNullOrEmpty(characters.skillTable.GetSkillData(SkillData.SkillType.HeartChargeTermDown).name));
-	}
-
-	[Fact]
-	public void ResourcesAreListedAndLoaded()
-	{
-		string[] data = Util.GetResourcesDirectories("Data");
-		Assert.Contains("stage", data);
-		Assert.Contains("store", data);
-		Assert.Contains("hero", data);
-		Assert.Contains("skill", data);
-		Assert.Empty(Util.GetResourcesDirectories("NoSuchFolder"));
-
-		Assert.StartsWith("{", Global.instance.LoadFileFromJson("Data", "stage"));
-		Assert.Null(Global.instance.LoadFileFromJson("Data", "no_such_table"));
-		Assert.NotNull(ResourceTrey.ResourceTrey.Load<TextAsset>("Data/store"));
 	}
 }

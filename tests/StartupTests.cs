@@ -119,6 +119,6 @@ public class StartupTests
 		GameManager.instance.NetworkLockScreen(true);
 		GameManager.instance.NetworkLockScreen(false, "purchase_item");
 		EngineHost.Step();
-		Assert.False(GameManager.instance.IsLocked());
+		Assert.True(UnityEngine.Object.FindObjectOfType<LockScreen>() == null);
 	}
 }
