@@ -22,6 +22,9 @@ public static partial class Host {
 		GameObject editor = Make("MapEditor");
 		MapEditManager edit = editor.AddComponent<MapEditManager>();
 		edit.footHoldManager = Make("FootHolds").AddComponent<FootHoldManager>();
+		edit.mapLoader = Make("MapLoader", editor.transform).AddComponent<MapLoader>();
+		edit.villiansParent = Make("Villians").transform;
+		edit.eventFlagParent = Make("EventFlags").transform;
 		GameObject canvas = Make("Canvas");
 		MakeButton("BtnUndo", canvas.transform, editor, "OnBtnSelect_Undo");
 		MakeButton("BtnClear", canvas.transform, editor, "OnBtnSelect_Clear");

@@ -5,10 +5,13 @@ using LitJson;
 /// <summary>
 /// Manager of the map editor scene: places footholds through FootHoldManager, undoes and clears,
 /// and saves or loads the map as a .json file in persistentDataPath (the files ChangeStage lists).
+/// A map's villains and event flags are loaded through MapLoader and kept standing still.
 /// </summary>
 public class MapEditManager : MonoBehaviour
 {
 	public FootHoldManager footHoldManager;
+	public MapLoader mapLoader;
+	public Transform villiansParent, eventFlagParent;
 	public string mapVersion = "0.1.0";
 
 	void Awake()
@@ -68,6 +71,8 @@ public class MapEditManager : MonoBehaviour
 		{
 			footHoldManager.ClearMap();
 		}
+		mapLoader.ClearData(villiansParent);
+		mapLoader.ClearData(eventFlagParent);
 		GG.AllObjectManager.Clear();
 		FootHoldManager.objId = 0;
 	}
@@ -82,8 +87,7 @@ public class MapEditManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Writes the placed footholds in the map format MapManager reads; the map length is the
-	/// highest foothold.
+	/// Writes the map in the format MapManager reads; the map length is the highest foothold.
 	/// </summary>
 	public void OnBtnSelect_Save(string fileName)
 	{
@@ -130,9 +134,27 @@ public class MapEditManager : MonoBehaviour
 		writer.WriteArrayEnd();
 		writer.WritePropertyName("villian");
 		writer.WriteArrayStart();
+		for (int i = 0; i < villiansParent.childCount; i++)
+		{
+			Transform villian = villiansParent.GetChild(i);
+			writer.WriteObjectStart();
+			writer.WritePropertyName("type");
+			writer.Write(System.Array.IndexOf(MapLoader.villianNames, villian.name.Replace("Villian_", "")));
+			writer.WritePropertyName("x");
+			writer.Write(System.Math.Round((double)villian.localPosition.x, 2));
+			writer.WritePropertyName("y");
+			writer.Write(System.Math.Round((double)villian.localPosition.y, 2));
+			writer.WriteObjectEnd();
+		}
 		writer.WriteArrayEnd();
 		writer.WritePropertyName("eventflag");
 		writer.WriteArrayStart();
+		for (int i = 0; i < eventFlagParent.childCount; i++)
+		{
+			writer.WriteObjectStart();
+			eventFlagParent.GetChild(i).GetComponent<EventFlag>().ToJsonData(writer);
+			writer.WriteObjectEnd();
+		}
 		writer.WriteArrayEnd();
 		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
@@ -142,7 +164,7 @@ public class MapEditManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Replaces the placed footholds with those of a saved map and renumbers them.
+	/// Replaces the map with a saved one, loaded as play loads it, and renumbers the footholds.
 	/// </summary>
 	public void OnBtnSelect_Load(string fileName)
 	{
@@ -154,23 +176,16 @@ public class MapEditManager : MonoBehaviour
 
 		OnBtnSelect_Clear();
 
-		JsonData json = JsonIO.getTextToJsonData(File.ReadAllText(path));
-		JsonData data = JsonIO.getJsonData(json, "data");
-		JsonData footholds = data != null ? JsonIO.getJsonData(data, "foothold") : null;
-		if (footholds != null && footholds.IsArray)
+		JsonData data = JsonIO.getJsonData(JsonIO.getTextToJsonData(File.ReadAllText(path)), "data");
+		if (data != null)
 		{
-			for (int i = 0; i < footholds.Count; i++)
-			{
-				int type = JsonIO.getIntValue(footholds[i], "type", 0);
-				GameObject pref = MapLoader.GetFootHoldPrefab((FootHold.TYPE)type);
-				if (pref == null)
-				{
-					continue;
-				}
-				GameObject go = footHoldManager.CreateObject(pref, Vector3.zero);
-				go.GetComponent<FootHold>().SetData(footholds[i]);
-			}
+			mapLoader.LoadFootHoldData(JsonIO.getJsonData(data, "foothold"), footHoldManager.transform, false);
+			mapLoader.LoadVillianData(JsonIO.getJsonData(data, "villian"), villiansParent);
+			mapLoader.LoadEventFlagData(JsonIO.getJsonData(data, "eventflag"), eventFlagParent);
 		}
+		// Their play behaviours do not run in the editor.
+		foreach (MonoBehaviour b in villiansParent.GetComponentsInChildren<MonoBehaviour>()) b.enabled = false;
+		foreach (MonoBehaviour b in eventFlagParent.GetComponentsInChildren<MonoBehaviour>()) b.enabled = false;
 		footHoldManager.ObjIdReAssign();
 		Global.instance.curStageFileName = Path.GetFileName(path);
 	}

@@ -140,6 +140,32 @@ public class MiscTests
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
+	static string Entries(string file, string section)
+	{
+		LitJson.JsonData list = JsonIO.getTextToJsonData(File.ReadAllText(MapEditManager.GetMapPath(file)))["data"][section];
+		string s = "";
+		for (int i = 0; i < list.Count; i++)
+			s += JsonIO.getIntValue(list[i], "type", 0) + " " + JsonIO.getFloatValue(list[i], "x") + " " + JsonIO.getFloatValue(list[i], "y") + ";";
+		return s;
+	}
+
+	[Fact]
+	public void EditorSavesALoadedMapWithItsVilliansAndEventFlags()
+	{
+		PlayScene("SceneMapEditor");
+		File.WriteAllText(MapEditManager.GetMapPath("stage_20"), Resources.Load<TextAsset>("MapData/stage/stage_20").text);
+		Host.Command("send MapEditor OnBtnSelect_Load stage_20");
+		EngineHost.RunSeconds(0.5f);
+		Host.Command("send MapEditor OnBtnSelect_Save copy");
+		foreach (string section in new[] { "foothold", "villian", "eventflag" })
+			Assert.Equal(Entries("stage_20", section), Entries("copy", section));
+		Assert.Contains("EventFlag_IceWall", Host.Show("EventFlags"));
+
+		Assert.True(Host.Tap("BtnClear"));
+		Assert.Equal(0, Host.Find("Villians").transform.childCount + Host.Find("EventFlags").transform.childCount);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
 	[Fact]
 	public void ChangeStageSelectsTheCurrentStageFile()
 	{
