@@ -154,9 +154,9 @@ public class MiscTests
 	{
 		PlayScene("SceneMapEditor");
 		File.WriteAllText(MapEditManager.GetMapPath("stage_20"), Resources.Load<TextAsset>("MapData/stage/stage_20").text);
-		Host.Command("send MapEditor OnBtnSelect_Load stage_20");
+		Host.Command("type LoadName stage_20");
 		EngineHost.RunSeconds(0.5f);
-		Host.Command("send MapEditor OnBtnSelect_Save copy");
+		Host.Command("type SaveName copy");
 		foreach (string section in new[] { "foothold", "villian", "eventflag" })
 			Assert.Equal(Entries("stage_20", section), Entries("copy", section));
 		Assert.Contains("EventFlag_IceWall", Host.Show("EventFlags"));
