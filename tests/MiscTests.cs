@@ -107,15 +107,33 @@ public class MiscTests
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
+	// A receiver of the forwarded trigger, as a screen's script would be.
+	class TriggerLog : MonoBehaviour
+	{
+		public string log;
+		void OnHit(Collider2D other) { log = "entered by " + other.name; }
+		void OnLeave(Collider2D other) { log = "left by " + other.name; }
+	}
+
 	[Fact]
 	public void TriggerIsForwardedToTheReceiverByName()
 	{
-		PlayScene("SceneComponents");
-		Assert.Contains("Status \"entered by Body\"", Host.Show("Canvas/Demo"));
-
-		Host.Command("demo Move 5");
+		StartToTitle();
+		TriggerLog receiver = new GameObject("Receiver").AddComponent<TriggerLog>();
+		GameObject trigger = new GameObject("Trigger");
+		trigger.AddComponent<BoxCollider2D>().isTrigger = true;
+		CollideSender sender = trigger.AddComponent<CollideSender>();
+		sender.Reciever = receiver.gameObject;
+		sender.methodName = "OnHit";
+		sender.methodExitName = "OnLeave";
+		GameObject body = new GameObject("Body");
+		body.AddComponent<BoxCollider2D>();
 		EngineHost.Step();
-		Assert.Contains("Status \"left by Body\"", Host.Show("Canvas/Demo"));
+		Assert.Equal("entered by Body", receiver.log);
+
+		body.transform.position = new Vector3(5f, 0f, 0f);
+		EngineHost.Step();
+		Assert.Equal("left by Body", receiver.log);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
