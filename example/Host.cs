@@ -17,7 +17,7 @@ public static partial class Host {
 		EngineHost.DataPath = dataDir ?? Path.Combine(Environment.CurrentDirectory, "playdata");
 		Directory.CreateDirectory(EngineHost.DataPath);
 		if (server == null) {
-			server = new GameServer.GameServerStandIn();
+			server = new GameServer.GameServerStandIn(EngineHost.DataPath);
 			server.Start();
 		}
 		MadRalvarenRest.address = server.Address;

@@ -432,7 +432,7 @@ public class UserData
         GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("SUCCESS_BUY"), null);
         ButtonInfo.instance.top.UpdateTopValueAll();
         
-        ShopPanel.instance.UpdateStoreButtons();
+        if (ShopPanel.instance != null) ShopPanel.instance.UpdateStoreButtons();
     }
 
 

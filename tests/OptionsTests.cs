@@ -15,12 +15,12 @@ public class OptionsTests
 	const string Opt = Bars + "Panel_Option/";
 	const string Popup = Bars + "PopupCanvas/Popup_Default(Clone)/BG/";
 
-	// Starts (or, given dir, restarts) the game up to the title; a fresh start gets a fresh server.
+	// Starts (or, given dir, restarts) the game up to the title, as a new process: its server reads dir's server.json.
 	static string StartToTitle(string dir = null, int fish = 0)
 	{
+		Host.Stop();
 		if (dir == null)
 		{
-			Host.Stop();
 			dir = Path.Combine(Path.GetTempPath(), "options_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			EngineHost.DataPath = dir;
@@ -127,13 +127,15 @@ public class OptionsTests
 	[Fact]
 	public void KnownCouponPaysOnceUnknownIsRefused()
 	{
-		StartToTitle();
+		string dir = StartToTitle();
 		OpenOptions();
 
 		Assert.Equal(TextLocalization.GetLocalText("coupon_complete_description").Replace("{1}", "100"), Redeem("WELCOME100"));
 		Assert.Equal(100, Fish.GetAmount());
 		Assert.Equal("100", ButtonInfo.instance.top.fishText.text);
 
+		StartToTitle(dir);   // the server keeps the used coupon
+		OpenOptions();
 		Assert.Equal(TextLocalization.GetLocalText("coupon_err03"), Redeem("WELCOME100"));
 		Assert.Equal(TextLocalization.GetLocalText("coupon_err02"), Redeem("NO-SUCH-CODE"));
 		Assert.Equal(100, Util.ES2Load<int>("save_data", "fish"));
@@ -143,13 +145,15 @@ public class OptionsTests
 	[Fact]
 	public void CloudSaveThenLoadBringsTheSaveBack()
 	{
-		StartToTitle(fish: 10);
+		string dir = StartToTitle(fish: 10);
 		OpenOptions();
 		Assert.Equal(TextLocalization.GetLocalText("SUCC_SAVE_UPLOAD"), Cloud("BtnCloudSave"));
 		ReadPopup();
 		Fish.AddAmount(90);
 		Fish.Save();
 
+		StartToTitle(dir);   // the server keeps the backup
+		OpenOptions();
 		Assert.Equal(TextLocalization.GetLocalText("SUCC_SAVE_DOWNLOAD"), Cloud("BtnCloudLoad"));
 		TitleSceneManager before = TitleSceneManager.instance;
 		ReadPopup();
@@ -176,19 +180,26 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void MailGiftIsAppliedOnce()
+	public void MailsQueuedInTheServersFileAreAppliedOnce()
 	{
 		string dir = StartToTitle();
-		Host.server.QueueMail(NetworkAPI.instance.userID, (int)NetworkAPI.MAIL_REWARD_TYPE.ICE, 7);
+		string user = "{\"userId\":\"" + NetworkAPI.instance.userID + "\",";
+		File.WriteAllText(Path.Combine(dir, "server.json"), "{\"mails\":[" + user + "\"gift\":\"ice\",\"amount\":7}," + user + "\"gift\":\"package\",\"id\":1}]}");
 
-		StartToTitle(dir);
-		string gift = TextLocalization.GetLocalText("GIFT_DESCRIPTION").Replace("{0}", TextLocalization.GetLocalText("GOODS_TYPE_2"));
-		Assert.Equal(gift.Replace("{1}", "7"), ReadPopup());
+		StartToTitle(dir);   // the title takes one mail a visit
+		string gift = TextLocalization.GetLocalText("GIFT_DESCRIPTION");
+		Assert.Equal(gift.Replace("{0}", TextLocalization.GetLocalText("GOODS_TYPE_2")).Replace("{1}", "7"), ReadPopup());
 		Assert.Equal(7, Util.ES2Load<int>("save_data", "ice"));
+
+		StartToTitle(dir);   // the starter package, with no shop open
+		Assert.Contains(gift.Replace("{0}", TextLocalization.GetLocalText("PACKAGE_1")).Replace("{1}", "1"), Host.Show(Bars + "PopupCanvas"));
+		Assert.Equal(300, Util.ES2Load<int>("save_data", "fish"));
+		Assert.Equal(0, EngineHost.ErrorCount);
 
 		StartToTitle(dir);
 		Assert.Null(Host.Find(Popup + "Contents"));
 		Assert.Equal(7, DataManager.instance.userData.ice.GetAmount());
+		Assert.Equal(300, Fish.GetAmount());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

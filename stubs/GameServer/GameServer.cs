@@ -1,4 +1,4 @@
-// Stands in for the game's own server (the REST service behind NetworkAPI and BillingManager): a small HTTP server on 127.0.0.1, in-memory state only.
+// Stands in for the game's own server (the REST service behind NetworkAPI and BillingManager): a small HTTP server on 127.0.0.1, its state kept in a JSON file (server.json) in the folder it is given.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -17,6 +18,8 @@ namespace GameServer
 	/// getCurrentTime, userDataBackup, userDataRestore, confirmCoupon, getMailList, confirmMail,
 	/// getGooglePayLoad, verifyGooglePayLoad. Every answer comes from what it was sent before
 	/// (backups, used coupons, queued mails, issued payloads). Requests are handled one at a time.
+	/// Given a folder, the state is read from folder/server.json when made and written there when it changes;
+	/// mails are queued by adding them to that file's "mails" (see Mail).
 	/// </summary>
 	public class GameServerStandIn : IDisposable
 	{
@@ -27,13 +30,30 @@ namespace GameServer
 			{ "FISH500", 500 },
 		};
 
+		// A mail as written in the file: { "userId": "local_player", "gift": "fish", "amount": 100 }; gift is one of
+		// Gifts (NetworkAPI.MAIL_REWARD_TYPE); amount is the count of fish or ice, or "id" the hero type or package (1, 2).
 		class Mail
 		{
-			public string Id;
+			[JsonIgnore] public string MailId;
 			public string UserId;
-			public int ItemType;
-			public int Amount;
+			public string Gift;
+			public int? Amount;
+			public int? Id;
 		}
+
+		static readonly string[] Gifts = { "fish", "ice", "hero", "package" };
+
+		// All the server holds, as kept in the file.
+		class State
+		{
+			public Dictionary<string, string> Backups = new Dictionary<string, string>();
+			public Dictionary<string, HashSet<string>> UsedCoupons = new Dictionary<string, HashSet<string>>();
+			public List<Mail> Mails = new List<Mail>();
+			public Dictionary<string, Payload> Payloads = new Dictionary<string, Payload>();
+		}
+
+		static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true, PropertyNameCaseInsensitive = true, AllowTrailingCommas = true,
+			PropertyNamingPolicy = JsonNamingPolicy.CamelCase, DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull, ReadCommentHandling = JsonCommentHandling.Skip };
 
 		class Payload
 		{
@@ -44,12 +64,9 @@ namespace GameServer
 		}
 
 		readonly object _lock = new object();
-		readonly Dictionary<string, string> _backups = new Dictionary<string, string>();
-		readonly HashSet<string> _usedCoupons = new HashSet<string>();
-		readonly List<Mail> _mails = new List<Mail>();
-		readonly Dictionary<string, Payload> _payloads = new Dictionary<string, Payload>();
+		readonly State _state = new State();
+		readonly string _path;
 		readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
-		int _nextMailId = 1;
 
 		HttpListener _listener;
 		Task _loop;
@@ -59,6 +76,28 @@ namespace GameServer
 
 		/// <summary>Each request and reply are passed here when set (e.g. Console.WriteLine).</summary>
 		public Action<string> Log;
+
+		/// <summary>folder: where server.json is kept (null: nothing is kept). A malformed file stops the start.</summary>
+		public GameServerStandIn(string folder = null)
+		{
+			_path = folder == null ? null : Path.Combine(folder, "server.json");
+			if (_path == null || !File.Exists(_path))
+				return;
+			try { _state = JsonSerializer.Deserialize<State>(File.ReadAllText(_path), FileFormat) ?? _state; }
+			catch (JsonException e) { throw new InvalidDataException(_path + ": " + e.Message, e); }
+			for (int i = 0; i < _state.Mails.Count; i++)
+				_state.Mails[i].MailId = (i + 1).ToString();
+		}
+
+		// Writes the state to the file, called under _lock after each change.
+		void Save()
+		{
+			if (_path == null)
+				return;
+			Directory.CreateDirectory(Path.GetDirectoryName(_path));
+			File.WriteAllText(_path + ".tmp", JsonSerializer.Serialize(_state, FileFormat));
+			File.Move(_path + ".tmp", _path, true);
+		}
 
 		/// <summary>Starts listening on 127.0.0.1; port 0 picks a free port. Returns Address.</summary>
 		public string Start(int port = 0)
@@ -120,18 +159,6 @@ namespace GameServer
 		public void Dispose()
 		{
 			Stop();
-		}
-
-		/// <summary>Queues a mail for userId; itemType is NetworkAPI.MAIL_REWARD_TYPE (0 fish, 1 ice,
-		/// 2 character, 3 package). Returns the mail's id.</summary>
-		public string QueueMail(string userId, int itemType, int amount)
-		{
-			lock (_lock)
-			{
-				var mail = new Mail { Id = (_nextMailId++).ToString(), UserId = userId, ItemType = itemType, Amount = amount };
-				_mails.Add(mail);
-				return mail.Id;
-			}
 		}
 
 		static int FreePort()
@@ -258,8 +285,9 @@ namespace GameServer
 			}
 			if (!valid)
 				return Json(new Dictionary<string, object> { { "success", false }, { "info", 2 }, { "detail", "uid and Base64 data needed" } });
-			int info = _backups.ContainsKey(uid) ? 1 : 0;
-			_backups[uid] = data;
+			int info = _state.Backups.ContainsKey(uid) ? 1 : 0;
+			_state.Backups[uid] = data;
+			Save();
 			return Json(new Dictionary<string, object> { { "success", true }, { "info", info }, { "detail", "" } });
 		}
 
@@ -268,7 +296,7 @@ namespace GameServer
 		string Restore(string uid)
 		{
 			string data;
-			if (!string.IsNullOrEmpty(uid) && _backups.TryGetValue(uid, out data))
+			if (!string.IsNullOrEmpty(uid) && _state.Backups.TryGetValue(uid, out data))
 				return Json(new Dictionary<string, object> { { "success", true }, { "info", 0 }, { "detail", data } });
 			return Json(new Dictionary<string, object> { { "success", false }, { "info", 2 }, { "detail", "" } });
 		}
@@ -281,9 +309,12 @@ namespace GameServer
 			int fish;
 			if (!Coupons.TryGetValue(code, out fish))
 				return Json(new Dictionary<string, object> { { "success", false }, { "detail", 3 }, { "item", 0 } });
-			string key = (userId ?? "") + "\n" + code.ToUpperInvariant();
-			if (!_usedCoupons.Add(key))
+			HashSet<string> used;
+			if (!_state.UsedCoupons.TryGetValue(userId ?? "", out used))
+				_state.UsedCoupons[userId ?? ""] = used = new HashSet<string>();
+			if (!used.Add(code.ToUpperInvariant()))
 				return Json(new Dictionary<string, object> { { "success", false }, { "detail", 2 }, { "item", 0 } });
+			Save();
 			return Json(new Dictionary<string, object> { { "success", true }, { "detail", 0 }, { "item", fish } });
 		}
 
@@ -292,16 +323,17 @@ namespace GameServer
 		string MailList(string userId, int listCount)
 		{
 			var result = new List<object>();
-			foreach (var mail in _mails)
+			foreach (var mail in _state.Mails)
 			{
-				if (mail.UserId != userId)
+				int type = Array.IndexOf(Gifts, (mail.Gift ?? "").ToLowerInvariant());
+				if (mail.UserId != userId || type < 0)
 					continue;
 				if (listCount > 0 && result.Count >= listCount)
 					break;
 				result.Add(new Dictionary<string, object>
 				{
-					{ "mailId", mail.Id },
-					{ "item", new Dictionary<string, object> { { "id", mail.ItemType }, { "amount", mail.Amount } } },
+					{ "mailId", mail.MailId },
+					{ "item", new Dictionary<string, object> { { "id", type }, { "amount", mail.Amount ?? mail.Id ?? 0 } } },
 				});
 			}
 			return Json(new Dictionary<string, object> { { "success", true }, { "result", result } });
@@ -311,10 +343,11 @@ namespace GameServer
 		// list when confirmed; isDel is accepted as the game always sends true.
 		string ConfirmMail(string mailId, bool isDel)
 		{
-			int index = _mails.FindIndex(m => m.Id == mailId);
+			int index = _state.Mails.FindIndex(m => m.MailId == mailId);
 			if (index < 0)
 				return Json(new Dictionary<string, object> { { "success", false }, { "detail", "no such mail" } });
-			_mails.RemoveAt(index);
+			_state.Mails.RemoveAt(index);
+			Save();
 			return Json(new Dictionary<string, object> { { "success", true }, { "detail", "" } });
 		}
 
@@ -323,7 +356,8 @@ namespace GameServer
 		string IssuePayload(string userId, int itemId, int price)
 		{
 			string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
-			_payloads[token] = new Payload { UserId = userId, ItemId = itemId, Price = price };
+			_state.Payloads[token] = new Payload { UserId = userId, ItemId = itemId, Price = price };
+			Save();
 			return Json(new Dictionary<string, object> { { "success", true }, { "developerPayLoad", token } });
 		}
 
@@ -351,13 +385,14 @@ namespace GameServer
 				return Refuse("purchaseData is not an object");
 			string token = Str(purchase, "developerPayload");
 			Payload payload;
-			if (string.IsNullOrEmpty(token) || !_payloads.TryGetValue(token, out payload))
+			if (string.IsNullOrEmpty(token) || !_state.Payloads.TryGetValue(token, out payload))
 				return Refuse("unknown developerPayload");
 			if (payload.Used)
 				return Refuse("developerPayload already used");
 			if (purchase.TryGetProperty("purchaseState", out var state) && state.ValueKind == JsonValueKind.Number && state.GetInt32() != 0)
 				return Refuse("not purchased");
 			payload.Used = true;
+			Save();
 			return Json(new Dictionary<string, object> { { "success", true }, { "detail", "verified" }, { "itemId", payload.ItemId } });
 		}
 
