@@ -52,8 +52,8 @@ namespace GameServer
 			public Dictionary<string, Payload> Payloads = new Dictionary<string, Payload>();
 		}
 
-		static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true, PropertyNameCaseInsensitive = true, AllowTrailingCommas = true,
-			PropertyNamingPolicy = JsonNamingPolicy.CamelCase, DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull, ReadCommentHandling = JsonCommentHandling.Skip };
+		static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true, PropertyNameCaseInsensitive = true,
+			PropertyNamingPolicy = JsonNamingPolicy.CamelCase, DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
 
 		class Payload
 		{
@@ -77,14 +77,13 @@ namespace GameServer
 		/// <summary>Each request and reply are passed here when set (e.g. Console.WriteLine).</summary>
 		public Action<string> Log;
 
-		/// <summary>folder: where server.json is kept (null: nothing is kept). A malformed file stops the start.</summary>
+		/// <summary>folder: where server.json is kept (null: nothing is kept).</summary>
 		public GameServerStandIn(string folder = null)
 		{
 			_path = folder == null ? null : Path.Combine(folder, "server.json");
 			if (_path == null || !File.Exists(_path))
 				return;
-			try { _state = JsonSerializer.Deserialize<State>(File.ReadAllText(_path), FileFormat) ?? _state; }
-			catch (JsonException e) { throw new InvalidDataException(_path + ": " + e.Message, e); }
+			_state = JsonSerializer.Deserialize<State>(File.ReadAllText(_path), FileFormat) ?? _state;
 			for (int i = 0; i < _state.Mails.Count; i++)
 				_state.Mails[i].MailId = (i + 1).ToString();
 		}
@@ -95,8 +94,7 @@ namespace GameServer
 			if (_path == null)
 				return;
 			Directory.CreateDirectory(Path.GetDirectoryName(_path));
-			File.WriteAllText(_path + ".tmp", JsonSerializer.Serialize(_state, FileFormat));
-			File.Move(_path + ".tmp", _path, true);
+			File.WriteAllText(_path, JsonSerializer.Serialize(_state, FileFormat));
 		}
 
 		/// <summary>Starts listening on 127.0.0.1; port 0 picks a free port. Returns Address.</summary>
