@@ -31,6 +31,7 @@ public static partial class Host {
 	static void ResetStatics() {
 		const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
 		typeof(Loading).GetField("_isLoading", statics).SetValue(null, false);
+		typeof(TitleSceneManager).GetField("noticesLoaded", statics).SetValue(null, false);
 		((System.Collections.Generic.Stack<GameSceneManager.TYPE>)typeof(GameSceneManager).GetField("m_sceneStack", statics).GetValue(null)).Clear();
 		GameSceneManager.m_currentScene = GameSceneManager.TYPE.NONE;
 		GameSceneManager.afterLoadScene = null;

@@ -48,6 +48,7 @@ public class GameOptionSetting : MonoBehaviour
 		}
 
 		optionGrid.cellSize = Vector2.zero;
+		LoadOption();
 
 		if(btnImgGoogle != null && btnImgIOS != null)
 		{

@@ -72,6 +72,11 @@ public class StageMapManager : MonoBehaviour
 		DataManager.instance.initData();
 		sceneManager = FindObjectOfType<StageMapSceneManager>();
 
+		// A first clear of a field's last stage moves on to the next field, as the stage pass does (MoveNextField).
+		StageData next = stageDataManager.GetData(Global.instance.nextStageKey);
+		if (Global.instance.isTryLastStage && next != null && next.field_no != Global.instance.currentFieldNo && next.stage_key <= stageRecord.openStageKey)
+			SetCurrentStage(next);
+
 		int field = Global.instance.currentFieldNo > 0 ? Global.instance.currentFieldNo : stageRecord.lastPlayFieldNo;
 		field = Mathf.Clamp(field, 1, stageDataManager.GetFieldCount());
 		Global.instance.currentFieldNo = field;

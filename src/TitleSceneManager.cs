@@ -11,6 +11,9 @@ public class TitleSceneManager : CommonSceneManager {
 
 	public Iglu iglu;
 
+	// The notices open once a run, when the title first shows.
+	static bool noticesLoaded = false;
+
 	void Awake() {
 		_instance = this;
 	}
@@ -19,6 +22,10 @@ public class TitleSceneManager : CommonSceneManager {
 		if (iglu != null)
 			iglu.UpdateContent();
 		NetworkAPI.instance.GetMailList();
+		if (!noticesLoaded) {
+			noticesLoaded = true;
+			GameManager.instance.LoadNotices();
+		}
 	}
 
 	void OnDestroy() {

@@ -124,10 +124,8 @@ public class TopButton : UIButton {
 		targetText.text = currentVal.ToString();
 		lastValue[(int)type] = currentVal;
 		
-		do
+		while (remainVal != 0)
 		{
-			// When the whole gap is zero, addVal becomes -1, so an unchanged value still moves off
-			// by one before the loop exits.
 			int addVal = (int)(remainVal * 0.5f);
 			if (addVal == 0)
 				addVal = remainVal > 0 ? 1 : -1;
@@ -174,7 +172,6 @@ public class TopButton : UIButton {
                     yield return null;
 			}
 		}
-		while (remainVal != 0);
 	}
 	
 	

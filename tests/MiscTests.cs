@@ -40,6 +40,11 @@ public class MiscTests
 	public void NoticeImageIsCachedAndDontShowAgainIsKept()
 	{
 		StartToTitle();
+		for (int i = 0; i < 2; i++) {   // the title's notices out of the way
+			OpenNotice();
+			Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/BtnClose"));
+		}
+		EngineHost.RunSeconds(0.5f);
 		Host.server.PutFile("notice/EN/misc.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
 		HttpData_NoticeData data = new HttpData_NoticeData { id = 90, image_url = Host.server.Address + "/notice/misc.png", notice_file_name = "misc.png" };
 
@@ -68,11 +73,10 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void NoticesFromTheServerShowTheTextThenTheNextOnClose()
+	public void TheTitleOpensTheServersNoticesOnceARun()
 	{
 		StartToTitle();
 
-		GameManager.instance.LoadNotices();
 		NoticePanel panel = OpenNotice();
 		Assert.StartsWith("Welcome", panel.notiText.text);
 		Assert.False(panel.remainTimeObj.activeSelf);
@@ -85,6 +89,15 @@ public class MiscTests
 		Assert.True(panel.notiImage.gameObject.activeSelf);
 		Assert.Contains("2", panel.remainTimeText.text);
 		Assert.True(panel.btnLinkUrl.gameObject.activeSelf);
+
+		// Back on the title from the stage map: no notice again.
+		Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/BtnClose"));
+		Assert.True(Host.Tap("BtnPlay"));
+		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneStageMap_Story" && !Host.IsLocked(), 10f));
+		Assert.True(Host.Tap("BtnBack"));
+		Assert.True(EngineHost.RunUntil(() => TitleSceneManager.instance != null && !Host.IsLocked(), 10f));
+		EngineHost.RunSeconds(1f);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<NoticePanel>());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

@@ -103,6 +103,30 @@ public class OptionsTests
 	}
 
 	[Fact]
+	public void MusicOffSurvivesAPauseAndContinue()
+	{
+		StartToTitle();
+		OpenOptions();
+		Assert.True(Host.Tap(Opt + "BtnBgm"));
+		Assert.True(Host.Tap(Opt + "BtnFx"));
+		Assert.True(Host.Tap(Opt + "BtnClose"));
+		Assert.True(Host.Tap("BtnPlay"));
+		Assert.True(EngineHost.RunUntil(() => Host.Find("Stage_1") != null && !Host.IsLocked(), 10f));
+		Assert.True(Host.Tap("Stage_1"));
+		Assert.True(EngineHost.RunUntil(() => PlayManager.instanceEnabled && PlayManager.instance.GetGameStatus() == PlayManager.STATE.PLAY && !Host.IsLocked(), 15f));
+		Assert.True(Host.Tap("BtnPause"));
+		EngineHost.RunSeconds(1f);
+
+		// Continue without opening the pause popup's option list.
+		Assert.True(Host.Tap("Panel_Pause(Clone)/Panel/BtnContinue"));
+		EngineHost.RunSeconds(1f);
+		GameOptions saved = new GameOptions();
+		Assert.False(saved.isBgmOn);
+		Assert.False(saved.isFxSoundOn);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
 	public void LanguageChangeIsSavedAndReloadsTheScene()
 	{
 		StartToTitle();

@@ -180,11 +180,12 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AdRewardIsAppliedOnOk()
+	public void WatchAdButtonLeadsToTheRewardPaidAndSaved()
 	{
 		StartToTitle(0);
 
-		ButtonInfo.instance.OpenAdsRewardInfoPopup();
+		Assert.True(Host.Tap(Bars + "SideR/BtnAD"));
+		Assert.Equal("x 10", Host.Find(Bars + "AdsRewardInfo/Info").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.True(Host.Tap(Bars + "AdsRewardInfo/BtnWatch"));
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal("x 10", Host.Find(Bars + "AdReward/Box/Num").GetComponent<UnityEngine.UI.Text>().text);
@@ -193,6 +194,7 @@ public class ShopTests
 		Assert.True(Host.Tap(Bars + "AdReward/Box/BtnOK"));
 		EngineHost.RunSeconds(0.5f);
 		Assert.Equal(10, User.fish.GetAmount());
+		Assert.Equal(10, Util.ES2Load<int>("save_data", "fish"));
 		Assert.False(Host.Find(Bars + "AdReward").activeSelf);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}

@@ -131,7 +131,7 @@ public class StageEndTests
 	}
 
 	[Fact]
-	public void BackFromAMilestoneStagePlaysItsCutSceneThenTheStageMap()
+	public void BackFromAFieldsLastStagePlaysItsCutSceneThenTheNextFieldsMap()
 	{
 		PlayStage(25, cleared: 24);
 		PlayManager.instance.hero.StageClear();
@@ -141,6 +141,10 @@ public class StageEndTests
 		EngineHost.Step();
 		Assert.Equal("CUT1", Text("Canvas/CutText"));
 		Assert.True(EngineHost.RunUntil(() => At("SceneStageMap_Story"), 10f));
+		Assert.Equal("2-1", Text("Canvas/StageTitle"));
+		Assert.Null(Host.Find("Stage_25"));
+		Assert.True(Host.Find("Stage_26").GetComponent<StageButton>().isOpen);
+		Assert.Equal(Host.Find("Stage_26").transform.position, Host.Find("Canvas/HeroCursor").transform.position);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

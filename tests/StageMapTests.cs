@@ -10,7 +10,7 @@ using Xunit;
 [Collection("Engine")]
 public class StageMapTests
 {
-	static void StartToStageMap(int clearedStages)
+	static void StartToStageMap(int clearedStages, int fish = 0)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "stagemap_" + Guid.NewGuid().ToString("N"), "data");
 		Directory.CreateDirectory(dir);
@@ -18,6 +18,7 @@ public class StageMapTests
 		EngineHost.Reset();
 		Global.Clear();
 		Util.ES2Save<int>("save_data", "cleared_stage_no", clearedStages);
+		Util.ES2Save<int>("save_data", "fish", fish);
 
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
@@ -110,6 +111,19 @@ public class StageMapTests
 		Assert.True(Host.Find("Stage_26").GetComponent<StageButton>().isOpen);
 		Assert.False(Host.Find("Stage_27").GetComponent<StageButton>().isOpen);
 		Assert.Equal(26, DataManager.instance.userData.stageRecord.openStageKey);
+		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void AnUnchangedCountNeverShowsAnotherValue()
+	{
+		StartToStageMap(0, 100);
+		Assert.Equal("100", ButtonInfo.instance.top.fishText.text);
+
+		// Every frame back to the title, whose new top bar starts again from the count shown before.
+		Assert.True(Host.Tap("BtnBack"));
+		Assert.True(EngineHost.RunUntil(() => ButtonInfo.instance.top.fishText.text != "100" || TitleSceneManager.instance != null && !Host.IsLocked(), 10f));
+		Assert.Equal("100", ButtonInfo.instance.top.fishText.text);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 }
