@@ -49,7 +49,6 @@ public class Batch : MonoBehaviour {
 	Queue<Command> commands = new Queue<Command>();
 	Command current = null;
 	bool isRun = false;
-	Coroutine running = null;
 
 	void Awake() {
 		if (_instance != null && _instance != this) {
@@ -94,20 +93,7 @@ public class Batch : MonoBehaviour {
 		if (current == null)
 			return;
 		current = null;
-		running = null;
 		NextCommand();
-	}
-
-	/// <summary>
-	/// Drops the queue and the running command.
-	/// </summary>
-	public void Clear() {
-		if (running != null)
-			StopCoroutine(running);
-		running = null;
-		commands.Clear();
-		current = null;
-		isRun = false;
 	}
 
 	void NextCommand() {
@@ -136,10 +122,10 @@ public class Batch : MonoBehaviour {
 				GameSceneManager.LoadScene(GameSceneManager.TYPE.STAGE_MAP);
 			break;
 		case CommandType.WAIT_FOR_SECONDS:
-			running = StartCoroutine(WaitSeconds(command, command.param == null ? 0f : System.Convert.ToSingle(command.param)));
+			StartCoroutine(WaitSeconds(command, command.param == null ? 0f : System.Convert.ToSingle(command.param)));
 			break;
 		case CommandType.WAIT_FOR_END_OF_FRAME:
-			running = StartCoroutine(WaitEndOfFrame(command));
+			StartCoroutine(WaitEndOfFrame(command));
 			break;
 		case CommandType.TUTORIAL_TILT:
 			if (PlayManager.instanceEnabled)

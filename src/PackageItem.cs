@@ -10,10 +10,6 @@ public class PackageItem
 	public DataType.Item itemType;
 	public int itemValue;
 
-	public PackageItem()
-	{
-	}
-
 	public PackageItem(DataType.Item itemType, int itemValue)
 	{
 		this.itemType = itemType;

@@ -151,18 +151,6 @@ public static class Util
 	}
 
 	/// <summary>
-	/// Removes one key from a save file.
-	/// </summary>
-	public static void ES2Delete(string fileName, string key)
-	{
-		JsonObject data = ReadSave(fileName);
-		if (data.Remove(key))
-		{
-			WriteSave(fileName, data);
-		}
-	}
-
-	/// <summary>
 	/// Replaces a whole save file with raw bytes (a save brought back from the cloud).
 	/// </summary>
 	public static void ES2SaveRow(string fileName, byte[] bytes)

@@ -35,11 +35,9 @@ public class GoogleProductTemplate
 	public string SKU;
 
 	public string Title { get; set; }
-	public string Description { get; set; }
 	public string LocalizedPrice { get; set; }
 	public long PriceAmountMicros { get; set; }
 	public string PriceCurrencyCode { get; set; }
-	public float Price { get { return PriceAmountMicros / 1000000f; } }
 }
 
 public class GooglePurchaseTemplate
@@ -69,13 +67,10 @@ public class AndroidInventory
 public interface AN_InAppClient
 {
 	void Connect();
-	void Connect(string base64EncodedPublicKey);
 	void RetrieveProducDetails();
 	void Purchase(string SKU, string DeveloperPayload);
 	void Consume(string SKU);
-	void AddProduct(string SKU);
 
-	bool IsConnected { get; }
 	bool IsInventoryLoaded { get; }
 	AndroidInventory Inventory { get; }
 }
@@ -106,18 +101,16 @@ public static class AndroidInAppPurchaseManager
 	/// <summary>The billing service stand-in. Answers come on the next frame, as the store answers later.
 	/// Its catalogue: Resources/AndroidNativeSettings.json ("InAppProducts": [{SKU, Title, Price, Currency}])
 	/// if present, else the real-money rows of the game's store table Resources/Data/store.json
-	/// (AND_CODE, PRICE in dollars), plus anything added with AddProduct.</summary>
+	/// (AND_CODE, PRICE in dollars).</summary>
 	private sealed class StandInBillingClient : AN_InAppClient
 	{
 		internal bool answerPaid;
 
 		private readonly AndroidInventory inventory = new AndroidInventory();
-		private readonly List<string> addedSkus = new List<string>();
 		private bool connected;
 		private bool inventoryLoaded;
 		private int orderCount;
 
-		public bool IsConnected { get { return connected; } }
 		public bool IsInventoryLoaded { get { return inventoryLoaded; } }
 		public AndroidInventory Inventory { get { return inventory; } }
 
@@ -132,11 +125,6 @@ public static class AndroidInAppPurchaseManager
 			});
 		}
 
-		public void AddProduct(string SKU)
-		{
-			if (!string.IsNullOrEmpty(SKU) && !addedSkus.Contains(SKU)) addedSkus.Add(SKU);
-		}
-
 		public void RetrieveProducDetails()
 		{
 			EngineHost.Post(() => {
@@ -147,10 +135,6 @@ public static class AndroidInAppPurchaseManager
 				inventory.Products.Clear();
 				foreach (GoogleProductTemplate p in LoadCatalogue()) {
 					if (inventory.GetProductDetails(p.SKU) == null) inventory.Products.Add(p);
-				}
-				foreach (string sku in addedSkus) {
-					if (inventory.GetProductDetails(sku) == null)
-						inventory.Products.Add(new GoogleProductTemplate { SKU = sku, Title = sku, LocalizedPrice = string.Empty, PriceCurrencyCode = "USD" });
 				}
 				inventoryLoaded = true;
 				Console.WriteLine("[Billing] " + inventory.Products.Count + " product(s) listed");

@@ -18,8 +18,6 @@ public class GooglePlayConnection : SA.Common.Pattern.Singleton<GooglePlayConnec
 
 	private GPConnectionState _state = GPConnectionState.STATE_UNCONFIGURED;
 
-	public static GPConnectionState State { get { return Instance._state; } }
-
 	public bool IsConnected { get { return _state == GPConnectionState.STATE_CONNECTED; } }
 
 	public void Connect()
@@ -80,13 +78,4 @@ public class GooglePlayerTemplate
 
 public class GPAchievement
 {
-	public GPAchievement(string id, string name)
-	{
-		Id = id;
-		Name = name;
-	}
-
-	public string Id { get; private set; }
-	public string Name { get; private set; }
-	public string Description { get; set; }
 }

@@ -30,33 +30,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public int GetDecrypted() { return hiddenValue ^ currentCryptoKey; }
 
-		/// <summary>The masked form as it sits in memory (for checking that it differs from the value).</summary>
-		public int GetEncrypted() { return hiddenValue; }
-
-		/// <summary>Masks the value again under a new key.</summary>
-		public void RandomizeCryptoKey()
-		{
-			int value = GetDecrypted();
-			currentCryptoKey = ObscureKeys.NewKey();
-			hiddenValue = value ^ currentCryptoKey;
-		}
-
 		public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
 		public static implicit operator int(ObscuredInt value) { return value.GetDecrypted(); }
 
 		public static ObscuredInt operator ++(ObscuredInt input) { return new ObscuredInt(input.GetDecrypted() + 1); }
 		public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt(input.GetDecrypted() - 1); }
 		public static ObscuredInt operator +(ObscuredInt a, ObscuredInt b) { return new ObscuredInt(a.GetDecrypted() + b.GetDecrypted()); }
-		public static ObscuredInt operator -(ObscuredInt a, ObscuredInt b) { return new ObscuredInt(a.GetDecrypted() - b.GetDecrypted()); }
-		public static bool operator ==(ObscuredInt a, ObscuredInt b) { return a.GetDecrypted() == b.GetDecrypted(); }
-		public static bool operator !=(ObscuredInt a, ObscuredInt b) { return a.GetDecrypted() != b.GetDecrypted(); }
 
 		public bool Equals(ObscuredInt other) { return GetDecrypted() == other.GetDecrypted(); }
 		public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }
 		public override int GetHashCode() { return GetDecrypted().GetHashCode(); }
 		public int CompareTo(ObscuredInt other) { return GetDecrypted().CompareTo(other.GetDecrypted()); }
 		public override string ToString() { return GetDecrypted().ToString(); }
-		public string ToString(string format) { return GetDecrypted().ToString(format); }
 		public string ToString(string format, IFormatProvider provider) { return GetDecrypted().ToString(format, provider); }
 	}
 
@@ -75,31 +60,17 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public float GetDecrypted() { return BitConverter.Int32BitsToSingle(hiddenValue ^ currentCryptoKey); }
 
-		public int GetEncrypted() { return hiddenValue; }
-
-		public void RandomizeCryptoKey()
-		{
-			float value = GetDecrypted();
-			currentCryptoKey = ObscureKeys.NewKey();
-			hiddenValue = BitConverter.SingleToInt32Bits(value) ^ currentCryptoKey;
-		}
-
 		public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
 		public static implicit operator float(ObscuredFloat value) { return value.GetDecrypted(); }
 
-		public static ObscuredFloat operator ++(ObscuredFloat input) { return new ObscuredFloat(input.GetDecrypted() + 1f); }
-		public static ObscuredFloat operator --(ObscuredFloat input) { return new ObscuredFloat(input.GetDecrypted() - 1f); }
 		public static ObscuredFloat operator +(ObscuredFloat a, ObscuredFloat b) { return new ObscuredFloat(a.GetDecrypted() + b.GetDecrypted()); }
 		public static ObscuredFloat operator -(ObscuredFloat a, ObscuredFloat b) { return new ObscuredFloat(a.GetDecrypted() - b.GetDecrypted()); }
-		public static bool operator ==(ObscuredFloat a, ObscuredFloat b) { return a.GetDecrypted() == b.GetDecrypted(); }
-		public static bool operator !=(ObscuredFloat a, ObscuredFloat b) { return a.GetDecrypted() != b.GetDecrypted(); }
 
 		public bool Equals(ObscuredFloat other) { return GetDecrypted().Equals(other.GetDecrypted()); }
 		public override bool Equals(object obj) { return obj is ObscuredFloat && Equals((ObscuredFloat)obj); }
 		public override int GetHashCode() { return GetDecrypted().GetHashCode(); }
 		public int CompareTo(ObscuredFloat other) { return GetDecrypted().CompareTo(other.GetDecrypted()); }
 		public override string ToString() { return GetDecrypted().ToString(); }
-		public string ToString(string format) { return GetDecrypted().ToString(format); }
 		public string ToString(string format, IFormatProvider provider) { return GetDecrypted().ToString(format, provider); }
 	}
 }

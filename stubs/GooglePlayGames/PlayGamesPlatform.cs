@@ -8,28 +8,9 @@ namespace GooglePlayGames.BasicApi
 	{
 		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
 
-		private readonly bool enableSavedGames;
-
-		private PlayGamesClientConfiguration(Builder builder)
-		{
-			enableSavedGames = builder.HasEnableSaveGames();
-		}
-
-		public bool EnableSavedGames { get { return enableSavedGames; } }
-
 		public class Builder
 		{
-			private bool enableSaveGames;
-
-			public Builder EnableSavedGames()
-			{
-				enableSaveGames = true;
-				return this;
-			}
-
-			internal bool HasEnableSaveGames() { return enableSaveGames; }
-
-			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(this); }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }

@@ -1,10 +1,5 @@
-// Stand-in for MiniJSON (global class MiniJson): parsing and writing are handed to System.Text.Json and converted to MiniJSON's plain types.
-using System;
-using System.Collections;
+// Stand-in for MiniJSON (global class MiniJson): parsing is handed to System.Text.Json and converted to MiniJSON's plain types.
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System.Text;
 using System.Text.Json;
 
 public static class MiniJson
@@ -20,18 +15,6 @@ public static class MiniJson
 			}
 		} catch (JsonException) {
 			return null;
-		}
-	}
-
-	/// <summary>Writes dictionaries, lists, strings, numbers, booleans and null as JSON; anything else as its
-	/// string form.</summary>
-	public static string Serialize(object obj)
-	{
-		using (MemoryStream stream = new MemoryStream()) {
-			using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping })) {
-				Write(writer, obj);
-			}
-			return Encoding.UTF8.GetString(stream.ToArray());
 		}
 	}
 
@@ -59,41 +42,5 @@ public static class MiniJson
 		case JsonValueKind.False: return false;
 		default: return null;
 		}
-	}
-
-	private static void Write(Utf8JsonWriter w, object value)
-	{
-		if (value == null) { w.WriteNullValue(); return; }
-		if (value is string) { w.WriteStringValue((string)value); return; }
-		if (value is bool) { w.WriteBooleanValue((bool)value); return; }
-		if (value is char) { w.WriteStringValue(value.ToString()); return; }
-		if (value is IDictionary) {
-			w.WriteStartObject();
-			foreach (DictionaryEntry entry in (IDictionary)value) {
-				w.WritePropertyName(entry.Key.ToString());
-				Write(w, entry.Value);
-			}
-			w.WriteEndObject();
-			return;
-		}
-		if (value is IEnumerable) {
-			w.WriteStartArray();
-			foreach (object item in (IEnumerable)value) Write(w, item);
-			w.WriteEndArray();
-			return;
-		}
-		switch (System.Convert.GetTypeCode(value)) {
-		case TypeCode.SByte: case TypeCode.Byte: case TypeCode.Int16: case TypeCode.UInt16:
-		case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64:
-			w.WriteNumberValue(System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
-			return;
-		case TypeCode.UInt64:
-			w.WriteNumberValue((ulong)value);
-			return;
-		case TypeCode.Single: case TypeCode.Double: case TypeCode.Decimal:
-			w.WriteNumberValue(System.Convert.ToDouble(value, CultureInfo.InvariantCulture));
-			return;
-		}
-		w.WriteStringValue(value.ToString());
 	}
 }

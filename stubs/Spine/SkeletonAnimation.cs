@@ -21,8 +21,6 @@ namespace Spine.Unity
 				return _skeleton;
 			}
 		}
-
-		public Skeleton Skeleton { get { return skeleton; } }
 	}
 
 	public class SkeletonAnimation : SkeletonRenderer
@@ -50,24 +48,6 @@ namespace Spine.Unity
 					if (!string.IsNullOrEmpty(animationName)) _state.SetAnimation(0, animationName, loop);
 				}
 				return _state;
-			}
-		}
-
-		public AnimationState AnimationState { get { return state; } }
-
-		public string AnimationName
-		{
-			get
-			{
-				TrackEntry entry = _state != null ? _state.GetCurrent(0) : null;
-				return entry != null ? entry.AnimationName : animationName;
-			}
-			set
-			{
-				animationName = value;
-				if (_state == null) return;
-				if (string.IsNullOrEmpty(value)) _state.ClearTrack(0);
-				else _state.SetAnimation(0, value, loop);
 			}
 		}
 

@@ -15,9 +15,6 @@ namespace Spine
 		}
 
 		public string Name { get { return name; } }
-		public int Int { get; set; }
-		public float Float { get; set; }
-		public string String { get; set; }
 
 		public override string ToString() { return name; }
 	}
@@ -25,20 +22,14 @@ namespace Spine
 	public class Event
 	{
 		private readonly EventData data;
-		private readonly float time;
 
 		public Event(float time, EventData data)
 		{
 			if (data == null) throw new ArgumentNullException("data");
-			this.time = time;
 			this.data = data;
 		}
 
 		public EventData Data { get { return data; } }
-		public float Time { get { return time; } }
-		public int Int { get; set; }
-		public float Float { get; set; }
-		public string String { get; set; }
 
 		public override string ToString() { return data.Name; }
 	}
@@ -59,8 +50,6 @@ namespace Spine
 		public float TrackTime { get; set; }
 		public float AnimationEnd { get; set; }
 		public float TimeScale { get; set; } = 1f;
-
-		public TrackEntry Next { get { return next; } }
 
 		public override string ToString()
 		{
@@ -90,11 +79,6 @@ namespace Spine
 		{
 			this.lengthOf = lengthOf ?? (n => 1f);
 			this.eventsAtEndOf = eventsAtEndOf ?? (n => (IList<string>)Array.Empty<string>());
-		}
-
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;
 		}
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		protected ScriptableObject() { }
 
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -27,22 +25,13 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal float m_length;
-		internal float m_normalizedTime;
-
-		public float length { get { return m_length; } }
-		public float normalizedTime { get { return m_normalizedTime; } }
 	}
-
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
 	public class AnimatorControllerParameter
 	{
 		internal string m_Name = "";
-		internal AnimatorControllerParameterType m_Type = AnimatorControllerParameterType.Trigger;
 
 		public string name { get { return m_Name; } }
-		public AnimatorControllerParameterType type { get { return m_Type; } }
 	}
 
 	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
@@ -75,7 +64,6 @@ namespace UnityEngine
 		[NoClone] bool m_playing;
 		[NoClone] readonly HashSet<string> m_triggers = new HashSet<string>();
 		[NoClone] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-		[NoClone] readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 		[NoClone] readonly Dictionary<Type, StateMachineBehaviour> m_behaviours = new Dictionary<Type, StateMachineBehaviour>();
 
 		public AnimatorControllerParameter[] parameters
@@ -95,23 +83,14 @@ namespace UnityEngine
 
 		public void ResetTrigger(string name) { m_triggers.Remove(name); }
 		public void SetBool(string name, bool value) { m_bools[name] = value; }
-		public void SetFloat(string name, float value) { m_floats[name] = value; }
-		public float GetFloat(string name) { return m_floats.TryGetValue(name, out float v) ? v : 0f; }
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			if (m_data == null || !m_data.states.ContainsKey(stateName)) return;
 			Enter(stateName);
 			m_stateTime = m_state.length * Math.Max(0f, normalizedTime);
-		}
-
-		AnimatorStateInfo Info(AnimatorData.State s)
-		{
-			if (s == null) return new AnimatorStateInfo();
-			return new AnimatorStateInfo { m_length = s.length, m_normalizedTime = s.length <= 0f ? 1f : m_stateTime / s.length };
 		}
 
 		StateMachineBehaviour BehaviourOf(Type t)
@@ -141,23 +120,20 @@ namespace UnityEngine
 				Transform child = transform.Find(path);
 				if (child != null) child.gameObject.SetActive(true);
 			}
-			AnimatorStateInfo info = Info(s);
 			foreach (Type t in s.behaviours)
 			{
 				StateMachineBehaviour b = BehaviourOf(t);
-				EngineHost.Guard(() => b.OnStateEnter(this, info, 0));
+				EngineHost.Guard(() => b.OnStateEnter(this, new AnimatorStateInfo(), 0));
 			}
 		}
 
 		void ExitBehaviours(AnimatorData.State s)
 		{
-			AnimatorStateInfo info = Info(s);
-			info.m_normalizedTime = 1f;
 			foreach (Type t in s.behaviours)
 			{
 				if (m_destroyed) return;
 				StateMachineBehaviour b = BehaviourOf(t);
-				EngineHost.Guard(() => b.OnStateExit(this, info, 0));
+				EngineHost.Guard(() => b.OnStateExit(this, new AnimatorStateInfo(), 0));
 			}
 		}
 

@@ -18,8 +18,6 @@ namespace UnityEngine
 		public WaitForEndOfFrame() { }
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -28,34 +26,12 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double m_until;
-		public WaitForSecondsRealtime(float time) { m_until = Time.s_unscaledTime + time; }
-		public override bool keepWaiting { get { return Time.s_unscaledTime < m_until - 1e-6; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return !m_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return m_predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_isDone;
 		internal float m_progress;
 
 		public bool isDone { get { return m_isDone; } }
-		public float progress { get { return m_progress; } }
 		public bool allowSceneActivation { get; set; } = true;
 
 		internal void Complete()
@@ -70,9 +46,7 @@ namespace UnityEngine
 		internal enum Wait { None, Frame, Seconds, EndOfFrame, Custom, Async, Routine }
 
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_root;
 		internal string m_methodName;
-		internal string m_invokeName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		internal Wait m_wait;
@@ -140,7 +114,7 @@ namespace UnityEngine
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
-			Coroutine c = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+			Coroutine c = new Coroutine { m_owner = owner, m_methodName = methodName };
 			c.m_stack.Push(routine);
 			s_all.Add(c);
 			c.Advance();

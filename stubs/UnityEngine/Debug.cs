@@ -6,10 +6,7 @@ namespace UnityEngine
 	public class Debug
 	{
 		public static void Log(object message) { Console.WriteLine("[Debug] " + message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("[Debug] warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("[Debug] error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 }

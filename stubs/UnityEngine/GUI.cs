@@ -44,8 +44,6 @@ namespace UnityEngine
 			labels.Add(new LabelRecord { position = position, text = text, style = style, frame = f });
 		}
 
-		public static void Label(Rect position, string text) { Label(position, text, null); }
-
 		public static void ClearLabels() { labels.Clear(); s_frame = -1; }
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.GameObject: components, activation, tags, Find and SendMessage.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -18,14 +17,7 @@ namespace UnityEngine
 		[NoClone] internal int m_layer;
 		[NoClone] internal RectTransform m_transform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false) { }
-
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		internal GameObject(string name, bool detached)
 		{
@@ -66,18 +58,7 @@ namespace UnityEngine
 			EngineHost.RefreshActivation(this);
 		}
 
-		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
 		public bool CompareTag(string tag) { return m_tag == tag; }
-		public int layer { get { return m_layer; } set { m_layer = value; } }
-
-		public Scene scene
-		{
-			get
-			{
-				SceneData s = m_transform.root.gameObject.m_scene;
-				return new Scene(s);
-			}
-		}
 
 		// ---- components ------------------------------------------------------------------------------------
 
@@ -112,12 +93,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components) if (!c.m_destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -125,52 +100,11 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			foreach (GameObject go in Walk(includeInactive))
-			{
-				T t = go.GetComponent<T>();
-				if (t != null) return t;
-			}
-			return default(T);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			foreach (GameObject go in Walk(includeInactive))
-			{
-				Component c = go.GetComponent(type);
-				if ((object)c != null) return c;
-			}
-			return null;
-		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
 			foreach (GameObject go in Walk(includeInactive)) list.AddRange(go.GetComponents<T>());
 			return list.ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; (object)t != null; t = t.m_parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
 		}
 
 		/// <summary>This object and its descendants, depth first; inactive ones (and their subtrees) skipped unless asked.</summary>
@@ -195,11 +129,6 @@ namespace UnityEngine
 			bool found = Messages.Send(this, methodName, value, value != null);
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Console.Error.WriteLine("SendMessage " + methodName + " has no receiver! (" + name + ")");
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject go in Walk(false)) go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// ---- find ----------------------------------------------------------------------------------------------

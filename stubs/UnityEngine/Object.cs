@@ -47,24 +47,12 @@ namespace UnityEngine
 
 		// ---- Instantiate -------------------------------------------------------------------------------------
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, instantiateInWorldSpace); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Instantiate(original, parent, worldPositionStays); }
 
 		public static T Instantiate<T>(T original, Vector3 position) where T : Object
 		{
 			T clone = (T)Cloner.Instantiate(original, null, false);
-			Transform t = Cloner.TransformOf(clone);
-			if (t != null) t.position = position;
-			return clone;
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Transform parent) where T : Object
-		{
-			T clone = (T)Cloner.Instantiate(original, parent, true);
 			Transform t = Cloner.TransformOf(clone);
 			if (t != null) t.position = position;
 			return clone;
@@ -85,8 +73,6 @@ namespace UnityEngine
 			if ((object)obj == null || obj.m_destroyed) return;
 			EngineHost.DestroyNow(obj);
 		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -113,13 +99,6 @@ namespace UnityEngine
 		{
 			List<T> list = new List<T>();
 			foreach (Object o in EngineHost.FindLive(typeof(T))) list.Add((T)o);
-			return list.ToArray();
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> list = new List<Object>();
-			foreach (Object o in EngineHost.FindLive(type)) list.Add(o);
 			return list.ToArray();
 		}
 

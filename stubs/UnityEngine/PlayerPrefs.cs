@@ -76,7 +76,6 @@ namespace UnityEngine
 			int r;
 			return v != null && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
 		}
-		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static float GetFloat(string key, float defaultValue)
 		{
@@ -84,14 +83,12 @@ namespace UnityEngine
 			float r;
 			return v != null && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 
 		public static string GetString(string key, string defaultValue)
 		{
 			string v = Get(key, 's');
 			return v ?? defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, ""); }
 
 		public static void Save()
 		{

@@ -11,17 +11,5 @@ namespace UnityEngine
 			if (maxExclusive <= minInclusive) return minInclusive;
 			return s_rng.Next(minInclusive, maxExclusive);
 		}
-
-		/// <summary>A float in [min, max] (both ends included).</summary>
-		public static float Range(float minInclusive, float maxInclusive)
-		{
-			return minInclusive + (maxInclusive - minInclusive) * value;
-		}
-
-		/// <summary>A float in [0, 1].</summary>
-		public static float value
-		{
-			get { return (float)(s_rng.Next(0, 0x1000001) / (double)0x1000000); }
-		}
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal byte[] m_bytes = new byte[0];
 
 		public TextAsset() { }
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 
 		public string text
 		{
@@ -22,14 +21,7 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes { get { return m_bytes; } }
 		public override string ToString() { return text; }
-	}
-
-	public sealed class ResourceRequest : AsyncOperation
-	{
-		internal Object m_asset;
-		public Object asset { get { return m_asset; } }
 	}
 
 	public static class Resources
@@ -45,8 +37,6 @@ namespace UnityEngine
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		/// <summary>A prefab (path.prefab.json), a text (path.json / path.txt / path.bytes), a blank placeholder for
 		/// sprites, textures, fonts and sounds, or null when nothing fits.</summary>
@@ -81,15 +71,6 @@ namespace UnityEngine
 			}
 			if (result != null) s_cache[key] = result;
 			return result;
-		}
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest r = new ResourceRequest { m_asset = Load(path, type) };
-			r.Complete();
-			return r;
 		}
 
 		static GameObject LoadPrefab(string path)

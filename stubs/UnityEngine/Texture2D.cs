@@ -25,8 +25,6 @@ namespace UnityEngine
 		public byte[] imageBytes { get; internal set; }
 		public TextureFormat format { get; private set; }
 
-		/// <summary>A blank placeholder (Resources.Load).</summary>
-		public Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return FrameSeconds * s_timeScale; } }
 		public static float unscaledDeltaTime { get { return FrameSeconds; } }
-		public static float time { get { return (float)s_time; } }
 		/// <summary>Unscaled frame time since start (the stand-in has no wall clock, so runs are repeatable).</summary>
 		public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
 		public static int frameCount { get { return s_frameCount; } }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		internal Vector3 m_localPosition = new Vector3(0f, 0f, 0f);
 		internal Vector3 m_localScale = new Vector3(1f, 1f, 1f);
-		internal Vector3 m_localEulerAngles = new Vector3(0f, 0f, 0f);
 
 		internal Transform() { }
 
@@ -96,12 +95,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 
-		public Vector3 eulerAngles
-		{
-			get { return (object)m_parent == null ? m_localEulerAngles : m_parent.eulerAngles + m_localEulerAngles; }
-			set { m_localEulerAngles = (object)m_parent == null ? value : value - m_parent.eulerAngles; }
-		}
-
 		public Vector3 lossyScale
 		{
 			get
@@ -129,7 +122,6 @@ namespace UnityEngine
 		}
 
 		public void Translate(Vector3 translation) { position = position + translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 	}
@@ -151,7 +143,6 @@ namespace UnityEngine
 		}
 
 		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
-		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
 
 		public Rect rect
 		{
@@ -167,7 +158,6 @@ namespace UnityEngine
 
 	public class UnityException : Exception
 	{
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
 }

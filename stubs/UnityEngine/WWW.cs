@@ -75,8 +75,6 @@ namespace UnityEngine
 		/// <summary>Null when the request succeeded.</summary>
 		public string error { get { return m_done ? m_error : null; } }
 
-		public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
-
 		public string text
 		{
 			get

@@ -29,7 +29,6 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 		public GameObject pointerPress { get; set; }
 
-		public PointerEventData() { }
 		public PointerEventData(GameObject pressed) { pointerPress = pressed; }
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEventBase / UnityEvent / UnityEvent<T0>: runtime listeners plus persistent calls
+// Stand-in for UnityEngine.Events.UnityEventBase / UnityEvent / UnityEvent<T0>: persistent calls
 // (target object, method name, optional argument) that are delivered by name, as SendMessage does, also to an inactive target.
 using System;
 using System.Collections.Generic;
@@ -15,14 +15,12 @@ namespace UnityEngine.Events
 		public string methodName;
 		/// <summary>The argument as written in the data; null for none.</summary>
 		public string argument;
-
-		public PersistentCall Clone() { return (PersistentCall)MemberwiseClone(); }
 	}
 
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		// Persistent calls are copied (with their targets remapped) when the owner is instantiated; runtime listeners are not.
+		// Persistent calls are copied (with their targets remapped) when the owner is instantiated.
 		internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
 		/// <summary>Adds a persistent call: on Invoke, target.SendMessage(method, argument converted to the method's parameter type).</summary>
@@ -30,9 +28,6 @@ namespace UnityEngine.Events
 		{
 			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument });
 		}
-
-		/// <summary>Removes the runtime listeners (persistent calls stay, as in the engine).</summary>
-		public abstract void RemoveAllListeners();
 
 		/// <summary>Runs the persistent calls. dynamicArg is the event's own argument (UnityEvent&lt;T0&gt;), used when the data gives none.</summary>
 		protected void InvokePersistentCalls(bool hasDynamicArg, object dynamicArg)
@@ -107,38 +102,19 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction> m_listeners = new List<UnityAction>();
-
-		public void AddListener(UnityAction call) { if (call != null) Listeners().Add(call); }
-		public void RemoveListener(UnityAction call) { Listeners().Remove(call); }
-		public override void RemoveAllListeners() { Listeners().Clear(); }
-
-		List<UnityAction> Listeners() { return m_listeners ?? (m_listeners = new List<UnityAction>()); }
-
-		/// <summary>Persistent calls first, then the runtime listeners.</summary>
 		public void Invoke()
 		{
 			InvokePersistentCalls(false, null);
-			foreach (UnityAction a in Listeners().ToArray()) a();
 		}
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call) { if (call != null) Listeners().Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Listeners().Remove(call); }
-		public override void RemoveAllListeners() { Listeners().Clear(); }
-
-		List<UnityAction<T0>> Listeners() { return m_listeners ?? (m_listeners = new List<UnityAction<T0>>()); }
-
-		/// <summary>Persistent calls first (a call without a data argument gets arg0), then the runtime listeners.</summary>
+		/// <summary>A persistent call without a data argument gets arg0.</summary>
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistentCalls(true, arg0);
-			foreach (UnityAction<T0> a in Listeners().ToArray()) a(arg0);
 		}
 	}
 }

@@ -12,13 +12,10 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { m_data = data; }
 
 		public string name { get { return m_data == null ? null : m_data.name; } }
-		public bool isLoaded { get { return m_data != null && m_data.loaded; } }
 		public int handle { get { return m_data == null ? 0 : m_data.handle; } }
 
 		public override bool Equals(object other) { return other is Scene s && ReferenceEquals(s.m_data, m_data); }
 		public override int GetHashCode() { return handle; }
-		public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.m_data, b.m_data); }
-		public static bool operator !=(Scene a, Scene b) { return !ReferenceEquals(a.m_data, b.m_data); }
 	}
 
 	public class SceneManager
@@ -31,13 +28,6 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Starts loading: on the next frame the old scene's root objects (not DontDestroyOnLoad) are destroyed,
 		/// the scene becomes the active one and sceneLoaded is raised.</summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.QueueSceneLoad(sceneName); }
-
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineHost.QueueSceneLoad(sceneName); }
-
-		/// <summary>As in the engine, the load completes at the start of the next frame.</summary>
-		public static void LoadScene(string sceneName) { EngineHost.QueueSceneLoad(sceneName); }
-
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineHost.QueueSceneLoad(sceneName); }
 
 		internal static void RaiseLoaded(Scene scene)
 		{

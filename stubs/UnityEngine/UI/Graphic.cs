@@ -24,7 +24,6 @@ namespace UnityEngine.UI
 		[SerializeField] string m_Text = "";
 		[SerializeField] Font m_Font;
 		[SerializeField] int m_FontSize = 14;
-		[SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
 		[SerializeField] float m_LineSpacing = 1f;
 
 		public Text() { color = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f); }
@@ -32,7 +31,6 @@ namespace UnityEngine.UI
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public Font font { get { return m_Font; } set { m_Font = value; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
 
 		/// <summary>The longest line's characters x fontSize x 0.5 (no glyph metrics here).</summary>
 		public virtual float preferredWidth
@@ -56,13 +54,9 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-
 		[SerializeField] Sprite m_Sprite;
-		[SerializeField] Type m_Type = Type.Simple;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Type type { get { return m_Type; } set { m_Type = value; } }
 
 		/// <summary>Sizes the rect to the sprite's pixel size (placeholder sprites have none: no change).</summary>
 		public override void SetNativeSize()

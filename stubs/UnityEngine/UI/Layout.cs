@@ -19,14 +19,10 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			[SerializeField] string m_Text;
-			[SerializeField] Sprite m_Image;
 
-			public OptionData() { }
 			public OptionData(string text) { m_Text = text; }
-			public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
 			public string text { get { return m_Text; } set { m_Text = value; } }
-			public Sprite image { get { return m_Image; } set { m_Image = value; } }
 		}
 
 		[Serializable]
@@ -39,7 +35,6 @@ namespace UnityEngine.UI
 
 		public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
 		public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
-		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		/// <summary>The chosen option's index; a new value shows its text in the caption and raises onValueChanged.</summary>
 		public int value
