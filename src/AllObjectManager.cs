@@ -11,11 +11,6 @@ namespace GG
 	{
 		static List<GameObject> history = new List<GameObject>();
 
-		public static int Count
-		{
-			get { return history.Count; }
-		}
-
 		public static void AddObjectToLast(GameObject obj)
 		{
 			history.Add(obj);
@@ -30,15 +25,6 @@ namespace GG
 			{
 				history.RemoveAt(history.Count - 1);
 			}
-		}
-
-		public static GameObject GetLastObject()
-		{
-			if (history.Count > 0)
-			{
-				return history[history.Count - 1];
-			}
-			return null;
 		}
 
 		public static void Clear()

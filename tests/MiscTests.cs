@@ -151,23 +151,18 @@ public class MiscTests
 	}
 
 	[Fact]
-	public void EditorUndoRemovesTheLastFootHoldFromBothHistories()
+	public void EditorUndoRemovesTheLastFootHold()
 	{
 		PlayScene("SceneMapEditor");
 		Transform footholds = Host.Find("FootHolds").transform;
-		int shared = GG.AllObjectManager.Count;
-
 		Host.Command("type Piece 0 0 2");
 		Host.Command("type Piece 1 1.5 4");
 		GameObject second = footholds.GetChild(1).gameObject;
 		Assert.Equal(FootHold.TYPE.SLIDE, second.GetComponent<FootHold>().type);
-		Assert.Equal(shared + 2, GG.AllObjectManager.Count);
 
 		Assert.True(Host.Tap("BtnUndo"));
 		Assert.Equal(1, footholds.childCount);
 		Assert.True(second == null);
-		Assert.Equal(shared + 1, GG.AllObjectManager.Count);
-		Assert.Equal(footholds.GetChild(0).gameObject, GG.AllObjectManager.GetLastObject());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

@@ -72,12 +72,13 @@ public class PlayTests
 	public void AVillainGetsTheHeroOnlyWhenDangerous()
 	{
 		PlayManager play = StartStage(1, GameOptions.TILT_MODE.JOYSTICK, 0f);
-		GameObject closed = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Map/Villian_StarFish"), play.hero.transform.position);
+		GameObject closed = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Map/Villian_StarFish"));
+		closed.transform.position = play.hero.transform.position;
 		EngineHost.RunSeconds(0.3f);
 		Assert.Equal(PlayManager.STATE.PLAY, play.GetGameStatus());
 		UnityEngine.Object.Destroy(closed);
 
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Map/Villian_SwordFish"), play.hero.transform.position);
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Map/Villian_SwordFish")).transform.position = play.hero.transform.position;
 		Assert.True(EngineHost.RunUntil(() => Ended(play), 2f));
 		Assert.Equal(PlayManager.STATE.GAME_OVER, play.GetGameStatus());
 		Assert.Equal(0, EngineHost.ErrorCount);

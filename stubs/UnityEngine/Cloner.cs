@@ -14,13 +14,6 @@ namespace UnityEngine
 		static readonly object Skip = new object();
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Transform TransformOf(Object o)
-		{
-			if (o is GameObject g) return g.transform;
-			if (o is Component c) return c.transform;
-			return null;
-		}
-
 		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
 			if ((object)original == null || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");

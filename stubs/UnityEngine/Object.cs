@@ -50,14 +50,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false); }
 
-		public static T Instantiate<T>(T original, Vector3 position) where T : Object
-		{
-			T clone = (T)Cloner.Instantiate(original, null, false);
-			Transform t = Cloner.TransformOf(clone);
-			if (t != null) t.position = position;
-			return clone;
-		}
-
 		// ---- Destroy -------------------------------------------------------------------------------------------
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
