@@ -12,7 +12,6 @@ public static partial class Host {
 
 	// Starts the server stand-in, points the game's REST client at it and loads the first scene.
 	public static void Start(string dataDir = null) {
-		ResetStatics();
 		EngineHost.Reset();
 		EngineHost.DataPath = dataDir ?? Path.Combine(Environment.CurrentDirectory, "playdata");
 		Directory.CreateDirectory(EngineHost.DataPath);
@@ -25,20 +24,6 @@ public static partial class Host {
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		SceneManager.LoadSceneAsync("_SceneSplash");
 		EngineHost.Step();
-	}
-
-	// A new start is a new process: the game's static state that outlives a scene goes back to its start.
-	static void ResetStatics() {
-		const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
-		typeof(Loading).GetField("_isLoading", statics).SetValue(null, false);
-		((System.Collections.Generic.Stack<GameSceneManager.TYPE>)typeof(GameSceneManager).GetField("m_sceneStack", statics).GetValue(null)).Clear();
-		GameSceneManager.m_currentScene = GameSceneManager.TYPE.NONE;
-		GameSceneManager.afterLoadScene = null;
-		GameSceneManager.m_afterAction = null;
-		GameSceneManager.m_FadeInEndCallback = null;
-		GameSceneManager.m_FadeOutEndCallback = null;
-		Global.Clear();
-		MadRalvarenRest.Reset();
 	}
 
 	public static void Stop() {

@@ -47,7 +47,6 @@ public static partial class Host {
 		GameObject canvas = Make("Canvas");
 		ComponentsDemo demo = Make("Demo", canvas.transform).AddComponent<ComponentsDemo>();
 		demo.status = MakeText("Status", demo.transform);
-		demo.sound = MakeText("Sound", demo.transform);
 		demo.igloos = Make("IglooList", canvas.transform).transform;
 		for (int i = 0; i < Iglu.needStageforUpgrade.Length; i++) {
 			IglooNode node = Make("IglooNode" + i, demo.igloos).AddComponent<IglooNode>();
@@ -70,14 +69,12 @@ public static partial class Host {
 
 // Stands in for the screens that would open these components (no given file calls them).
 public class ComponentsDemo : MonoBehaviour {
-	public Text status, sound;
+	public Text status;
 	public Transform igloos, body;
 
 	void Start() {
 		for (int i = 0; i < igloos.childCount; i++) igloos.GetChild(i).GetComponent<IglooNode>().SetNode(i);
 	}
-
-	void Update() { sound.text = AudioManager.instance.lastEffect; }
 
 	void Toast(string msg) { ButtonInfo.instance.CreateToast(msg, 2f); }
 

@@ -31,7 +31,6 @@ public class AudioManager : MonoBehaviour {
 	/// The background music asked for last, kept while music is switched off so it can start when switched on.
 	/// </summary>
 	public string currentBgm;
-	public string lastEffect;
 	public float bgmVolume = 1f;
 
 	Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
@@ -99,7 +98,6 @@ public class AudioManager : MonoBehaviour {
 			return;
 		}
 
-		lastEffect = soundName;
 		AudioClip clip = GetClip(soundName);
 		if (GameManager.instance.options.isFxSoundOn) {
 			fxSource.clip = clip;

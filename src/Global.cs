@@ -24,15 +24,6 @@ public class Global
 		}
 	}
 
-	/// <summary>
-	/// Drops the session state; the next use of instance starts a fresh one (for the host and
-	/// tests starting over).
-	/// </summary>
-	public static void Clear()
-	{
-		_instance = null;
-	}
-
 	// current stage
 	public StageData curStage;
 	public StageRecordData curStageRecordData;

@@ -1,12 +1,11 @@
 using System;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 /// <summary>
-/// The game's REST client: post() sends a JSON body with HTTP POST to {address}/{apiName} on a
-/// background task, and the reply comes back through OnRalvarenResponse on the frame loop, with a
-/// null reply when the request fails.
+/// The game's REST client: post() sends a JSON body with HTTP POST to {address}/{apiName}, and the
+/// reply comes back through OnRalvarenResponse on the main thread, with a null reply when the
+/// request fails.
 /// </summary>
 public class MadRalvarenRest {
 	public delegate void MadRalvarenRestDelegate(int id, string resJson);
@@ -34,46 +33,25 @@ public class MadRalvarenRest {
 		}
 	}
 
-	/// <summary>
-	/// Drops the client and its subscribers (for a fresh start in tests); replies still on their
-	/// way to the old client are not raised.
-	/// </summary>
-	public static void Reset() {
-		_instance = null;
-	}
-
 	private static readonly HttpClient _http = new HttpClient() { Timeout = TimeSpan.FromSeconds(15) };
 
 	public event MadRalvarenRestDelegate OnRalvarenResponse;
 
-	public void post(int id, string apiName, string jsonBody) {
+	public async void post(int id, string apiName, string jsonBody) {
 		string url = address.TrimEnd('/') + "/" + apiName;
-		// Frames wait for the reply (up to the host's limit), so runs in game time stay repeatable.
-		UnityEngine.EngineHost.BeginBackgroundWork();
-		Task.Run(async () => {
-			string reply = null;
-			try {
-				using (StringContent content = new StringContent(jsonBody ?? "{}", Encoding.UTF8, "application/json")) {
-					using (HttpResponseMessage res = await _http.PostAsync(url, content)) {
-						if (res.IsSuccessStatusCode) {
-							reply = await res.Content.ReadAsStringAsync();
-						} else {
-							int status = (int)res.StatusCode;
-							UnityEngine.EngineHost.Post(() => UnityEngine.Debug.LogError("REST " + apiName + " failed : HTTP " + status));
-						}
+		string reply = null;
+		try {
+			using (StringContent content = new StringContent(jsonBody ?? "{}", Encoding.UTF8, "application/json")) {
+				using (HttpResponseMessage res = await _http.PostAsync(url, content)) {
+					if (res.IsSuccessStatusCode) {
+						reply = await res.Content.ReadAsStringAsync();
+					} else {
+						UnityEngine.Debug.LogError("REST " + apiName + " failed : HTTP " + (int)res.StatusCode);
 					}
 				}
-			} catch (Exception e) {
-				UnityEngine.EngineHost.Post(() => UnityEngine.Debug.LogError("REST " + apiName + " failed : " + e.Message));
 			}
-			UnityEngine.EngineHost.Post(() => Raise(id, reply));
-			UnityEngine.EngineHost.EndBackgroundWork();
-		});
-	}
-
-	private void Raise(int id, string reply) {
-		if (_instance != this) {
-			return;
+		} catch (Exception e) {
+			UnityEngine.Debug.LogError("REST " + apiName + " failed : " + e.Message);
 		}
 		MadRalvarenRestDelegate handlers = OnRalvarenResponse;
 		if (handlers != null) {

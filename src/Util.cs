@@ -264,7 +264,7 @@ public static class Util
 	/// </summary>
 	public static string[] GetResourcesDirectories(string path)
 	{
-		string folder = Path.Combine(EngineHost.ResourcesPath, path ?? string.Empty);
+		string folder = Path.Combine(Application.dataPath, "Resources", path ?? string.Empty);
 		if (!Directory.Exists(folder))
 		{
 			return new string[0];

@@ -16,6 +16,7 @@ public class MiscTests
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "misc_" + Guid.NewGuid().ToString("N"), "data");
 		Directory.CreateDirectory(dir);
+		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
 		EngineHost.RunSeconds(1f);

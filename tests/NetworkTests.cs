@@ -19,14 +19,13 @@ public class NetworkTests : IDisposable
 		EngineHost.Reset();
 		Directory.CreateDirectory(_dataPath);
 		EngineHost.DataPath = _dataPath;
-		MadRalvarenRest.Reset();
+		TestSetup.NewProcess();
 		MadRalvarenRest.address = _server.Start();
 	}
 
 	public void Dispose()
 	{
 		EngineHost.Reset();
-		MadRalvarenRest.Reset();
 		_server.Stop();
 		try { Directory.Delete(_dataPath, true); } catch (IOException) { }
 	}

@@ -27,7 +27,7 @@ public class OptionsTests
 			EngineHost.Reset();
 			Util.ES2Save<int>("save_data", "fish", fish);
 		}
-		MadRalvarenRest.Reset();
+		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => TitleSceneManager.instance != null, 10f));
 		EngineHost.RunSeconds(1f);

@@ -17,7 +17,7 @@ public class PlayTests
 		Directory.CreateDirectory(dir);
 		EngineHost.DataPath = dir;
 		EngineHost.Reset();
-		Global.Clear();
+		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
 

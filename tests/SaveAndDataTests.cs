@@ -20,15 +20,12 @@ public class SaveAndDataTests : IDisposable
 		Directory.CreateDirectory(_dataPath);
 		EngineHost.DataPath = _dataPath;
 		EngineHost.Reset();
-		MadRalvarenRest.Reset();
-		Global.Clear();
+		TestSetup.NewProcess();
 	}
 
 	public void Dispose()
 	{
 		EngineHost.Reset();
-		MadRalvarenRest.Reset();
-		Global.Clear();
 		try { Directory.Delete(_root, true); } catch (IOException) { }
 	}
 
@@ -109,7 +106,7 @@ public class SaveAndDataTests : IDisposable
 		Global.instance.characterType = DataType.HeroType.HERO_3;
 		user.characterInven.Save();
 
-		Global.Clear();
+		TestSetup.NewProcess();
 		Assert.Equal(DataType.HeroType.HERO_1, Global.instance.characterType);
 		CharacterInventory loaded = new CharacterInventory();
 		loaded.Load();

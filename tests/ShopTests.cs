@@ -22,6 +22,7 @@ public class ShopTests
 		EngineHost.DataPath = dir;
 		EngineHost.Reset();
 		Util.ES2Save<int>("save_data", "fish", fish);
+		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
 		EngineHost.RunSeconds(1f);

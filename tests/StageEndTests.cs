@@ -22,7 +22,7 @@ public class StageEndTests
 		Directory.CreateDirectory(dir);
 		EngineHost.DataPath = dir;
 		EngineHost.Reset();
-		Global.Clear();
+		TestSetup.NewProcess();
 		Util.ES2Save<int>("save_data", "fish", fish);
 		Util.ES2Save<int>("save_data", "cleared_stage_no", cleared);
 		Util.ES2Save<int>("save_data", "igluLevel", iglu);

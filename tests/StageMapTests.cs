@@ -16,7 +16,7 @@ public class StageMapTests
 		Directory.CreateDirectory(dir);
 		EngineHost.DataPath = dir;
 		EngineHost.Reset();
-		Global.Clear();
+		TestSetup.NewProcess();
 		Util.ES2Save<int>("save_data", "cleared_stage_no", clearedStages);
 
 		Host.Start(dir);

@@ -22,6 +22,7 @@ public class StartupTests
 		Util.ES2Save<int>("save_data", "fish", fish);
 		Util.ES2Save<int>("save_data", "ice", ice);
 
+		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
 		EngineHost.RunSeconds(1f);

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application and UnityEngine.RuntimePlatform: an Android device whose data folder the host chooses.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -20,6 +21,9 @@ namespace UnityEngine
 	{
 		/// <summary>The folder the game saves in: EngineHost.DataPath.</summary>
 		public static string persistentDataPath { get { return EngineHost.DataPath; } }
+
+		/// <summary>The folder that holds Resources/.</summary>
+		public static string dataPath { get { return Path.GetDirectoryName(EngineHost.ResourcesPath); } }
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.AudioSource: playback state only, no sound.
+// Stand-in for UnityEngine.AudioSource: playback state only, no sound; it logs what it plays.
+using System;
+
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
@@ -36,6 +38,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
+			if (clip != null && !mute) Console.WriteLine("[Audio] " + clip.name);
 			m_playing = clip != null;
 			m_startedAt = Time.realtimeSinceStartup;
 		}
@@ -43,11 +46,8 @@ namespace UnityEngine
 		public void Stop() { m_playing = false; }
 		public void Pause() { m_playing = false; }
 
-		/// <summary>Overlapping one-shot sounds are not tracked: the call only counts.</summary>
-		public void PlayOneShot(AudioClip clip) { oneShotCount++; lastOneShot = clip; }
+		/// <summary>Overlapping one-shot sounds are not tracked: the call is only logged.</summary>
+		public void PlayOneShot(AudioClip clip) { if (clip != null && !mute) Console.WriteLine("[Audio] " + clip.name); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
-
-		public int oneShotCount { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 	}
 }

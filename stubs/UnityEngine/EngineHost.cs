@@ -1,4 +1,5 @@
-// Stand-in for the engine's player loop: object registry, life cycle, frame order, deferred destroys, scenes, posted actions.
+// Stand-in for the engine's player loop: object registry, life cycle, frame order, deferred destroys, scenes, posted actions,
+// the main thread's SynchronizationContext.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -18,10 +19,31 @@ namespace UnityEngine
 		internal SceneData(string name) { this.name = name; handle = ++s_next; }
 	}
 
+	/// <summary>A frame runs the continuations queued when it began, once each operation started here (an async void
+	/// method, a stand-in's background work) has posted or ended, so runs stay repeatable.</summary>
+	sealed class MainThreadContext : SynchronizationContext
+	{
+		readonly ConcurrentQueue<(SendOrPostCallback d, object state)> m_queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
+		int m_operations, m_due;
+
+		public override void Post(SendOrPostCallback d, object state) { m_queue.Enqueue((d, state)); }
+		public override void OperationStarted() { Interlocked.Increment(ref m_operations); }
+		public override void OperationCompleted() { Interlocked.Decrement(ref m_operations); }
+		public override SynchronizationContext CreateCopy() { return this; }
+
+		internal bool Waiting { get { return m_queue.Count < Volatile.Read(ref m_operations); } }
+		internal void BeginFrame() { m_due = m_queue.Count; }
+
+		internal void Run()
+		{
+			for (; m_due > 0 && m_queue.TryDequeue(out var c); m_due--) EngineHost.Guard(() => c.d(c.state));
+		}
+	}
+
 	/// <summary>
 	/// The frame loop the host drives. One Step() is one frame of 1/30 s (times Time.timeScale). Order in a frame:
-	/// posted actions, pending scene load, 2D trigger callbacks, Start, Update, coroutines, animators, LateUpdate,
-	/// OnGUI, end-of-frame coroutines, deferred destroys.
+	/// posted actions, pending scene load, 2D trigger callbacks, Start, Update, coroutines, continuations posted to the
+	/// SynchronizationContext, animators, LateUpdate, OnGUI, end-of-frame coroutines, deferred destroys.
 	/// </summary>
 	public static class EngineHost
 	{
@@ -30,7 +52,8 @@ namespace UnityEngine
 		static readonly List<(Object obj, double due)> s_destroyQueue = new List<(Object, double)>();
 		static readonly ConcurrentQueue<Action> s_posted = new ConcurrentQueue<Action>();
 		static int s_deadCount;
-		static string s_dataPath, s_resourcesPath;
+		static MainThreadContext s_context = new MainThreadContext();
+		static string s_dataPath;
 
 		internal static SceneData ActiveSceneData = new SceneData("");
 		internal static SceneData DontDestroyScene = new SceneData("DontDestroyOnLoad");
@@ -55,57 +78,41 @@ namespace UnityEngine
 			set { s_dataPath = value; }
 		}
 
-		/// <summary>Folder that holds Resources/ content (default: Resources beside the program).</summary>
-		public static string ResourcesPath
-		{
-			get { return s_resourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-			set { s_resourcesPath = value; Resources.ClearCache(); }
-		}
+		/// <summary>Folder that holds Resources/ content: Resources beside the program.</summary>
+		public static string ResourcesPath { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		// ---- the loop ------------------------------------------------------------------------------------------
 
-		/// <summary>Queues an action to run at the start of the next frame (any thread).</summary>
-		public static void Post(Action action) { if (action != null) s_posted.Enqueue(action); }
+		/// <summary>Queues a stand-in's action to run at the start of the next frame (any thread).</summary>
+		internal static void Post(Action action) { if (action != null) s_posted.Enqueue(action); }
 
-		static int s_background, s_abandoned;
+		/// <summary>Marks the start of a stand-in's work on another thread (e.g. an HTTP request); the returned context's
+		/// OperationCompleted marks its end. Until then frames wait, as for an await.</summary>
+		internal static SynchronizationContext BeginBackgroundWork() { s_context.OperationStarted(); return s_context; }
 
-		/// <summary>How long (real time) one Step waits for background work to end; 10 s by default.</summary>
-		public static int BackgroundWaitMilliseconds { get; set; } = 10000;
-
-		/// <summary>Marks the start of work on another thread whose result will be Post()ed (e.g. an HTTP request). Until the
-		/// matching EndBackgroundWork, each Step first waits (up to BackgroundWaitMilliseconds) so that frames run in game time
-		/// do not outrun the reply and runs stay repeatable.</summary>
-		public static void BeginBackgroundWork() { Interlocked.Increment(ref s_background); }
-
-		/// <summary>Marks the end of background work (call it after posting the result).</summary>
-		public static void EndBackgroundWork()
-		{
-			int left = Interlocked.Decrement(ref s_background);
-			if (left < 0) { Interlocked.Exchange(ref s_background, 0); left = 0; }
-			if (Volatile.Read(ref s_abandoned) > left) Volatile.Write(ref s_abandoned, left);
-		}
-
+		// Waits (up to 10 s) for the operations started on the main thread's context.
 		static void WaitForBackgroundWork()
 		{
-			if (Volatile.Read(ref s_background) <= Volatile.Read(ref s_abandoned)) return;
-			long deadline = Environment.TickCount64 + BackgroundWaitMilliseconds;
-			while (Volatile.Read(ref s_background) > Volatile.Read(ref s_abandoned))
+			long deadline = Environment.TickCount64 + 10000;
+			while (s_context.Waiting)
 			{
-				if (Environment.TickCount64 > deadline)
-				{
-					// Given up on: later frames no longer wait for the works running now.
-					Volatile.Write(ref s_abandoned, Volatile.Read(ref s_background));
-					Console.Error.WriteLine("EngineHost: background work still running after " + BackgroundWaitMilliseconds + " ms; frames go on.");
-					return;
-				}
+				if (Environment.TickCount64 > deadline) { Console.Error.WriteLine("EngineHost: work still running after 10 s; frames go on."); return; }
 				Thread.Sleep(1);
 			}
+		}
+
+		/// <summary>The thread that runs scripts has the engine's SynchronizationContext.</summary>
+		internal static void EnterMainThread()
+		{
+			if (SynchronizationContext.Current != s_context) SynchronizationContext.SetSynchronizationContext(s_context);
 		}
 
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{
+			EnterMainThread();
 			WaitForBackgroundWork();
+			s_context.BeginFrame();
 			Time.Advance();
 			while (s_posted.TryDequeue(out Action a)) Guard(a);
 			if (s_pendingScene.op != null && s_pendingScene.op.allowSceneActivation) Guard(FinishSceneLoad);
@@ -124,6 +131,7 @@ namespace UnityEngine
 			}
 			CallAll("Update");
 			Coroutines.Run(false);
+			s_context.Run();
 			Guard(Animator.StepAll);
 			CallAll("LateUpdate");
 			CallAll("OnGUI");
@@ -163,8 +171,9 @@ namespace UnityEngine
 			s_behaviours.Clear();
 			s_destroyQueue.Clear();
 			while (s_posted.TryDequeue(out Action _)) { }
-			Interlocked.Exchange(ref s_background, 0);
-			Volatile.Write(ref s_abandoned, 0);
+			// The old run's awaits are dropped.
+			s_context = new MainThreadContext();
+			EnterMainThread();
 			Coroutines.Clear();
 			Physics2DStandIn.Clear();
 			Resources.ClearCache();

@@ -60,6 +60,7 @@ namespace UnityEngine
 			}
 			if (pick == null) return null;
 			found = true;
+			EngineHost.EnterMainThread();
 			try { return pick.Invoke(target, args); }
 			catch (TargetInvocationException e) { EngineHost.ReportException(e.InnerException ?? e); }
 			catch (Exception e) { EngineHost.ReportException(e); }

@@ -30,8 +30,8 @@ namespace UnityEngine
 			if (isUri && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
 			{
 				// Frames wait for the reply (up to the host's limit), so runs in game time stay repeatable.
-				EngineHost.BeginBackgroundWork();
-				Task.Run(async () => { try { await Fetch(uri); } finally { EngineHost.EndBackgroundWork(); } });
+				SynchronizationContext work = EngineHost.BeginBackgroundWork();
+				Task.Run(async () => { try { await Fetch(uri); } finally { work.OperationCompleted(); } });
 			}
 			else
 			{
