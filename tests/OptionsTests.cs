@@ -18,7 +18,6 @@ public class OptionsTests
 	// Starts (or, given dir, restarts) the game up to the title, as a new process: its server reads dir's server.json.
 	static string StartToTitle(string dir = null, int fish = 0)
 	{
-		Host.Stop();
 		if (dir == null)
 		{
 			dir = Path.Combine(Path.GetTempPath(), "options_" + Guid.NewGuid().ToString("N"));
@@ -27,7 +26,7 @@ public class OptionsTests
 			EngineHost.Reset();
 			Util.ES2Save<int>("save_data", "fish", fish);
 		}
-		MadRalvarenRest.Reset();
+		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => TitleSceneManager.instance != null, 10f));
 		EngineHost.RunSeconds(1f);
