@@ -14,10 +14,6 @@ public class HttpData_NoticeData
 	public string image_url;
 	public string notice_file_name = string.Empty;
 
-	public HttpData_NoticeData()
-	{
-	}
-
 	/// <summary>
 	/// One entry of the server's notice list; dates are UTC ("2030-01-31"), a missing one is DateTime.MinValue.
 	/// </summary>

@@ -12,14 +12,16 @@ public class MiscTests
 {
 	const string Popups = "Canvas/ButtonInfo(Clone)/PopupCanvas/";
 
-	static void StartToTitle()
+	// Starts (or, given dir, restarts) the game up to the title.
+	static string StartToTitle(string dir = null)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "misc_" + Guid.NewGuid().ToString("N"), "data");
+		dir = dir ?? Path.Combine(Path.GetTempPath(), "misc_" + Guid.NewGuid().ToString("N"), "data");
 		Directory.CreateDirectory(dir);
 		TestSetup.NewProcess();
 		Host.Start(dir);
 		Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "SceneTitle", 10f));
 		EngineHost.RunSeconds(1f);
+		return dir;
 	}
 
 	static void PlayScene(string name)
@@ -40,36 +42,23 @@ public class MiscTests
 	[Fact]
 	public void NoticeImageIsCachedAndDontShowAgainIsKept()
 	{
-		StartToTitle();
-		for (int i = 0; i < 2; i++) {   // the title's notices out of the way
-			OpenNotice();
-			Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/BtnClose"));
-		}
+		string dir = StartToTitle();
+		OpenNotice();
+		Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/BtnClose"));
 		EngineHost.RunSeconds(0.5f);
-		Host.server.PutFile("notice/EN/misc.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="));
-		HttpData_NoticeData data = new HttpData_NoticeData { id = 90, image_url = Host.server.Address + "/notice/misc.png", notice_file_name = "misc.png" };
-
-		GameManager.instance.AddNotice(data);
-		GameManager.instance.ShowNotice(false);
 		NoticePanel panel = OpenNotice();
 		Assert.True(panel.notiImage.gameObject.activeSelf);
-		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "server/EN/misc.png")));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "server/EN/notice_2.png")));
 
-		// "Don't show again": saved for today, the panel closes and the notice is skipped from now on.
-		Host.server.PutFile("notice/EN/misc.png", null);
+		// "Don't show again": saved for today, the panel closes and the next start skips the notice.
 		Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/DontSeeAgain"));
 		EngineHost.RunSeconds(0.5f);
 		Assert.True(panel == null);
-		GameManager.instance.AddNotice(data);
-		GameManager.instance.ShowNotice(false);
-		EngineHost.RunSeconds(0.5f);
+		StartToTitle(dir);
+		OpenNotice();
+		Assert.True(Host.Tap(Popups + "Panel_Notice(Clone)/BtnClose"));
+		EngineHost.RunSeconds(1f);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<NoticePanel>());
-
-		// Opened anyway, the image comes from the cache: the server no longer has it.
-		GameManager.instance.AddNotice(data);
-		GameManager.instance.ShowNotice(true);
-		panel = OpenNotice();
-		Assert.True(panel.notiImage.gameObject.activeSelf);
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Application and UnityEngine.RuntimePlatform: an Android device whose data folder the host chooses.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -27,24 +26,9 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
-		/// <summary>Every address opened, oldest first (for the host and the tests).</summary>
-		public static readonly List<string> openedUrls = new List<string>();
-
 		public static void OpenURL(string url)
 		{
-			lock (openedUrls) openedUrls.Add(url);
 			Console.WriteLine("[OpenURL] " + url);
-		}
-
-		/// <summary>True once the game asked to quit.</summary>
-		public static bool quitRequested { get; private set; }
-
-		internal static void ResetQuit() { quitRequested = false; }
-
-		public static void Quit()
-		{
-			quitRequested = true;
-			Console.WriteLine("[Application] Quit");
 		}
 	}
 }

@@ -26,16 +26,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float time
-		{
-			get
-			{
-				if (!isPlaying) return 0f;
-				float t = Time.realtimeSinceStartup - m_startedAt;
-				return loop && clip.length > 0f ? t % clip.length : t;
-			}
-		}
-
 		public void Play()
 		{
 			if (clip != null && !mute) Console.WriteLine("[Audio] " + clip.name);
@@ -44,10 +34,8 @@ namespace UnityEngine
 		}
 
 		public void Stop() { m_playing = false; }
-		public void Pause() { m_playing = false; }
 
 		/// <summary>Overlapping one-shot sounds are not tracked: the call is only logged.</summary>
 		public void PlayOneShot(AudioClip clip) { if (clip != null && !mute) Console.WriteLine("[Audio] " + clip.name); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 	}
 }

@@ -3,14 +3,12 @@ namespace UnityEngine
 {
 	internal static class ValuesState
 	{
-		/// <summary>For EngineHost.Reset: input, screen, opened addresses, IMGUI labels, sign-in, PlayerPrefs cache.</summary>
+		/// <summary>For EngineHost.Reset: input, screen, IMGUI labels, sign-in, PlayerPrefs cache.</summary>
 		internal static void Reset()
 		{
 			Input.acceleration = new Vector3(0f, 0f, -1f);
 			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			Screen.fullScreen = true;
-			lock (Application.openedUrls) Application.openedUrls.Clear();
-			Application.ResetQuit();
 			GUI.ClearLabels();
 			UnityEngine.SocialPlatforms.LocalPlayer.allowSignIn = true;
 			Social.Active = new UnityEngine.SocialPlatforms.LocalSocialPlatform();
