@@ -30,15 +30,17 @@ public class CameraWork : MonoBehaviour {
 
 		SetGrayScale (false);
 		// Boss and bonus stages use the zoomed-out wave mode.
-		switch(PlayManager.instance.stageKind)
-		{
-		case STAGE_KIND.BOSS_STAGE:
-		case STAGE_KIND.BONUS_STAGE:
-			wave.SetCameraZoomOutMode(true);
-			break;
-		default:
-			wave.SetCameraZoomOutMode(false);
-			break;
+		if (wave != null) {
+			switch(PlayManager.instance.stageKind)
+			{
+			case STAGE_KIND.BOSS_STAGE:
+			case STAGE_KIND.BONUS_STAGE:
+				wave.SetCameraZoomOutMode(true);
+				break;
+			default:
+				wave.SetCameraZoomOutMode(false);
+				break;
+			}
 		}
 	}
 

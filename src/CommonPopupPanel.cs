@@ -52,7 +52,7 @@ public class CommonPopupPanel : Popup
 			anim = GetComponent<Animator>();
 		
 		if(anim == null)
-			Destroy(gameObject);
+			CloseComplete();
 		else if (isDestroy)
 			anim.SetTrigger("Destroy");
 		else

@@ -33,8 +33,8 @@ public class FileIO
 	private static string GetDirectoryPath(string fullpath)
 	{
 		string[] pathes = fullpath.Split ('/');
-		string directoryPath = string.Empty;
-		if (pathes.Length > 0)
+		string directoryPath = ".";
+		if (pathes.Length > 1)
 			directoryPath = fullpath.Substring (0, fullpath.Length - (pathes [pathes.Length - 1].Length + 1));
 	
 		return directoryPath;
@@ -50,8 +50,8 @@ public class FileIO
 	
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		FileStream file = File.Create(fullpath);
-		binaryFormatter.Serialize(file, objData);
-		file.Close();
+		try { binaryFormatter.Serialize(file, objData); }
+		finally { file.Close(); }
 		
 	}
 	
@@ -61,8 +61,8 @@ public class FileIO
 	
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		FileStream file = File.Create(PathCombine (path, filename));
-		binaryFormatter.Serialize(file, objData);
-		file.Close();
+		try { binaryFormatter.Serialize(file, objData); }
+		finally { file.Close(); }
 	}
 	
 	/// <summary>
@@ -74,8 +74,9 @@ public class FileIO
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
 			FileStream file = File.Open(path, FileMode.Open);
-			T objData = (T)binaryFormatter.Deserialize(file);
-			file.Close();
+			T objData;
+			try { objData = (T)binaryFormatter.Deserialize(file); }
+			finally { file.Close(); }
 			
 			return objData;
 		}
@@ -90,8 +91,9 @@ public class FileIO
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
 			FileStream file = File.Open(fullpath, FileMode.Open);
-			T objData = (T)binaryFormatter.Deserialize(file);
-			file.Close();
+			T objData;
+			try { objData = (T)binaryFormatter.Deserialize(file); }
+			finally { file.Close(); }
 			
 			return objData;
 		}
@@ -105,8 +107,8 @@ public class FileIO
 		string path = Application.persistentDataPath;
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
 		FileStream file = new FileStream(path+"/"+fileName, FileMode.Create);
-		binaryFormatter.Serialize(file, objData);
-		file.Close();
+		try { binaryFormatter.Serialize(file, objData); }
+		finally { file.Close(); }
 	}
 	
 	/// <summary>
@@ -125,8 +127,9 @@ public class FileIO
 		}
 		
 		
-		T objData = (T)binaryFormatter.Deserialize(file);
-		file.Close();
+		T objData;
+		try { objData = (T)binaryFormatter.Deserialize(file); }
+		finally { file.Close(); }
 		
 		return objData;
 	}
@@ -191,8 +194,9 @@ public class FileIO
 			if(file != null)
 			{
                 StreamReader sr = new StreamReader(file, Encoding.UTF8);
-                    
-                return sr.ReadToEnd();
+                string text = sr.ReadToEnd();
+                sr.Close();
+                return text;
 			}
 		}
 		catch
@@ -240,7 +244,8 @@ public class FileIO
 		if (_format != null && _filename.IndexOf(_format) < 0)
 			_filename += _format;
 		
-		_path = Application.persistentDataPath;
+		_path = (_path != null && _path.Length > 0) ? Application.persistentDataPath + "/" + _path : Application.persistentDataPath;
+		CheckDirectory(_path);
 		
 		string filepath = null;
 		
@@ -250,9 +255,7 @@ public class FileIO
 			filepath = _filename;
 		}
 		
-		SaveFileStream(_text, filepath);
-					
-		return true;
+		return SaveFileStream(_text, filepath);
 	}
 
 }

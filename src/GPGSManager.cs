@@ -103,6 +103,7 @@ public class GPGSManager : MonoBehaviour
 		if (bLogin) {
 			SA.Common.Pattern.Singleton<GooglePlayConnection>.Instance.Disconnect();
 			bLogin = false;
+			isLogin = false;
 		}
 	}
 

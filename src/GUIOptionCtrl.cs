@@ -212,9 +212,9 @@ public class GUIOptionCtrl : CommonPopupPanel
             return;
         }
 
-        bool success = (data["success"] == null) ? false: (bool)data["success"];
-        int detail = (data["detail"] == null) ? 4 : System.Convert.ToInt32(data["detail"]);
-        string item = (data["item"] == null) ? "0" : data["item"].ToString();
+        bool success = (!data.ContainsKey("success") || data["success"] == null) ? false: (bool)data["success"];
+        int detail = (!data.ContainsKey("detail") || data["detail"] == null) ? 4 : System.Convert.ToInt32(data["detail"]);
+        string item = (!data.ContainsKey("item") || data["item"] == null) ? "0" : data["item"].ToString();
         if (success == true)
         {
             switch (detail)
@@ -245,11 +245,7 @@ public class GUIOptionCtrl : CommonPopupPanel
             switch (detail)
             {
                 case 0:
-                    int fish = System.Convert.ToInt32(item);
-                    DataManager.instance.userData.fish.AddAmount(fish);
-                    DataManager.instance.userData.fish.Save();
-                    ButtonInfo.instance.top.UpdateTopValueAll();
-                    GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("coupon_complete_description")); // 쿠폰 사용완료
+                    GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("coupon_err02")); // not redeemed
                     break;
                 case 1:
                     GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("coupon_err03"));
@@ -308,7 +304,7 @@ public class GUIOptionCtrl : CommonPopupPanel
             return;
         }
 
-        if (data["success"] != null && data["info"] != null)
+        if (data.ContainsKey("success") && data.ContainsKey("info") && data["success"] != null && data["info"] != null)
         {
             bool isSucc = (bool)data["success"];
             int info = System.Convert.ToInt32(data["info"]);
@@ -336,10 +332,10 @@ public class GUIOptionCtrl : CommonPopupPanel
                 switch (info)
                 {
                     case 0:
-                        GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("SUCC_SAVE_UPLOAD"));
+                        GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("CONNECT_FAIL") + data["info"]);
                         break;
                     case 1:
-                        GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("SUCC_SAVE_UPLOAD"));
+                        GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("CONNECT_FAIL") + data["info"]);
                         break;
                     case 2:
                         GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("CONNECT_FAIL") + data["info"]);
@@ -364,7 +360,7 @@ public class GUIOptionCtrl : CommonPopupPanel
             GameManager.instance.LoadSystemPopup("Load Failed! : " + resJson);
             return;
         }
-        if (data["success"] != null && data["info"] != null)
+        if (data.ContainsKey("success") && data.ContainsKey("info") && data["success"] != null && data["info"] != null)
         {
             bool isSucc = (bool)data["success"];
             int info = System.Convert.ToInt32(data["info"]);
@@ -377,7 +373,7 @@ public class GUIOptionCtrl : CommonPopupPanel
 
                         // 성공시 검증을 추가한다.
                         // Base64로 인코딩 된 문자열을 확인한다.
-                        string resData = data["detail"] as string;
+                        string resData = data.ContainsKey("detail") ? data["detail"] as string : null;
                         if(string.IsNullOrEmpty(resData))
                         {
                             return;
@@ -416,13 +412,7 @@ public class GUIOptionCtrl : CommonPopupPanel
                 switch (info)
                 {
                     case 0:
-                        string resData = data["detail"] as string;
-                        if (!string.IsNullOrEmpty(resData))
-                        {
-                            byte[] decodeByte = Convert.FromBase64String(resData);
-                            Util.ES2SaveRow("save_data", decodeByte);
-                        }
-                        GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("SUCC_SAVE_DOWNLOAD"), OnLoadComplete);
+                        GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("SERVERDATA_LOAD_FAIL"));
                         break;
                     case 1:
                         GameManager.instance.LoadSystemPopup(TextLocalization.GetLocalText("DATA_LOAD"));

@@ -80,15 +80,17 @@ public class IceWall : EventFlag {
 				
 				isAnimationPlaying = true;
 				
-				// A new Complete handler is added on every crash, and they pile up for the life of
-				// the wall.
-				ani.state.Complete += delegate(Spine.TrackEntry trackEntry)
+				// Each crash adds a Complete handler that removes itself when its Crash ends.
+				Spine.AnimationState.TrackEntryDelegate onComplete = null;
+				onComplete = delegate(Spine.TrackEntry trackEntry)
 				{
 					if (trackEntry.ToString() == "Crash")
 					{
 						isAnimationPlaying = false;
+						ani.state.Complete -= onComplete;
 					}
 				};
+				ani.state.Complete += onComplete;
 			}
 		}
 	}

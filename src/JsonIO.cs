@@ -37,8 +37,7 @@ public class JsonIO
 	public static bool SaveJsonString(string _path, string _filename, string _jsonString)
 	{	
 		//save to UserFiles
-		FileIO.SaveTextFile (_path, _filename, _jsonString, ".json");
-		return true;
+		return FileIO.SaveTextFile (_path, _filename, _jsonString, ".json");
 	}
 	
 	public static string MakeIntArrayToJson(object[] keys, object[] values, string propertyName)
@@ -48,13 +47,13 @@ public class JsonIO
 		
 		writer.WriteObjectStart();
 		writer.WritePropertyName(propertyName);
-		writer.WriteArrayStart();
+		writer.WriteObjectStart();
 		for (int i = 0; i < values.Length; i++)
 		{
 			writer.WritePropertyName((string)keys[i]);
 			writer.Write((int)values[i]);
 		}
-		writer.WriteArrayEnd();
+		writer.WriteObjectEnd();
 		writer.WriteObjectEnd();
 
 		return writer.TextWriter.ToString();

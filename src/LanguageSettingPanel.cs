@@ -76,8 +76,7 @@ public class LanguageSettingPanel : CommonPopupPanel
 
     public override void ClosePopup()
     {
-        // selected_language starts at the enum default, so closing without a pick can still differ
-        // from origin_language and trigger a change.
+        // Init's button for the current language selects it, so closing without a pick changes nothing.
         if (origin_language != selected_language)
         {
             TextLocalization.SetCurLanguage(selected_language);

@@ -10,7 +10,7 @@ public class LockScreen : MonoBehaviour {
 			return true;
 		}
 
-		if (key != null && key != _key) {
+		if (!string.IsNullOrEmpty(key) && key != _key) {
 			return false;
 		}
 

@@ -75,7 +75,7 @@ public class NetworkAPI : MonoBehaviour {
 		GetServerTime((isSuccess, resJson) => {
 			Dictionary<string, object> dic = MiniJson.Deserialize(resJson) as Dictionary<string, object>;
 			if (dic != null) {
-				if (dic["currentTime"] != null) {
+				if (dic.ContainsKey("currentTime") && dic["currentTime"] != null) {
 					_serverTime = System.Convert.ToInt64(dic["currentTime"]);
 					_serverTime_startTime = Time.realtimeSinceStartup;
 				}
@@ -159,7 +159,7 @@ public class NetworkAPI : MonoBehaviour {
 		if (isSuccess) {
 			Dictionary<string, object> dic = MiniJson.Deserialize(resJson) as Dictionary<string, object>;
 			if (dic != null) {
-				if (dic["result"] != null) {
+				if (dic.ContainsKey("result") && dic["result"] != null) {
 					List<object> list = dic["result"] as List<object>;
 					if (list.Count > 0) {
 						Dictionary<string, object> mailDic = list[0] as Dictionary<string, object>;
@@ -204,7 +204,7 @@ public class NetworkAPI : MonoBehaviour {
 		if (isSuccess) {
 			Dictionary<string, object> dic = MiniJson.Deserialize(resJson) as Dictionary<string, object>;
 			if (dic != null) {
-				if (dic["success"] != null) {
+				if (dic.ContainsKey("success") && dic["success"] != null) {
 					bool requestResult = ((bool)dic["success"]);
 					if (requestResult == true) {
 						ApplyMailItem();
@@ -232,7 +232,7 @@ public class NetworkAPI : MonoBehaviour {
 			DataManager.instance.userData.ice.AddAmount(_cachedMailRewardAmount);
 			break;
 		case MAIL_REWARD_TYPE.CHARACTER:
-			typeStr = TextLocalization.GetLocalText("GOODS_TYPE_1");
+			typeStr = DataManager.instance.GetCharacterName(_cachedMailRewardAmount);
 			amountStr = "1";
 			DataManager.instance.userData.characterInven.AddCharacter((DataType.HeroType)_cachedMailRewardAmount);
 			break;

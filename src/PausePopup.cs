@@ -116,8 +116,8 @@ public class PausePopup : IngameController
         switch (GameManager.instance.gameMode)
         {
             case GameManager.GAME_MODE.STORY:
-                if (StageMapManager.instance.CheckStartCondition(0))
-                    GameSceneManager.LoadScene(GameSceneManager.GetCurrentScene(), null, null);
+                if (!StageMapManager.instance.CheckStartCondition(0))
+                    return;
                 break;
             case GameManager.GAME_MODE.MAX:
                 break;

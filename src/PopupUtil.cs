@@ -8,7 +8,8 @@ public class PopupUtil : MonoBehaviour
 	{
 		GameObject obj = LoadPopup(popupPrefab);
 		
-		obj.transform.SetParent(targetTransform);
+		if (obj != null)
+			obj.transform.SetParent(targetTransform);
 		
 		return obj;
 	}

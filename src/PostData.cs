@@ -63,9 +63,8 @@ public class PostData
         writer.WritePropertyName("gift_id");
         writer.Write((int)gift_id);
         writer.WritePropertyName("date");
-        // Written with the current culture's default format, which DateTime.Parse in parse then
-        // has to read back.
-        writer.Write(this.date.ToString());
+        // Written in the round-trip format, with its UTC mark, so parse reads back the same time.
+        writer.Write(this.date.ToString("o"));
         writer.WriteObjectEnd();
     }
 }

@@ -70,7 +70,8 @@ public class StageMapSceneManager : CommonSceneManager
             Global.instance.isTryLastStage = false;
         }
 
-        // The screen stays locked while the coroutine runs. Only the boss path below unlocks it.
+        // The screen stays locked while the coroutine runs; the batch's STAGE_MOVE_COMPLETE (and the
+        // boss path below) unlocks it.
         StartCoroutine(StageSkipCoroutine(freeHeart));
     }
 

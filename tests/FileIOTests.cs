@@ -55,9 +55,17 @@ public class FileIOTests : IDisposable
 		Assert.Equal("한글 text", FileIO.loadFileStream(full).TrimEnd('\r', '\n'));
 		Assert.Null(FileIO.loadFileStream(Application.persistentDataPath + "/none.txt"));
 
+		// A text saved in a subfolder is read back from that subfolder.
+		Assert.True(FileIO.SaveTextFile("maps", "note", "in maps", ".txt"));
+		Assert.Equal("in maps", FileIO.LoadTextFile("maps", "note", ".txt").TrimEnd('\r', '\n'));
+		Assert.Equal("first line", FileIO.LoadTextFile(null, "note", ".txt").TrimEnd('\r', '\n'));
+
 		// A map saved as JSON text reads back through JsonIO.
 		Assert.True(JsonIO.SaveJsonString(null, "my_stage", "{\"header\": {\"version\": 2, \"length\": 40}}"));
 		LitJson.JsonData data = JsonIO.getTextToJsonData(FileIO.LoadTextFile(null, "my_stage"));
 		Assert.Equal(40, JsonIO.getIntValue(JsonIO.getJsonData(data, "header"), "length"));
+
+		string keyed = JsonIO.MakeIntArrayToJson(new object[] { "a", "b" }, new object[] { 1, 2 }, "counts");
+		Assert.Equal(2, JsonIO.getIntValue(JsonIO.getJsonData(JsonIO.getTextToJsonData(keyed), "counts"), "b"));
 	}
 }

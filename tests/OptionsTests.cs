@@ -161,6 +161,9 @@ public class OptionsTests
 		OpenOptions();
 		Assert.Equal(TextLocalization.GetLocalText("coupon_err03"), Redeem("WELCOME100"));
 		Assert.Equal(TextLocalization.GetLocalText("coupon_err02"), Redeem("NO-SUCH-CODE"));
+		// A reply that says the redemption failed pays nothing, even with detail 0.
+		Host.Find(Opt.TrimEnd('/')).GetComponent<GUIOptionCtrl>().OnCouponReward(true, "{\"success\":false,\"detail\":0,\"item\":100}");
+		Assert.Equal(TextLocalization.GetLocalText("coupon_err02"), ReadPopup());
 		Assert.Equal(100, Util.ES2Load<int>("save_data", "fish"));
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
@@ -194,11 +197,21 @@ public class OptionsTests
 		CloudSaveManager.instance.SaveGame();   // the backup a purchase makes
 		EngineHost.RunSeconds(0.5f);
 		OpenOptions();
+		string older = Convert.ToBase64String(Util.ES2LoadRow("save_data"));
 		DataManager.instance.userData.cleared_stage_no.SetValue(3);
 		DataManager.instance.userData.SaveUserData();
 
 		Assert.Equal(TextLocalization.GetLocalText("SERVERDATA_LOAD_FAIL"), Cloud("BtnCloudLoad"));
 		Assert.Equal(3, Util.ES2Load<int>("save_data", "cleared_stage_no"));
+
+		// Replies that say the load or the save failed change nothing and tell no success.
+		ReadPopup();
+		GUIOptionCtrl options = Host.Find(Opt.TrimEnd('/')).GetComponent<GUIOptionCtrl>();
+		options.OnLoadData(true, "{\"success\":false,\"info\":0,\"detail\":\"" + older + "\"}");
+		Assert.Equal(TextLocalization.GetLocalText("SERVERDATA_LOAD_FAIL"), ReadPopup());
+		Assert.Equal(3, Util.ES2Load<int>("save_data", "cleared_stage_no"));
+		options.OnSaveData(true, "{\"success\":false,\"info\":1}");
+		Assert.NotEqual(TextLocalization.GetLocalText("SUCC_SAVE_UPLOAD"), ReadPopup());
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 

@@ -121,5 +121,12 @@ public class StartupTests
 		GameManager.instance.NetworkLockScreen(false, "purchase_item");
 		EngineHost.Step();
 		Assert.True(UnityEngine.Object.FindObjectOfType<LockScreen>() == null);
+
+		// A key left blank in the inspector is loaded as an empty string: still a lock without a key.
+		LockScreen blank = new GameObject("LockScreen").AddComponent<LockScreen>();
+		blank.key = string.Empty;
+		Assert.True(blank.UnLock());
+		EngineHost.Step();
+		Assert.True(UnityEngine.Object.FindObjectOfType<LockScreen>() == null);
 	}
 }
