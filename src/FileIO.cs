@@ -244,9 +244,6 @@ public class FileIO
 		if (_format != null && _filename.IndexOf(_format) < 0)
 			_filename += _format;
 		
-		_path = (_path != null && _path.Length > 0) ? Application.persistentDataPath + "/" + _path : Application.persistentDataPath;
-		CheckDirectory(_path);
-		
 		string filepath = null;
 		
 		if (_path != null && _path.Length > 0){
@@ -254,6 +251,9 @@ public class FileIO
 		}else{
 			filepath = _filename;
 		}
+		
+		filepath = Application.persistentDataPath + "/" + filepath;
+		CheckDirectory(GetDirectoryPath(filepath));
 		
 		return SaveFileStream(_text, filepath);
 	}
