@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 9: notices, toasts and pop messages, trigger forwarding, the map editor's helpers and the preference scene.
+/// Notices, toasts and pop messages, trigger forwarding, the map editor's helpers and the preference scene.
 /// </summary>
 [Collection("Engine")]
 public class MiscTests

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the options panel (toggles, tilt, language, coupons, cloud save and load, sign-out) and the title's mail,
+/// The options panel (toggles, tilt, language, coupons, cloud save and load, sign-out) and the title's mail,
 /// played through the example host against the server stand-in.
 /// </summary>
 [Collection("Engine")]

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 5: playing a stage in the example host's game scene, from the countdown to a clear or a game over.
+/// Playing a stage in the example host's game scene, from the countdown to a clear or a game over.
 /// </summary>
 [Collection("Engine")]
 public class PlayTests

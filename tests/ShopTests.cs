@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the shop's purchases through the billing and server stand-ins, heroes bought with fish, the share and ad rewards.
+/// The shop's purchases through the billing and server stand-ins, heroes bought with fish, the share and ad rewards.
 /// </summary>
 [Collection("Engine")]
 public class ShopTests

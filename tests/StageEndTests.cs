@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the end of a stage played from the stage map: the clear panel, the game over panel with continue, the
+/// The end of a stage played from the stage map: the clear panel, the game over panel with continue, the
 /// pause popup.
 /// </summary>
 [Collection("Engine")]

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the stage map reached from the title: starting a stage, a locked stage, the stage pass.
+/// The stage map reached from the title: starting a stage, a locked stage, the stage pass.
 /// </summary>
 [Collection("Engine")]
 public class StageMapTests

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 3: start-up to the title, the screen history, the default popup and the keyed screen locks, run through the
+/// Start-up to the title, the screen history, the default popup and the keyed screen locks, run through the
 /// example host's scenes.
 /// </summary>
 [Collection("Engine")]
