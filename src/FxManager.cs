@@ -36,7 +36,7 @@ public class FxManager : MonoBehaviour
 
 		if (prefFxFirework == null)
 		{
-			prefFxFirework = ResourceTrey.ResourceTrey.Load<GameObject>(FIREWORK_PREFAB);
+			prefFxFirework = Resources.Load<GameObject>(FIREWORK_PREFAB);
 		}
 	}
 }

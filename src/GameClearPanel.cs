@@ -462,7 +462,7 @@ public class GameClearPanel : GameEndPanel
 
 			if(Iglu.lockStageforUpgrade[nowIglooLevel] < Global.instance.curStage.stage_key + 1)
 			{
-				GameObject popupObject = PopupUtil.LoadPopup(ResourceTrey.ResourceTrey.Load<GameObject>("PopupPrefab/Popup_Default"),
+				GameObject popupObject = PopupUtil.LoadPopup(Resources.Load<GameObject>("PopupPrefab/Popup_Default"),
 															TextLocalization.GetLocalText("OK"),
 															delegate(CommonPopup popup){
 																if (popup != null) {

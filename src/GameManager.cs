@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	LockScreen CreateLock(string prefabPath, string key) {
-		GameObject prefab = ResourceTrey.ResourceTrey.Load<GameObject>(prefabPath);
+		GameObject prefab = Resources.Load<GameObject>(prefabPath);
 		GameObject obj = prefab != null ? Instantiate(prefab) : new GameObject("LockScreen");
 		obj.transform.SetParent(transform);
 		LockScreen lockScreen = obj.GetComponent<LockScreen>();
@@ -168,7 +168,7 @@ public class GameManager : MonoBehaviour {
 			if (okHandler != null)
 				okHandler();
 		};
-		GameObject obj = PopupUtil.LoadPopup(ResourceTrey.ResourceTrey.Load<GameObject>(POPUP_DEFAULT),
+		GameObject obj = PopupUtil.LoadPopup(Resources.Load<GameObject>(POPUP_DEFAULT),
 			TextLocalization.GetLocalText("OK"), onOk);
 		if (obj == null)
 			return null;
@@ -191,7 +191,7 @@ public class GameManager : MonoBehaviour {
 			if (noHandler != null)
 				noHandler(popup);
 		};
-		GameObject obj = PopupUtil.LoadPopup(ResourceTrey.ResourceTrey.Load<GameObject>(POPUP_DEFAULT),
+		GameObject obj = PopupUtil.LoadPopup(Resources.Load<GameObject>(POPUP_DEFAULT),
 			TextLocalization.GetLocalText("OK"), onYes,
 			TextLocalization.GetLocalText("CANCEL"), onNo);
 		if (obj == null)

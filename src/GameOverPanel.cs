@@ -78,7 +78,7 @@ public class GameOverPanel : GameEndPanel
             Global.instance.curStageRecordData.retryCount > 0 &&
             Global.instance.curStageRecordData.retryCount % (999999 + Global.instance.currentFieldNo) == 0)
         {
-            GameObject prefab = ResourceTrey.ResourceTrey.Load<GameObject>("UI/Panel_AD_Stage_Skip");
+            GameObject prefab = Resources.Load<GameObject>("UI/Panel_AD_Stage_Skip");
             GameObject panel = PopupUtil.LoadPopup(prefab);
             Util.SetTopCanvas(panel);
         }
@@ -152,7 +152,7 @@ public class GameOverPanel : GameEndPanel
 
     void PopupContinue()
     {
-        GameObject prefab = ResourceTrey.ResourceTrey.Load<GameObject>("PopupPrefab/Popup_Default");
+        GameObject prefab = Resources.Load<GameObject>("PopupPrefab/Popup_Default");
         GameObject panel = PopupUtil.LoadPopup(prefab, TextLocalization.GetLocalText("OK"), ReviveGame, TextLocalization.GetLocalText("CANCEL"), CloseContinuePopup);
         Util.SetTopCanvas(panel);
 

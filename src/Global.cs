@@ -63,7 +63,7 @@ public class Global
 		}
 
 		string path = string.IsNullOrEmpty(folder) ? fileName : folder + "/" + fileName;
-		TextAsset asset = ResourceTrey.ResourceTrey.Load<TextAsset>(path);
+		TextAsset asset = Resources.Load<TextAsset>(path);
 		if (asset == null)
 		{
 			return null;
@@ -77,7 +77,7 @@ public class Global
 	/// </summary>
 	public Sprite GetMainObjSprite(int index)
 	{
-		return ResourceTrey.ResourceTrey.Load<Sprite>("Tutorial/TUTORIAL_OBJ_" + index);
+		return Resources.Load<Sprite>("Tutorial/TUTORIAL_OBJ_" + index);
 	}
 
 	/// <summary>

@@ -24,10 +24,10 @@ public class HeroLoader : MonoBehaviour
 		}
 
 		int type = (int)Global.instance.characterType;
-		GameObject pref = ResourceTrey.ResourceTrey.Load<GameObject>(HERO_PREFAB + "_" + type);
+		GameObject pref = Resources.Load<GameObject>(HERO_PREFAB + "_" + type);
 		if (pref == null)
 		{
-			pref = ResourceTrey.ResourceTrey.Load<GameObject>(HERO_PREFAB);
+			pref = Resources.Load<GameObject>(HERO_PREFAB);
 		}
 		if (pref == null)
 		{

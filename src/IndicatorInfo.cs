@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ResourceTrey;
 
 public class IndicatorInfo : MonoBehaviour
 {

@@ -105,7 +105,7 @@ public class JsonIO
 	///</summary>
 	public static JsonData getFileToJsonData(string path)
 	{
-		TextAsset txtData = ResourceTrey.ResourceTrey.Load<TextAsset>(path);
+		TextAsset txtData = Resources.Load<TextAsset>(path);
 		if(txtData == null)
 		{
 			return null;

@@ -85,7 +85,7 @@ public class Loading : MonoBehaviour {
 		// null.
 		if (!Loading.isLoading)
 		{
-			GameObject loader = GameObject.Instantiate(ResourceTrey.ResourceTrey.Load<GameObject>("Loading Canvas"));
+			GameObject loader = GameObject.Instantiate(Resources.Load<GameObject>("Loading Canvas"));
 			Loading loading = TransformUtil.FindInChildren<Loading>(loader, null);
 			loading.m_fadeOutAction = fadeOutAction;
 			loading.m_fadeInAction = fadeInAction;

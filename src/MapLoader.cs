@@ -39,10 +39,10 @@ public class MapLoader : MonoBehaviour
 
 	public static GameObject GetFootHoldPrefab(FootHold.TYPE type)
 	{
-		GameObject pref = ResourceTrey.ResourceTrey.Load<GameObject>(FOOTHOLD_PREFAB + type.ToString());
+		GameObject pref = Resources.Load<GameObject>(FOOTHOLD_PREFAB + type.ToString());
 		if (pref == null && type != FootHold.TYPE.NORMAL)
 		{
-			pref = ResourceTrey.ResourceTrey.Load<GameObject>(FOOTHOLD_PREFAB + FootHold.TYPE.NORMAL.ToString());
+			pref = Resources.Load<GameObject>(FOOTHOLD_PREFAB + FootHold.TYPE.NORMAL.ToString());
 		}
 		return pref;
 	}
@@ -125,7 +125,7 @@ public class MapLoader : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject pref = ResourceTrey.ResourceTrey.Load<GameObject>(VILLIAN_PREFAB + villianNames[type]);
+			GameObject pref = Resources.Load<GameObject>(VILLIAN_PREFAB + villianNames[type]);
 			if (pref == null)
 			{
 				continue;
@@ -151,7 +151,7 @@ public class MapLoader : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject pref = ResourceTrey.ResourceTrey.Load<GameObject>(EVENTFLAG_PREFAB + name);
+			GameObject pref = Resources.Load<GameObject>(EVENTFLAG_PREFAB + name);
 			if (pref == null)
 			{
 				continue;
@@ -185,7 +185,7 @@ public class MapLoader : MonoBehaviour
 		{
 			return;
 		}
-		GameObject pref = ResourceTrey.ResourceTrey.Load<GameObject>(UNDER_OCEAN_PREFAB);
+		GameObject pref = Resources.Load<GameObject>(UNDER_OCEAN_PREFAB);
 		if (pref == null)
 		{
 			return;

@@ -81,7 +81,7 @@ public class PausePopup : IngameController
             // is 0.
             if (!Global.instance.curStageRecordData.isClear && Global.instance.curStageRecordData.retryCount > 0 && Global.instance.curStageRecordData.retryCount % skipCondition == 0)
             {
-                GameObject gameObj = PopupUtil.LoadPopup(ResourceTrey.ResourceTrey.Load<GameObject>("UI/Panel_AD_Stage_Skip"), null);
+                GameObject gameObj = PopupUtil.LoadPopup(Resources.Load<GameObject>("UI/Panel_AD_Stage_Skip"), null);
                 Util.SetTopCanvas(gameObj);
             }
         }

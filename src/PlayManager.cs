@@ -461,7 +461,7 @@ public class PlayManager : CommonSceneManager
     {
         if (stageKind == STAGE_KIND.NORMAL_STAGE && Global.instance.curStage.stage_key == 1)
         {
-            GameObject tutorial = Instantiate(ResourceTrey.ResourceTrey.Load<GameObject>("Tutorial/Tutorial_Tilt"));
+            GameObject tutorial = Instantiate(Resources.Load<GameObject>("Tutorial/Tutorial_Tilt"));
             if (tutorial != null)
             {
                 tutorial.transform.SetParent(Util.GetTopCanvas());

@@ -95,7 +95,7 @@ public class ShopPanel : CommonPopupPanel
 
     public void OnBtnSelect_TermsView()
     {
-        UnityEngine.GameObject obj = PopupUtil.LoadPopup(ResourceTrey.ResourceTrey.Load<UnityEngine.GameObject>("UI/Panel_Shop_Terms"));
+        UnityEngine.GameObject obj = PopupUtil.LoadPopup(UnityEngine.Resources.Load<UnityEngine.GameObject>("UI/Panel_Shop_Terms"));
         Util.SetTopCanvas(obj);
     }
 }

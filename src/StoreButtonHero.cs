@@ -75,7 +75,7 @@ public class StoreButtonHero : StoreButton
         }
         else
         {
-            UN.GameObject popupObj = PopupUtil.LoadPopup(ResourceTrey.ResourceTrey.Load<UN.GameObject>("PopupPrefab/Popup_Default"),
+            UN.GameObject popupObj = PopupUtil.LoadPopup(UN.Resources.Load<UN.GameObject>("PopupPrefab/Popup_Default"),
                 TextLocalization.GetLocalText("OK"),        //OK
                 (popup) =>
                 {
