@@ -59,7 +59,7 @@ public class GPGSManager : MonoBehaviour
 
 	public static event Action<bool> ActionLogin = delegate{};
 
-	//when loggen in to GPGS (1.3.2)
+	//when logged in to GPGS
 	private void OnGPGSConnected(bool isSucc)
 	{
 		if(isSucc)
@@ -96,7 +96,6 @@ public class GPGSManager : MonoBehaviour
 	}
 
 
-	//(1.3.3)
 	public void LogoutGPGS(){
 		// Disconnect and the player data go through the Android Native Plugin's singletons, while
 		// sign-in goes through PlayGamesPlatform. bLogin is the only link between the two.
@@ -108,7 +107,6 @@ public class GPGSManager : MonoBehaviour
 	}
 
 
-	//(1.3.4)
 	public Texture2D GetImageGPGS(){
 		if (bLogin) {
 			return SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.player.image;
