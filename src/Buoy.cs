@@ -25,16 +25,16 @@ public class Buoy : MonoBehaviour {
 
 		//push aside while a floating villian still overlaps
 		while (triggerInList != null && triggerInList.Count > 0) {
-			bool isVillianDone = false;
+			bool isVillianOverlapping = false;
 			for (int i = 0; i < triggerInList.Count; i++) {
 				if (triggerInList[i].CompareTag("FLOATING_VILLIAN")) {
-					isVillianDone = true;
+					isVillianOverlapping = true;
 					transform.Translate(new Vector3(0.1f, 0f, 0f));
 					break;
 				}
 			}
 
-			if (!isVillianDone)
+			if (!isVillianOverlapping)
 				break;
 
 			yield return new WaitForEndOfFrame();

@@ -127,12 +127,12 @@ public class CharacterDataTable
     private bool LoadDataFromJson()
     {
 
-        string node_name1 = "Data";
-        string node_name2 = "hero";
-        string aJsonText = Global.instance.LoadFileFromJson(node_name1, node_name2);
+        string folderName = "Data";
+        string tableName = "hero";
+        string aJsonText = Global.instance.LoadFileFromJson(folderName, tableName);
         if (aJsonText == null)
         {
-            EFDebug.LogError("File load error : " + node_name2);
+            EFDebug.LogError("File load error : " + tableName);
             return false;
         }
 
@@ -143,11 +143,11 @@ public class CharacterDataTable
         }
         if (true == jsonData.Keys.Contains("character"))
         {
-            LitJson.JsonData dataJson1 = jsonData["character"];
-            for (int i = 0; i < dataJson1.Count; i++)
+            LitJson.JsonData rows = jsonData["character"];
+            for (int i = 0; i < rows.Count; i++)
             {
-                LitJson.JsonData dataJson2 = dataJson1[i];
-                CharacterData Info = new CharacterData(dataJson2);
+                LitJson.JsonData row = rows[i];
+                CharacterData Info = new CharacterData(row);
                 AddData(Info);
             }
         }

@@ -169,12 +169,12 @@ public class DataManager : MonoBehaviour
     public StoreItem GetSaleDataCharacter(int findValue)
     {
         // Assumes initData has already run; storeDataManager is null before that.
-        List<StoreItem> p = storeDataManager.GetDataList(DataType.Item.CHARACTER);
-        for (int i = 0; i < p.Count; i++)
+        List<StoreItem> characterItems = storeDataManager.GetDataList(DataType.Item.CHARACTER);
+        for (int i = 0; i < characterItems.Count; i++)
         {
-            if (p[i].value == findValue)
+            if (characterItems[i].value == findValue)
             {
-                return p[i];
+                return characterItems[i];
             }
         }
         return null;

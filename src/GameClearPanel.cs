@@ -223,7 +223,7 @@ public class GameClearPanel : GameEndPanel
 
 			// Fish stays a per-stage best capped at 5. Only the increase over the stored count is
 			// added to the user's fish, so replays don't pay twice.
-			int before_fishKey = Global.instance.curStageRecordData.totalFish;
+			int before_totalFish = Global.instance.curStageRecordData.totalFish;
 
 			if (Global.instance.curStageRecordData.totalFish < PlayManager.instance.GetFishCount())
 			{
@@ -234,7 +234,7 @@ public class GameClearPanel : GameEndPanel
 				Global.instance.curStageRecordData.totalFish = 5;
 
 
-			fishUpVal = Global.instance.curStageRecordData.totalFish - before_fishKey;	
+			fishUpVal = Global.instance.curStageRecordData.totalFish - before_totalFish;	
 
 			if(fishUpVal > 0)
 				DataManager.instance.userData.fish.AddAmount(fishUpVal);

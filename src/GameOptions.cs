@@ -73,19 +73,19 @@ public class GameOptions {
     /// </summary>
     public void SaveOptions()
     {
-        LitJson.JsonWriter writeTest = new JsonWriter();
-        writeTest.PrettyPrint = true;
+        LitJson.JsonWriter writer = new JsonWriter();
+        writer.PrettyPrint = true;
 
-        writeTest.WriteObjectStart();
+        writer.WriteObjectStart();
 
-        writeTest.WritePropertyName("data");
-        writeTest.WriteObjectStart();
-        ToJsonData(writeTest);
-        writeTest.WriteObjectEnd();
+        writer.WritePropertyName("data");
+        writer.WriteObjectStart();
+        ToJsonData(writer);
+        writer.WriteObjectEnd();
 
-        writeTest.WriteObjectEnd();
+        writer.WriteObjectEnd();
 
-        Util.ES2Save<string>("config_data", "options", writeTest.TextWriter.ToString());
+        Util.ES2Save<string>("config_data", "options", writer.TextWriter.ToString());
     }
 
     public void ToJsonData(LitJson.JsonWriter writer)

@@ -79,8 +79,8 @@ public class GameOverPanel : GameEndPanel
             Global.instance.curStageRecordData.retryCount % (999999 + Global.instance.currentFieldNo) == 0)
         {
             GameObject prefab = Resources.Load<GameObject>("UI/Panel_AD_Stage_Skip");
-            GameObject panel = PopupUtil.LoadPopup(prefab);
-            Util.SetTopCanvas(panel);
+            GameObject skipPanel = PopupUtil.LoadPopup(prefab);
+            Util.SetTopCanvas(skipPanel);
         }
     }
 
@@ -153,10 +153,10 @@ public class GameOverPanel : GameEndPanel
     void PopupContinue()
     {
         GameObject prefab = Resources.Load<GameObject>("PopupPrefab/Popup_Default");
-        GameObject panel = PopupUtil.LoadPopup(prefab, TextLocalization.GetLocalText("OK"), ReviveGame, TextLocalization.GetLocalText("CANCEL"), CloseContinuePopup);
-        Util.SetTopCanvas(panel);
+        GameObject continuePopup = PopupUtil.LoadPopup(prefab, TextLocalization.GetLocalText("OK"), ReviveGame, TextLocalization.GetLocalText("CANCEL"), CloseContinuePopup);
+        Util.SetTopCanvas(continuePopup);
 
-        PopupUtil.SetPopupContents(panel, null, string.Format(TextLocalization.GetLocalText("POP_CONTINUE"), 20));
+        PopupUtil.SetPopupContents(continuePopup, null, string.Format(TextLocalization.GetLocalText("POP_CONTINUE"), 20));
     }
 
     public void CloseContinuePopup(CommonPopup popup)

@@ -128,8 +128,8 @@ public class Loading : MonoBehaviour {
 		{
 			for (int i = 0; i < graphicChildList.Count; i++)
 			{
-				Color von = graphicChildList[i].GetComponent<Graphic>().color;
-				graphicChildList[i].GetComponent<Graphic>().color = new Color(von.r, von.g, von.b, 0);
+				Color curColor = graphicChildList[i].GetComponent<Graphic>().color;
+				graphicChildList[i].GetComponent<Graphic>().color = new Color(curColor.r, curColor.g, curColor.b, 0);
 				
 				if (graphicChildList[i].GetComponent<Shadow>() != null)
 				{
@@ -143,8 +143,8 @@ public class Loading : MonoBehaviour {
 		{
 			for (int i = 0; i < graphicChildList.Count; i++)
 			{
-				Color von = graphicChildList[i].GetComponent<Graphic>().color;
-				graphicChildList[i].GetComponent<Graphic>().color = new Color(von.r, von.g, von.b, 1);
+				Color curColor = graphicChildList[i].GetComponent<Graphic>().color;
+				graphicChildList[i].GetComponent<Graphic>().color = new Color(curColor.r, curColor.g, curColor.b, 1);
 				
 				if (graphicChildList[i].GetComponent<Shadow>() != null)
 				{
@@ -168,27 +168,27 @@ public class Loading : MonoBehaviour {
 		
 		for (int i = 0; i < graphicChildList.Count; i++)
 		{
-			Color von = graphicChildList[i].GetComponent<Graphic>().color;
-			Color to = new Color(von.r, von.g, von.b, 1);
+			Color curColor = graphicChildList[i].GetComponent<Graphic>().color;
+			Color to = new Color(curColor.r, curColor.g, curColor.b, 1);
 			
 			// Lerp with fade_time as the factor each frame eases alpha toward 1 at a rate that
 			// depends on frame rate; 0.1 covers a tenth of the gap per frame.
-			graphicChildList[i].GetComponent<Graphic>().color = Color.Lerp(von, to, fade_time);
+			graphicChildList[i].GetComponent<Graphic>().color = Color.Lerp(curColor, to, fade_time);
 			
 			if (graphicChildList[i].GetComponent<Shadow>() != null)
 			{
-				Color slido = graphicChildList[i].GetComponent<Shadow>().effectColor;
-				Color slito = new Color(slido.r, slido.g, slido.b, 1);
+				Color curEffectColor = graphicChildList[i].GetComponent<Shadow>().effectColor;
+				Color toEffectColor = new Color(curEffectColor.r, curEffectColor.g, curEffectColor.b, 1);
 				
-				graphicChildList[i].GetComponent<Shadow>().effectColor = Color.Lerp(slido, slito, fade_time);
+				graphicChildList[i].GetComponent<Shadow>().effectColor = Color.Lerp(curEffectColor, toEffectColor, fade_time);
 			}
 			
 			if (graphicChildList[i].GetComponent<Outline>() != null)
 			{
-				Color slido = graphicChildList[i].GetComponent<Outline>().effectColor;
-				Color slito = new Color(slido.r, slido.g, slido.b, 1);
+				Color curEffectColor = graphicChildList[i].GetComponent<Outline>().effectColor;
+				Color toEffectColor = new Color(curEffectColor.r, curEffectColor.g, curEffectColor.b, 1);
 				
-				graphicChildList[i].GetComponent<Outline>().effectColor = Color.Lerp(slido, slito, fade_time);
+				graphicChildList[i].GetComponent<Outline>().effectColor = Color.Lerp(curEffectColor, toEffectColor, fade_time);
 			}
 			
 			
@@ -215,27 +215,27 @@ public class Loading : MonoBehaviour {
 		
 		for (int i = 0; i < graphicChildList.Count; i++)
 		{
-			Color von = graphicChildList[i].GetComponent<Graphic>().color;
-			Color to = new Color(von.r, von.g, von.b, 0);
+			Color curColor = graphicChildList[i].GetComponent<Graphic>().color;
+			Color to = new Color(curColor.r, curColor.g, curColor.b, 0);
 			
-			graphicChildList[i].GetComponent<Graphic>().color = Color.Lerp(von, to, fade_time);
+			graphicChildList[i].GetComponent<Graphic>().color = Color.Lerp(curColor, to, fade_time);
 			
 			
 			if (graphicChildList[i].GetComponent<Shadow>() != null)
 			{
-				Color slido = graphicChildList[i].GetComponent<Shadow>().effectColor;
-				Color slito = new Color(slido.r, slido.g, slido.b, 0);
+				Color curEffectColor = graphicChildList[i].GetComponent<Shadow>().effectColor;
+				Color toEffectColor = new Color(curEffectColor.r, curEffectColor.g, curEffectColor.b, 0);
 				
-				graphicChildList[i].GetComponent<Shadow>().effectColor = Color.Lerp(slido, slito, fade_time);
+				graphicChildList[i].GetComponent<Shadow>().effectColor = Color.Lerp(curEffectColor, toEffectColor, fade_time);
 			}
 			
 			
 			if (graphicChildList[i].GetComponent<Outline>() != null)
 			{
-				Color slido = graphicChildList[i].GetComponent<Outline>().effectColor;
-				Color slito = new Color(slido.r, slido.g, slido.b, 0);
+				Color curEffectColor = graphicChildList[i].GetComponent<Outline>().effectColor;
+				Color toEffectColor = new Color(curEffectColor.r, curEffectColor.g, curEffectColor.b, 0);
 				
-				graphicChildList[i].GetComponent<Outline>().effectColor = Color.Lerp(slido, slito, fade_time);
+				graphicChildList[i].GetComponent<Outline>().effectColor = Color.Lerp(curEffectColor, toEffectColor, fade_time);
 			}
 		}
 		

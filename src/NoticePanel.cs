@@ -152,19 +152,19 @@ public class NoticePanel : CommonPopupPanel
             {
                 // Only KR and JP have their own server folder; every other language uses the EN
                 // folder.
-                string serverCheck = "EN/";
+                string langFolder = "EN/";
 
                 switch (TextLocalization.GetCurLanguage())
                 {
                     case TextLocalization.LANGUAGE_CODE.KR:
                     case TextLocalization.LANGUAGE_CODE.JP:
-                        serverCheck = TextLocalization.GetCurLanguage().ToString() + "/";
+                        langFolder = TextLocalization.GetCurLanguage().ToString() + "/";
                         break;
                     default:
                         break;
                 }
 
-                string save_path = string.Format("{0}/{1}{2}{3}", UnityEngine.Application.persistentDataPath, Define.server_prefix, serverCheck, notiData.notice_file_name);
+                string save_path = string.Format("{0}/{1}{2}{3}", UnityEngine.Application.persistentDataPath, Define.server_prefix, langFolder, notiData.notice_file_name);
                 // A file name containing ".txt" is treated as text; anything else is treated as an
                 // image.
                 bool isImage = notiData.notice_file_name.IndexOf(".txt") < 0;
@@ -189,9 +189,9 @@ public class NoticePanel : CommonPopupPanel
                 }
 
                 //다운로드 후 저장
-                string temp = notiData.image_url.Replace(notiData.notice_file_name, serverCheck + notiData.notice_file_name);
+                string downloadUrl = notiData.image_url.Replace(notiData.notice_file_name, langFolder + notiData.notice_file_name);
 
-                dataLoadCoroutine = StartCoroutine(GameManager.instance.GetHttpCoroutine(temp, (UnityEngine.WWW www, bool isTimeout) =>
+                dataLoadCoroutine = StartCoroutine(GameManager.instance.GetHttpCoroutine(downloadUrl, (UnityEngine.WWW www, bool isTimeout) =>
                 {
                     if (www != null)
                     {

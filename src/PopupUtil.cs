@@ -255,13 +255,13 @@ public class PopupUtil : MonoBehaviour
 			return;
 		}
 
-		Vector3 oldscale = popupObj.transform.localPosition;
+		Vector3 oldPosition = popupObj.transform.localPosition;
 
 		if(popupObj.transform.parent != canvas)
 		{
 			popupObj.transform.SetParent(canvas);
 
-			popupObj.transform.localPosition = oldscale;
+			popupObj.transform.localPosition = oldPosition;
 		}
 	}
 }

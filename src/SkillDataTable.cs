@@ -86,12 +86,12 @@ public class SkillDataTable
     private bool LoadDataFromJson()
     {
 
-        string node_name1 = "Data";
-        string node_name2 = "skill";
-        string aJsonText = Global.instance.LoadFileFromJson(node_name1, node_name2);
+        string folderName = "Data";
+        string tableName = "skill";
+        string aJsonText = Global.instance.LoadFileFromJson(folderName, tableName);
         if (aJsonText == null)
         {
-            EFDebug.LogError("File load error : " + node_name2);
+            EFDebug.LogError("File load error : " + tableName);
             return false;
         }
         
@@ -100,13 +100,13 @@ public class SkillDataTable
         {
             return false;
         }
-        if (true == jsonData.Keys.Contains(node_name2))
+        if (true == jsonData.Keys.Contains(tableName))
         {
-            LitJson.JsonData dataJson1 = jsonData["skill"];
-            for (int i = 0; i < dataJson1.Count; i++)
+            LitJson.JsonData rows = jsonData["skill"];
+            for (int i = 0; i < rows.Count; i++)
             {
-                LitJson.JsonData dataJson2 = dataJson1[i];
-                SkillData Info = new SkillData(dataJson2);
+                LitJson.JsonData row = rows[i];
+                SkillData Info = new SkillData(row);
                 AddData(Info);
             }
         }

@@ -33,12 +33,12 @@ public class StageDataManager
 
     private void LoadStageDataFromJson()
     {
-        string node_name1 = "Data";
-        string node_name2 = "stage";
-        string aJsonText = Global.instance.LoadFileFromJson(node_name1, node_name2);
+        string folderName = "Data";
+        string tableName = "stage";
+        string aJsonText = Global.instance.LoadFileFromJson(folderName, tableName);
         if (aJsonText == null)
         {
-            EFDebug.LogError("File load error : " + node_name2);
+            EFDebug.LogError("File load error : " + tableName);
             return;
         }
 
@@ -75,13 +75,13 @@ public class StageDataManager
 
         // stage_file_list must be filled before StageData is built, because NORMAL_MAP and
         // SLIDE_MAP stages look up their file name in it.
-        if (true == jsonData.Keys.Contains(node_name2))
+        if (true == jsonData.Keys.Contains(tableName))
         {
-            JsonData dataJson1 = jsonData[node_name2];
-            for (int i = 0; i < dataJson1.Count; i++)
+            JsonData rows = jsonData[tableName];
+            for (int i = 0; i < rows.Count; i++)
             {
-                JsonData dataJson2 = dataJson1[i];
-                StageData Info = new StageData(dataJson2, GameManager.GAME_MODE.STORY);
+                JsonData row = rows[i];
+                StageData Info = new StageData(row, GameManager.GAME_MODE.STORY);
                 AddStageData(Info);
             }
         }

@@ -44,12 +44,12 @@ public class StoreDataManager
     
     private void LoadFromJson()
     {
-        string node_name1 = "Data";
-        string node_name2 = "store";
-        string aJsonText = Global.instance.LoadFileFromJson(node_name1, node_name2);
+        string folderName = "Data";
+        string tableName = "store";
+        string aJsonText = Global.instance.LoadFileFromJson(folderName, tableName);
         if (aJsonText == null)
         {
-            EFDebug.LogError("File load error : " + node_name2);
+            EFDebug.LogError("File load error : " + tableName);
             return;
         }
         
@@ -58,13 +58,13 @@ public class StoreDataManager
         {
             return;
         }
-        if (true == jsonData.Keys.Contains(node_name2))
+        if (true == jsonData.Keys.Contains(tableName))
         {
-            LitJson.JsonData dataJson1 = jsonData[node_name2];
-            for (int i = 0; i < dataJson1.Count; i++)
+            LitJson.JsonData rows = jsonData[tableName];
+            for (int i = 0; i < rows.Count; i++)
             {
-                LitJson.JsonData dataJson2 = dataJson1[i];
-                StoreItem Info = new StoreItem(dataJson2);
+                LitJson.JsonData row = rows[i];
+                StoreItem Info = new StoreItem(row);
                 AddStoreData(Info);
             }
         }

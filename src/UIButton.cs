@@ -34,10 +34,10 @@ public class UIButton : MonoBehaviour
                 // tweens back over 0.2 seconds.
                 RectTransform trans = GetComponent<RectTransform>();
                 trans.anchoredPosition = Vector2.zero;
-                Vector3 localPosition = trans.gameObject.transform.position;
+                Vector3 worldPosition = trans.gameObject.transform.position;
                 trans.anchoredPosition = hidePosition.anchoredPosition;
                 
-                iTween.MoveTo(trans.gameObject, iTween.Hash("position", localPosition, "easetype", "easeInOutBack", "time", 0.2f));
+                iTween.MoveTo(trans.gameObject, iTween.Hash("position", worldPosition, "easetype", "easeInOutBack", "time", 0.2f));
             }
             else
             {
@@ -45,10 +45,10 @@ public class UIButton : MonoBehaviour
                 // OnMoveComplete deactivates the object afterwards.
                 RectTransform trans = GetComponent<RectTransform>();
                 trans.anchoredPosition = hidePosition.anchoredPosition;
-                Vector3 localPosition = trans.gameObject.transform.position;
+                Vector3 worldPosition = trans.gameObject.transform.position;
                 trans.anchoredPosition = Vector2.zero;
                 
-                iTween.MoveTo(trans.gameObject, iTween.Hash("position", localPosition, "easetype", "easeInOutBack", "oncomplete", "OnMoveComplete", "time", 0.2f));
+                iTween.MoveTo(trans.gameObject, iTween.Hash("position", worldPosition, "easetype", "easeInOutBack", "oncomplete", "OnMoveComplete", "time", 0.2f));
             }
         }
     }
