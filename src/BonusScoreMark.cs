@@ -45,7 +45,7 @@ public class BonusScoreMark : EventFlag {
 		RemoveMark (1f);
 		AudioManager.instance.Play("SOUND_EF_BONUSZONECLEAR");
 		
-		GameObject go = (GameObject)GameObject.Instantiate(FxManager.instance.prefFxFirework);
+		GameObject go = GameObject.Instantiate(FxManager.instance.prefFxFirework);
 		go.transform.position = transform.position;
 
 		_renderer.sprite = _spritePush;

@@ -208,7 +208,7 @@ public class ButtonInfo : MonoBehaviour {
 	/// </summary>
 	public void CreateToast(string msg, float showTime)
 	{
-		GameObject toast = GameObject.Instantiate(prefToast) as GameObject;
+		GameObject toast = GameObject.Instantiate(prefToast);
 		toast.SetActive(true);
 		toast.transform.SetParent(top.transform.parent);
 		toast.transform.localScale = Vector3.one;

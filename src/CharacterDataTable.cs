@@ -180,7 +180,6 @@ public class CharacterDataTable
             level = 5;
         }
         // Returns null if no row matches both key and level.
-        CharacterData data = dataList.Find(_data => _data.key == (int)type && _data.level == level);
-        return data;
+        return dataList.Find(_data => _data.key == (int)type && _data.level == level);
     }
 }

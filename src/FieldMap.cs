@@ -25,7 +25,7 @@ public class FieldMap : MonoBehaviour
 		{
 			if (i == stageButtons.Count)
 			{
-				GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("UI/StageButton"), transform);
+				GameObject go = Instantiate(Resources.Load<GameObject>("UI/StageButton"), transform);
 				go.transform.localPosition = new Vector3(i % 2 == 0 ? -sideOffset : sideOffset, i * rowSpacing, 0f);
 				stageButtons.Add(go.GetComponent<StageButton>());
 			}

@@ -389,7 +389,7 @@ public class GameClearPanel : GameEndPanel
 			// replaced each time. QuickPass can therefore stop whichever row is running. After
 			// bonus, control jumps straight to CumulativeScore and skips TotalScore, which was
 			// counted up alongside the others.
-			if ((int)type < (int)ScoreType.CumulativeScore)
+			if (type < ScoreType.CumulativeScore)
 			{
 				yield return new WaitForSeconds(0.7f);
                 switch (type)

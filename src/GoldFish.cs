@@ -45,7 +45,7 @@ public class GoldFish : EventFlag {
 		isGain = true;
 		RemoveMark();
 		AudioManager.instance.Play ("SOUND_EF_FISH");
-		GameObject go = (GameObject)GameObject.Instantiate(FxManager.instance.prefFxFirework);
+		GameObject go = GameObject.Instantiate(FxManager.instance.prefFxFirework);
 		go.transform.position = transform.position;
 		go.transform.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingLayerName = "Fly";
 		

@@ -141,9 +141,9 @@ public class MapEditManager : MonoBehaviour
 			writer.WritePropertyName("type");
 			writer.Write(System.Array.IndexOf(MapLoader.villianNames, villian.name.Replace("Villian_", "")));
 			writer.WritePropertyName("x");
-			writer.Write(System.Math.Round((double)villian.localPosition.x, 2));
+			writer.Write(System.Math.Round(villian.localPosition.x, 2));
 			writer.WritePropertyName("y");
-			writer.Write(System.Math.Round((double)villian.localPosition.y, 2));
+			writer.Write(System.Math.Round(villian.localPosition.y, 2));
 			writer.WriteObjectEnd();
 		}
 		writer.WriteArrayEnd();

@@ -27,7 +27,7 @@ public class PopupUtil : MonoBehaviour
 			return null;
 		}
 
-		GameObject obj = GameObject.Instantiate(popupPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(popupPrefab);
 		if(obj == null)
 		{
 			return null;

@@ -59,9 +59,9 @@ public class PostData
         writer.WritePropertyName("item_type");
         writer.Write((int)item_type);
         writer.WritePropertyName("count");
-        writer.Write((int)count);
+        writer.Write(count);
         writer.WritePropertyName("gift_id");
-        writer.Write((int)gift_id);
+        writer.Write(gift_id);
         writer.WritePropertyName("date");
         // Written in the round-trip format, with its UTC mark, so parse reads back the same time.
         writer.Write(this.date.ToString("o"));
