@@ -166,8 +166,7 @@ public class ButtonInfo : MonoBehaviour {
         }
 
         GameObject shopPanelObject = PopupUtil.LoadPopup(prefShop);
-        ShopPanel shopPanel = shopPanelObject.GetComponent<ShopPanel>();
-        return shopPanel;
+        return shopPanelObject.GetComponent<ShopPanel>();
     }
 	
 	

@@ -298,9 +298,7 @@ public class CharacterInventory
             level = data[character_id].level;
         if (level <= 0) return null;
 
-        CharacterData charData = DataManager.instance.GetCharacterTableData((DataType.HeroType)character_id, level);
-
-        return charData;
+        return DataManager.instance.GetCharacterTableData((DataType.HeroType)character_id, level);
     }
 
     public float GetSkillEffect(int character_id, int level, SkillData.SkillType type)

@@ -222,15 +222,12 @@ public class FileIO
 			fileFullpath = _fileName;
 		}
 		
-		string strLoadText = null;
 		if (fileFullpath.IndexOf(_fileformat) < 0)			
 			fileFullpath += _fileformat;
 
 		fileFullpath = Application.persistentDataPath + "/" + fileFullpath;
 		
-        strLoadText = loadFileStream(fileFullpath);
-       
-		return strLoadText;
+		return loadFileStream(fileFullpath);
 	}
 	
 	

@@ -24,7 +24,7 @@ public class FootHoldManager : MonoBehaviour // 단순히 foothold를 관리하�
         GameObject go = Instantiate(prefObj);
         go.name = prefObj.name;
         go.transform.SetParent(transform);
-        var tagType = go.GetComponent<FootHold>().type = prefObj.GetComponent<FootHold>().type;
+        go.GetComponent<FootHold>().type = prefObj.GetComponent<FootHold>().type;
         go.transform.localScale = prefObj.transform.localScale;
         // Depth is forced to 0 so every piece lands on one plane.
         position.z = 0;

@@ -85,7 +85,7 @@ public class GameSceneManager : MonoBehaviour {
 	/// </summary>
 	private static void Init() {
 		GameObject go = new GameObject("GameSceneManager");
-		GameSceneManager gameSceneManager = go.AddComponent<GameSceneManager>();
+		go.AddComponent<GameSceneManager>();
 
 		TYPE gameScene = TYPE.NONE;
 		for (int i = 0; i < GameSceneManager.typeName.Length; i++) {
@@ -328,8 +328,7 @@ public class GameSceneManager : MonoBehaviour {
 		GameManager.instance.UnsetPause();
 
 		if (Batch.instanceEnabled && Batch.instance.IsRun()) {
-			Batch.CommandType type = Batch.instance.GetCurrentCommand();
-			switch (type) {
+			switch (Batch.instance.GetCurrentCommand()) {
 			case Batch.CommandType.LOAD_SCENE:
 			case Batch.CommandType.STATE_GO_BACK:
 				Batch.instance.CommandComplete();

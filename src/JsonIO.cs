@@ -91,8 +91,7 @@ public class JsonIO
 			int[] values = new int[jArray.Count];		
 			for(int i = 0; i < jArray.Count; i++)
 			{
-				int val = int.Parse(jArray[i].ToString());
-				values[i] = val;
+				values[i] = int.Parse(jArray[i].ToString());
 			}
 			return values;		
 		}
@@ -112,9 +111,7 @@ public class JsonIO
 		}
 		
 		JsonReader reader = new JsonReader(txtData.text);
-		JsonData loaddata = JsonMapper.ToObject(reader);
-
-		return loaddata;
+		return JsonMapper.ToObject(reader);
 	}
 
 	public static JsonData getTextAssetToJsonData(TextAsset jsonData)
@@ -125,17 +122,13 @@ public class JsonIO
 		}
 
 		JsonReader reader = new JsonReader(jsonData.text);
-		JsonData loaddata = JsonMapper.ToObject(reader);
-		
-		return loaddata;
+		return JsonMapper.ToObject(reader);
 	}
 
 	public static JsonData getTextToJsonData(string text)
 	{
 		JsonReader reader = new JsonReader(text);
-		JsonData loaddata = JsonMapper.ToObject(reader);
-		
-		return loaddata;
+		return JsonMapper.ToObject(reader);
 	}
 
 	public static string getStringValue(JsonData json, string key, string defaultValue = "")

@@ -26,8 +26,7 @@ public class NetworkAPI : MonoBehaviour {
 
 	public static string MakeUUID() {
 		byte[] guidBytes = System.Guid.NewGuid().ToByteArray();
-		string g64 = System.Convert.ToBase64String(guidBytes);
-		return g64;
+		return System.Convert.ToBase64String(guidBytes);
 	}
 
 	/// <summary>

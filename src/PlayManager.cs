@@ -862,7 +862,7 @@ public class PlayManager : CommonSceneManager
             return;
         }
 
-        GameObject gameOverPanel = PopupUtil.LoadPopup(prefGameOverPanel);
+        PopupUtil.LoadPopup(prefGameOverPanel);
         if (zimmyZip != null)
         {
             zimmyZip.GetComponent<CameraWork>().SetGrayScale(true);
@@ -898,15 +898,14 @@ public class PlayManager : CommonSceneManager
         swordFishs.Clear();
         octopuses.Clear();
 
-        GameManager.GAME_MODE gameMode = GameManager.instance.gameMode;
-        switch (gameMode)
+        switch (GameManager.instance.gameMode)
         {
             case GameManager.GAME_MODE.TIME_ATTACK:
                 break;
             case GameManager.GAME_MODE.STORY:
                 playerLastPosition = hero.transform.position;
 
-                GameObject gameClearPanel = PopupUtil.LoadPopup(prefStageClearPanel);
+                PopupUtil.LoadPopup(prefStageClearPanel);
 
 
                 if (Global.instance.curStage != null)
