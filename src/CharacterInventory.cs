@@ -61,14 +61,14 @@ public class HttpData_Character
     /// One slot per skill type; SkillType values must stay within 0-9 or GetSkillEffect indexes out
     /// of range.
     /// </summary>
-    float[] skillEffect = new float[10];
+    float[] skillEffect = new float[(int)SkillData.SkillType.Max];
 
     /// <summary>
     /// Must be called again after the level changes; the cache is not refreshed on its own.
     /// </summary>
     public void SetSkillEffect()
     {
-        for (int i = 0; i < 10; ++i)
+        for (int i = 0; i < (int)SkillData.SkillType.Max; ++i)
         {
             skillEffect[i] = DataManager.instance.userData.characterInven.GetSkillEffect(character_id, level, (SkillData.SkillType)i);
         }
@@ -368,7 +368,7 @@ public class CharacterInventory
     /// </summary>
     public void AllCharacterSkillApply()
     {
-        for (int type = 0; type < 10; ++type)
+        for (int type = 0; type < (int)SkillData.SkillType.Max; ++type)
         {
             SkillData.SkillType _skillType = (SkillData.SkillType)type;
 

@@ -24,7 +24,7 @@ public class GUIOptionCtrl : CommonPopupPanel
     public GameObject couponBox;
     public GameObject couponBtn;
 
-    public GameObject[] tiltModeList = new GameObject[5];
+    public GameObject[] tiltModeList = new GameObject[(int)GameOptions.TILT_MODE.MAX];
 
     public float expandSize = 100;
 

@@ -10,7 +10,7 @@ public class GameOptionSetting : MonoBehaviour
     public GridLayoutGroup optionGrid;
     public GameObject[] optionList;
 
-    public GameObject[] tiltModeList = new GameObject[5];
+    public GameObject[] tiltModeList = new GameObject[(int)GameOptions.TILT_MODE.MAX];
 
     public float expandSize = 100;
 

@@ -51,7 +51,7 @@ public class IndicatorInfo : MonoBehaviour
 
 	public bool Hide (bool _isHide)
 	{
-		Vector3 startSize = new Vector3(1.0f, 1.0f, 1.0f);
+		Vector3 startSize = Vector3.one;
 		Vector3 endSize = new Vector3(1.0f, 1.5f, 1.0f);
 
 		// 같은 거면 그냥 리턴

@@ -20,7 +20,7 @@ public class PopupADReward : MonoBehaviour {
 		SetReward (rewardType, val);
 		box.transform.localScale = Vector3.zero;
 		gameObject.SetActive(true);
-		iTween.ScaleTo(box, iTween.Hash("scale", new Vector3(1,1,1), "time", 0.2f, "easetype", "linear"));
+		iTween.ScaleTo(box, iTween.Hash("scale", Vector3.one, "time", 0.2f, "easetype", "linear"));
 	}
 	public void SetReward(DataType.Item rewardType, int val)
 	{
@@ -38,7 +38,7 @@ public class PopupADReward : MonoBehaviour {
 	}
 	public void OnButtonOK()
 	{
-		iTween.ScaleTo(box, iTween.Hash("scale", new Vector3(0,0,0), "time", 0.2f, "easetype", "linear"));
+		iTween.ScaleTo(box, iTween.Hash("scale", Vector3.zero, "time", 0.2f, "easetype", "linear"));
 		StartCoroutine (_HidePopup ());
 	}
 	IEnumerator _HidePopup()

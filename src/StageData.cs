@@ -57,7 +57,7 @@ public class StageData
             stage_name = _stage_key.ToString();
             fileName = "stage_" + _stage_key;
             // 25 stages per field: stage 25 is in field 1 and stage 26 in field 2.
-            field_no = ((_stage_key - 1)/25) + 1;
+            field_no = ((_stage_key - 1)/GameManager.STAGES_PER_FIELD) + 1;
         }
 
         // Kind under 100 means a normal stage whose kind number is the map type; 100 to 999 means

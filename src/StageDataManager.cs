@@ -118,7 +118,7 @@ public class StageDataManager
     {
         if (stageDataList != null)
         {
-            return ((stageDataList.Count -1)/ 25) + 1;
+            return ((stageDataList.Count -1)/ GameManager.STAGES_PER_FIELD) + 1;
         }
         return 0;
     }

@@ -206,7 +206,7 @@ public class StageMapManager : MonoBehaviour
 		if (stageRecord.openStageKey < open)
 		{
 			stageRecord.openStageKey = open;
-			stageRecord.openFieldNo = ((open - 1) / 25) + 1;
+			stageRecord.openFieldNo = ((open - 1) / GameManager.STAGES_PER_FIELD) + 1;
 		}
 
 		SetNextStage(stage);

@@ -24,7 +24,7 @@ public class StageRecord
         this.lastPlayStageKey = this.openStageKey;
         // Fields hold 25 stages each, so stage keys 1-25 map to field 1 and key 26 maps to field
         // 2.
-        this.openFieldNo = ((this.openStageKey - 1) / 25) + 1;
+        this.openFieldNo = ((this.openStageKey - 1) / GameManager.STAGES_PER_FIELD) + 1;
         this.lastPlayFieldNo = this.openFieldNo;
 
         dataDic = new Dictionary<int, StageRecordData>();
@@ -90,7 +90,7 @@ public class StageRecord
         // Derived values are recomputed on every load, so the last-played stage always restarts at
         // the open stage rather than being persisted.
         this.lastPlayStageKey = this.openStageKey;
-        this.openFieldNo = ((this.openStageKey - 1) / 25) + 1;
+        this.openFieldNo = ((this.openStageKey - 1) / GameManager.STAGES_PER_FIELD) + 1;
         this.lastPlayFieldNo = this.openFieldNo;
     }
 
